@@ -1,0 +1,28 @@
+using EvraNor;
+using EvraNor.VMAction;
+
+/// <summary>
+/// 小车是否处于慢车道
+/// </summary>
+
+public class ConditionVariableNormalLane : ConditionVariableActionBase
+{
+    public ConditionVariableNormalLane(string token, Actor owner, string displayName) : base(token, owner, displayName)
+    {
+    }
+
+    protected override void OnEnter()
+    {
+        onChangeConditionValue();
+    }
+
+
+    /// <summary>
+    /// True while the car is in the normal lane. The result is pushed once on entry.
+    /// </summary>
+    public override bool GetCompareResult()
+    {
+        return CGameMgr.Instance.GetInNormalRace();
+    }
+
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using EvraNor;
+using EvraNor.VMAction;
+
+namespace ElraVex
+{
+    /// <summary>
+    /// Spins the actor around its local Y axis.
+    /// </summary>
+    public class RotateYAction : RotateAction 
+    {
+        public RotateYAction(string token, TA_Actor actor, string displayName)
+            : base(token, actor, displayName)
+        {
+
+        }
+
+        protected override Vector3 axis
+        {
+            get
+            {
+                return UnityEngine.Vector3.up;
+            }
+        }
+
+      
+      
+    }
+}

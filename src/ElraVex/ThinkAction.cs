@@ -1,0 +1,51 @@
+using DG.Tweening;
+using UnityEngine;
+using EvraNor;
+using EvraNor.VMAction;
+
+namespace ElraVex
+{
+    /// <summary>
+    /// Shows a thought bubble with up to 30 characters for the duration, then hides all bubbles.
+    /// </summary>
+    class ThinkAction : TA_ActionBase
+    {
+        [EvraNor.VMAction.Field("think", "", "")]
+        [Limit(30)]
+        string text = string.Empty;
+
+        
+        [EvraNor.VMAction.Field("duration", "duration", "s")]
+        [Limit(0, -1), NoZero]
+        float duration = 1;
+        
+        float currentTime;
+
+        public ThinkAction(string token, TA_Actor actor, string displayName)
+            : base(token, actor, displayName)
+        {
+
+        }
+
+        protected override void OnEnter()
+        {
+            base.OnEnter();
+
+            currentTime = duration;
+            owner.uiActor.Think(text);
+        }
+
+        protected override void OnExit()
+        {
+            base.OnExit();
+
+            owner.uiActor.HideAll();
+        }
+
+        protected override bool OnUpdate()
+        {
+            currentTime -= Time.deltaTime;
+            return currentTime > 0;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using EvraNor.VMAction;
+using UnityEngine;
+
+
+/*
+目的：节点检测 当游戏开始的时候  事件的发起
+ */
+
+namespace ElraVex
+{
+    /// <summary>
+    /// Fires as soon as the run starts.
+    /// </summary>
+    public class WhenStart : TA_ActioRootCheckBase
+    {
+        public WhenStart(string token, EvraNor.Actor actor, string displayName)
+            : base(token, actor, displayName)
+        {
+        }
+
+        protected override void OnEnter()
+        {
+            base.OnEnter();
+            isChecked = true;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Reflection;
+using EvraNor.VMAction;
+
+namespace EvraNor
+{
+    public static class VMUtil
+    {
+        /// <summary>
+        /// Visits fields carrying FieldAttribute, base-class fields first; a null callback does
+        /// nothing.
+        /// </summary>
+        public static void ForeachFields(this AbstractAction action, Action<FieldInfo,FieldAttribute> callback)
+        {
+            if (callback == null)
+                return;
+
+            ForeachFields(action.GetType(), callback);
+        }
+
+        public static T GetField<T>(this AbstractAction action)
+        {
+            // Exact type match only; with several matches the last visited wins, and default(T) is
+            // returned when none match.
+            T ret = default(T);
+            action.ForeachFields((info, attribute) =>
+            {
+                if (info.FieldType == typeof (T))
+                {
+                    ret = (T) info.GetValue(action);
+                }
+            });
+            return ret;
+        }
+
+        private static void ForeachFields(Type type,Action<FieldInfo,FieldAttribute> callback)
+        {
+            // Fields declared on AbstractAction and its bases are never visited.
+            if (type == null || type == typeof (AbstractAction))
+                return;
+            
+            ForeachFields(type.BaseType, callback);
+
+            var list =
+                type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            foreach (var field in list)
+            {
+                var atts = field.GetCustomAttributes(typeof (FieldAttribute), true);
+                if (atts != null && atts.Length > 0)
+                {
+                    callback(field, atts[0] as FieldAttribute);
+                }
+            }
+        }
+    }
+}

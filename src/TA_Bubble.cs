@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ElraVex;
+using DG.Tweening;
+
+public class TA_Bubble : MonoBehaviour
+{
+    public Text text;
+}
