@@ -162,7 +162,7 @@ public class CAudioManager
         }
     }
 
-    public AudioSource Play2DSound(AudioClip pSound, bool bSub, float voluem = 1f)
+    public AudioSource Play2DSound(AudioClip pSound, bool bSub = false, float voluem = 1f)
     {
         CheckListen();
 

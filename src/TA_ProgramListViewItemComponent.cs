@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using EvraNor.VMAction.ActionFactory;
+using static EvraNor.VMAction.ActionFactory;
 
 /// <summary>
 /// Tile in the palette list; sends its drag events on to the tile view that owns it.

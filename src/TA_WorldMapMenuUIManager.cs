@@ -87,7 +87,7 @@ public class TA_WorldMapMenuUIManager : MonoBehaviour {
         m_rectWnd.showCancelBtn(true);
     }
 
-    public void HideRecentProjectWnd(bool hide)
+    public void HideRecentProjectWnd(bool hide = true)
     {
         if (m_rectWnd != null)
         {

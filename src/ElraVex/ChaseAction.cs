@@ -1,5 +1,6 @@
 using UnityEngine;
 using EvraNor;
+using EvraNor.VMAction;
 
 namespace ElraVex
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using EvraNor.VMEditor;
-using EvraNor.VMAction.ActionFactory;
+using static EvraNor.VMAction.ActionFactory;
 using EvraNor.VMAction;
 
 namespace ElraVex

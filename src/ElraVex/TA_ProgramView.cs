@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using EvraNor;
 using EvraNor.VMEditor;
 using EvraNor.VMAction;
-using EvraNor.VMAction.ActionFactory;
+using static EvraNor.VMAction.ActionFactory;
 
 namespace ElraVex
 {

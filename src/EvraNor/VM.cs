@@ -438,7 +438,7 @@ namespace EvraNor
         }
 
 
-        public IAction CreateAction(string token, Actor actor, int line)
+        public IAction CreateAction(string token, Actor actor, int line = 0)
         {
             return actionFactory.Create(token, actor, line);
         }

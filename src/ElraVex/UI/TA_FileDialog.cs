@@ -329,7 +329,7 @@ namespace ElraVex.UI
                 OnCancel();
 
 
-            ElraVex.TA_ModalWindow.Hide();
+            ElraVex.UI.TA_ModalWindow.Hide();
         }
 
         bool Exists(string fullName)
@@ -369,7 +369,7 @@ namespace ElraVex.UI
             }
             
             // The dialog closes only here and in Cancel; the early returns leave it open.
-            ElraVex.TA_ModalWindow.Hide();
+            ElraVex.UI.TA_ModalWindow.Hide();
         }
 
         private string GetFilePath()

@@ -160,7 +160,7 @@ namespace EvraNor.VMAction
         /// <param name="actor">行为对应的actor引用</param>
         /// <param name="cloneFields">是否克隆field, 仅供子类使用</param>
         /// <returns></returns>
-        public virtual AbstractAction Clone(Actor actor, bool cloneFields = true)
+        public virtual AbstractAction Clone(Actor actor = null, bool cloneFields = true)
         {
             // Every subclass needs a public (string, Actor, string) constructor; without one
             // CreateInstance throws.

@@ -23,11 +23,11 @@ using System.Reflection;
 
         }
 
-        public FieldAttribute(string nickName, string prefix, string suffix = "")
+        public FieldAttribute(string nickName, string prefix = null, string postFix = "")
         {
             this.NickName = nickName;
-            this.Prefix = prefix;
-            this.Suffix = suffix;
+            this.Prefix = prefix ?? nickName;
+            this.Suffix = postFix;
         }
 
         public string NickName { get; private set; }

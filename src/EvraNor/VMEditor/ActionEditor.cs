@@ -559,7 +559,7 @@ namespace EvraNor.VMEditor
             RebuildAllLayout(true);
         }
 
-        public void InsertChild(ActionEditor child, ActionEditor sibling, bool before)
+        public void InsertChild(ActionEditor child, ActionEditor sibling = null, bool before = true)
         {
             // Invalid input is ignored without stopping the VM. A null sibling means append at the
             // end.

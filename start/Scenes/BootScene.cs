@@ -1,0 +1,42 @@
+using System;
+using ElraVex;
+using UIWidgets;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Start
+{
+    /// <summary>
+    /// Scene Boot: the managers kept across scenes, the licence and update flow, and the account panels.
+    /// </summary>
+    public static class BootScene
+    {
+        public static void Build()
+        {
+            var kit = new SceneKit();
+            kit.Root("TA_ProjectManager", typeof(TA_ProjectManager));
+            kit.Root("TA_LocalizationManager", typeof(TA_LocalizationManager));
+            kit.Root("FadeTransition", typeof(FadeTransition));
+            kit.Root("httpDataHelper", typeof(httpDataHelper));
+            GameObject canvas = kit.Canvas("Canvas");
+
+            UpdateDownloadingManager downloads = kit.Root<UpdateDownloadingManager>("UpdateDownloadingManager");
+            GameObject downloading = SceneKit.Child(downloads.gameObject, "downloadingDialogPrefab", false, typeof(Dialog));
+            SceneKit.Child<Slider>(downloading, "progress");
+            downloads.downloadingDialogPrefab = downloading;
+
+            LicenseManager licence = kit.Root<LicenseManager>("LicenseManager");
+            GameObject licenceDialog = SceneKit.Child(canvas, "licenseDialogTemplate", false, typeof(Dialog), typeof(LicenseInputHelper));
+            SceneKit.Set(licence, "licenseDialogTemplate", licenceDialog.GetComponent<Dialog>());
+
+            ClientLoginManager accounts = kit.Root<ClientLoginManager>("ClientLoginManager");
+            accounts.firstSceneLogin = true;
+            kit.LeaveNull(accounts, "LogBtn", "SignUpBtn");
+            accounts.loginPanel = SceneKit.Child(canvas, "loginPanel", false, typeof(LoginPanel));
+            accounts.logoutAndUppassword = SceneKit.Child(canvas, "logoutAndUppassword", false, typeof(LogoutAndUppassword));
+            LogoutAndUppassword logout = accounts.logoutAndUppassword.GetComponent<LogoutAndUppassword>();
+            logout.updatePasswordPanel = SceneKit.Child(accounts.logoutAndUppassword, "updatePasswordPanel", false, typeof(UpdatePasswordPanel));
+            kit.Finish();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for the asset-store SimpleTouchController joystick (no touch screen here; no members are used).
+using UnityEngine;
+
+public class SimpleTouchController : MonoBehaviour
+{
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Assertions (engine not available here); the code only imports the namespace.
+using System;
+
+namespace UnityEngine.Assertions
+{
+    public class AssertionException : Exception
+    {
+        public AssertionException(string message) : base(message)
+        {
+        }
+    }
+
+    public static class Assert
+    {
+        public static void IsTrue(bool condition, string message = null)
+        {
+            if (!condition)
+            {
+                throw new AssertionException(message ?? "Assertion failure. Value was False");
+            }
+        }
+    }
+}
