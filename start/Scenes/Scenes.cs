@@ -10,6 +10,12 @@ namespace Start
         public static void Register()
         {
             SceneManager.RegisterScene("Boot", BootScene.Build);
+            SceneManager.RegisterScene("WorldMap", WorldMapScene.Build);
+            SceneManager.RegisterScene("CourseList", CourseListScene.Build);
+            SceneManager.RegisterScene("WorkSpace", WorkSpaceScene.Build);
+            SceneManager.RegisterScene("ITEC", ItecScene.Build);
+            SceneManager.RegisterScene("ChaChe", ChaCheScene.Build);
+            SceneManager.RegisterScene("TaDiao", TaDiaoScene.Build);
         }
     }
 }

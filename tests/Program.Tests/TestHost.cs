@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Server;
+using Start;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Runs scenes and typed commands through the start program's code, with a fresh data folder
+    /// and, where asked, the server replacement on a free loopback port.
+    /// </summary>
+    public static class TestHost
+    {
+        static BusinessServer server;
+
+        /// <summary>
+        /// A fresh server (seeded anew) that the program reaches through StreamingAssets/httpUrl.path.
+        /// </summary>
+        public static BusinessServer StartServer()
+        {
+            StopServer();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string url = "http://127.0.0.1:" + port;
+            server = new BusinessServer(Path.Combine(AppContext.BaseDirectory, "seed.json"), Path.Combine(NewFolder(), "uploads"));
+            server.StartAsync(url).GetAwaiter().GetResult();
+            File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "httpUrl.path"), "1\n" + url + "\n");
+            return server;
+        }
+
+        public static void StopServer()
+        {
+            if (server != null)
+            {
+                server.StopAsync().GetAwaiter().GetResult();
+                server = null;
+            }
+        }
+
+        public static string NewFolder()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>
+        /// Points PROGRAM_DATA at a new empty folder and returns it.
+        /// </summary>
+        public static string FreshData()
+        {
+            string path = NewFolder();
+            Environment.SetEnvironmentVariable("PROGRAM_DATA", path);
+            return path;
+        }
+
+        /// <summary>
+        /// Loads the scene and carries out the commands; returns what they printed.
+        /// </summary>
+        public static string Run(string scene, params string[] commands)
+        {
+            Host.Load(scene);
+            return Execute(commands);
+        }
+
+        /// <summary>
+        /// Carries out more commands in the scene that is running; returns what they printed.
+        /// </summary>
+        public static string Execute(params string[] commands)
+        {
+            var output = new StringWriter();
+            foreach (string command in commands)
+            {
+                Host.Execute(command, output);
+            }
+            return output.ToString();
+        }
+    }
+}
