@@ -29,13 +29,8 @@ namespace Start
             GameObject licenceDialog = SceneKit.Child(canvas, "licenseDialogTemplate", false, typeof(Dialog), typeof(LicenseInputHelper));
             SceneKit.Set(licence, "licenseDialogTemplate", licenceDialog.GetComponent<Dialog>());
 
-            ClientLoginManager accounts = kit.Root<ClientLoginManager>("ClientLoginManager");
-            accounts.firstSceneLogin = true;
+            ClientLoginManager accounts = AccountPanels.Build(kit, canvas, true);
             kit.LeaveNull(accounts, "LogBtn", "SignUpBtn");
-            accounts.loginPanel = SceneKit.Child(canvas, "loginPanel", false, typeof(LoginPanel));
-            accounts.logoutAndUppassword = SceneKit.Child(canvas, "logoutAndUppassword", false, typeof(LogoutAndUppassword));
-            LogoutAndUppassword logout = accounts.logoutAndUppassword.GetComponent<LogoutAndUppassword>();
-            logout.updatePasswordPanel = SceneKit.Child(accounts.logoutAndUppassword, "updatePasswordPanel", false, typeof(UpdatePasswordPanel));
             kit.Finish();
         }
     }
