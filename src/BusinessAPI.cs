@@ -55,8 +55,7 @@ public class BusinessAPI
 		HttpClient client = new HttpClient();
 		string version = Application.version;
 		Debug.Log(version);
-		MY_PLATFORM += "_game";
-		string url = BASE_HOME + CHECK_ADDRESS + "?platform=" + MY_PLATFORM + "&version=" + version;
+		string url = BASE_HOME + CHECK_ADDRESS + "?platform=" + MY_PLATFORM + "_game" + "&version=" + version;
 
 		Debug.Log("check update:" + url);
 		client.GetString(new Uri(url), r =>
@@ -520,7 +519,7 @@ public class BusinessAPI
         client.Cookies = TA_ProjectManager.Instance.curCookieContainer;
         client.GetByteArray(new Uri(BASE_HOME + "/user/userInfo_json"), HttpCompletionOption.AllResponseContent, r =>
         {
-            string content = Encoding.Default.GetString(r.Data);       
+            string content = r.Data == null ? null : Encoding.Default.GetString(r.Data);       
             Debug.Log(content);
             m_Info_Personal result = null;
 

@@ -195,11 +195,16 @@ public class LicenseManager : TA_MonoBehaviourSingleton<LicenseManager>{
 	}
 
 	/// <summary>
-	/// Sends the user to the login panel when the project requires login, otherwise straight to the
-	/// world map.
+	/// Without a valid licence token the licence dialog shows; otherwise sends the user to the login
+	/// panel when the project requires login, else straight to the world map.
 	/// </summary>
 	void CheckNeedLogin()
 	{
+		if(!AuthenticationService.Instance.hasValidToken())
+		{
+			ShowLicenseViewTemplete(string.Empty);
+			return;
+		}
 		if(TA_MonoBehaviourSingleton<TA_ProjectManager>.Instance.needLogin)
 		{
 			TA_MonoBehaviourSingleton <ClientLoginManager >.Instance.loginPanel.GetComponent<LoginPanel>().Show(true);

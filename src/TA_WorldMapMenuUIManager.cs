@@ -97,6 +97,10 @@ public class TA_WorldMapMenuUIManager : MonoBehaviour {
         {
             EventLogView.gameObject.SetActive(hide);
         }
+        foreach (TA_LoadLevel level in GetComponentsInChildren<TA_LoadLevel>())
+        {
+            level.GetComponent<Button>().interactable = true;
+        }
 
         //控制云朵动画
         cloudAnimator.Play ("yun_bing");

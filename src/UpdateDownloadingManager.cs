@@ -58,11 +58,11 @@ public class UpdateDownloadingManager : TA_MonoBehaviourSingleton<UpdateDownload
         client = new WebClient();
         if (useOriName)
             newFileName = Path.GetFileName(downloadUrl);
+        client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
+        client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(DownloadFileCompleted);
         //下载新版本
         client.DownloadFileAsync(new Uri(downloadUrl), savePath + "/" + newFileName);
         downloadFile = Path.Combine(savePath, newFileName);
-        client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
-        client.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(DownloadFileCompleted);
         startDownload = true;
 
     }
@@ -112,7 +112,7 @@ public class UpdateDownloadingManager : TA_MonoBehaviourSingleton<UpdateDownload
                 showText.text = 100 + "%";
                 client.CancelAsync();
 
-                System.Diagnostics.Process.Start(downloadFile);
+                System.Diagnostics.Process.Start(new ProcessStartInfo(downloadFile) { UseShellExecute = true });
                 Application.Quit();
                 completeAndInstall = true;
 

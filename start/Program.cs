@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Net.Sockets;
+using Server;
 
 namespace Start
 {
@@ -9,8 +12,41 @@ namespace Start
     {
         public static int Main(string[] args)
         {
+            BusinessServer server = StartServer();
             Host.Run("Boot", Console.In, Console.Out);
+            if (server != null)
+            {
+                server.StopAsync().GetAwaiter().GetResult();
+            }
             return 0;
+        }
+
+        /// <summary>
+        /// Starts the server replacement in this process on the loopback address that
+        /// StreamingAssets/httpUrl.path selects, unless something already listens there.
+        /// </summary>
+        static BusinessServer StartServer()
+        {
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "httpUrl.path"));
+            Uri address = new Uri(lines[int.Parse(lines[0])]);
+            if (!address.IsLoopback)
+            {
+                return null;
+            }
+            try
+            {
+                using (TcpClient probe = new TcpClient())
+                {
+                    probe.Connect(address.Host, address.Port);
+                }
+                return null;
+            }
+            catch (SocketException)
+            {
+            }
+            BusinessServer server = new BusinessServer(Path.Combine(AppContext.BaseDirectory, "seed.json"), Path.Combine(Path.GetTempPath(), "program-server-uploads"));
+            server.StartAsync(address.GetLeftPart(UriPartial.Authority)).GetAwaiter().GetResult();
+            return server;
         }
     }
 }

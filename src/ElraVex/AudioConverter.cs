@@ -31,9 +31,14 @@ namespace ElraVex
             {
                 // MP3 is decoded and rewritten as WAV, so WAV is returned. The other formats are
                 // copied over any existing destFile.
-                using (AudioFileReader reader = new AudioFileReader(srcFile))
+                // NAudio's own MP3 reader needs the Windows ACM codec; NLayer decodes here.
+                using (NLayer.MpegFile reader = new NLayer.MpegFile(srcFile))
+                using (WaveFileWriter writer = new WaveFileWriter(destFile, new WaveFormat(reader.SampleRate, 16, reader.Channels)))
                 {
-                    WaveFileWriter.CreateWaveFile(destFile, reader);
+                    float[] buffer = new float[reader.SampleRate * reader.Channels];
+                    int count;
+                    while ((count = reader.ReadSamples(buffer, 0, buffer.Length)) > 0)
+                        writer.WriteSamples(buffer, 0, count);
                 }
                 return AudioType.WAV;
             }

@@ -84,7 +84,7 @@ namespace ElraVex
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
-                    if ((field.Attributes & FieldAttributes.NotSerialized) != 0 || field.IsInitOnly
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly
                         || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true))
                         || field.IsDefined(typeof(TA_JsonIgnoreAttribute), true)
                         || typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType)

@@ -28,6 +28,8 @@ namespace Start
             LicenseManager licence = kit.Root<LicenseManager>("LicenseManager");
             GameObject licenceDialog = SceneKit.Child(canvas, "licenseDialogTemplate", false, typeof(Dialog), typeof(LicenseInputHelper));
             SceneKit.Set(licence, "licenseDialogTemplate", licenceDialog.GetComponent<Dialog>());
+            SceneKit.Set(licence, "updateDialogTemplate", SceneKit.Child<Dialog>(canvas, "updateDialogTemplate", false));
+            licence.notifyAudoHide = SceneKit.Child<Notify>(canvas, "notifyAudoHide", false);
 
             ClientLoginManager accounts = AccountPanels.Build(kit, canvas, true);
             kit.LeaveNull(accounts, "LogBtn", "SignUpBtn");

@@ -66,7 +66,7 @@ namespace Server
             {
                 Log.Add(line);
             }
-            Console.WriteLine(line);
+            Console.Error.WriteLine(line);
         }
 
         static IResult Reply(object body)
@@ -108,10 +108,16 @@ namespace Server
 
         void Map()
         {
-            app.MapGet("/app/checkUpdate.json", (string platform, string version) =>
+            app.MapGet("/app/checkUpdate.json", (HttpRequest request, string platform, string version) =>
             {
                 JsonObject update = seed["update"].AsObject();
-                return Reply(new { s = 200, msg = "ok", data = new { isUpdate = (int)update["isUpdate"], url = (string)update["url"], platform, version = (string)update["version"], desc = (string)update["desc"] } });
+                // A seed address like "/files/setup.sh" names a file this server holds.
+                string url = (string)update["url"];
+                if (url.StartsWith("/"))
+                {
+                    url = request.Scheme + "://" + request.Host + url;
+                }
+                return Reply(new { s = 200, msg = "ok", data = new { isUpdate = (int)update["isUpdate"], url, platform, version = (string)update["version"], desc = (string)update["desc"] } });
             });
             app.MapPost("/license/register.json", () => Reply(new { s = 1101, msg = "licence key not accepted" }));
             app.MapPost("/license/registerCheck.json", () => Reply(new { s = 1101, msg = "licence key not accepted" }));
@@ -235,6 +241,11 @@ namespace Server
                     await file.CopyToAsync(stream);
                 }
                 return Reply(new { s = 200, data = new { url = "/files/" + name, size = (float)file.Length } });
+            });
+            app.MapGet("/files/{name}", (string name) =>
+            {
+                string path = Path.Combine(UploadFolder, Path.GetFileName(name));
+                return File.Exists(path) ? Results.File(path, "application/octet-stream") : Results.NotFound();
             });
 
             MapMatch();

@@ -436,6 +436,9 @@ namespace UnityEngine.EventSystems
             var hits = new List<RaycastResult>();
             RaycastAll(new PointerEventData(this) { position = start }, hits);
             MoveTo(data, start, HitOn(from, hits));
+            // The mouse itself is held and moved too, for code that reads Input.
+            Input.mousePosition = start;
+            Input.SetMouseButton(0, true);
             Press(data, from);
             GameObject over = from;
             for (int i = 1; i <= steps; i++)
@@ -445,6 +448,7 @@ namespace UnityEngine.EventSystems
                 RaycastResult hit = i == steps ? HitOn(to, hits) : (hits.Count > 0 ? hits[0] : new RaycastResult());
                 over = hit.gameObject;
                 MoveTo(data, position, hit);
+                Input.mousePosition = position;
                 DragStep(data);
                 if (betweenSteps != null)
                 {
@@ -452,6 +456,7 @@ namespace UnityEngine.EventSystems
                 }
             }
             Release(data, over);
+            Input.SetMouseButton(0, false);
         }
     }
 }

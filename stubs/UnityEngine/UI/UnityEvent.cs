@@ -28,6 +28,8 @@ namespace UnityEngine.Events
         {
             public Object target;
             public string methodName;
+            public bool hasArgument;
+            public object argument;
         }
 
         private static readonly ConditionalWeakTable<UnityEventBase, List<Delegate>> s_Calls =
@@ -54,6 +56,16 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = call.Method.Name });
         }
 
+        /// <summary>
+        /// As above, with the one constant argument the inspector can give (e.g. SetActive(true)).
+        /// </summary>
+        public void AddPersistentListener<T>(UnityAction<T> call, T argument)
+        {
+            AddPersistentListener(call);
+            m_PersistentCalls[m_PersistentCalls.Count - 1].hasArgument = true;
+            m_PersistentCalls[m_PersistentCalls.Count - 1].argument = argument;
+        }
+
         protected void AddCall(Delegate call)
         {
             if (call != null)
@@ -67,8 +79,8 @@ namespace UnityEngine.Events
             m_Calls.RemoveAll(c => c.Equals(call));
         }
 
-        // Persistent calls first (methods found by name on the target; arguments cut to the
-        // method's parameter count), then a snapshot of the runtime ones.
+        // Persistent calls first (methods found by name on the target; the constant argument or
+        // the event's arguments cut to the method's parameter count), then a snapshot of the runtime ones.
         protected Delegate[] Calls(object[] args)
         {
             foreach (var persistent in m_PersistentCalls.ToArray())
@@ -77,12 +89,13 @@ namespace UnityEngine.Events
                 {
                     continue;
                 }
+                object[] given = persistent.hasArgument ? new[] { persistent.argument } : args;
                 foreach (var method in persistent.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (method.Name == persistent.methodName && method.GetParameters().Length <= args.Length)
+                    if (method.Name == persistent.methodName && method.GetParameters().Length <= given.Length)
                     {
                         var used = new object[method.GetParameters().Length];
-                        Array.Copy(args, used, used.Length);
+                        Array.Copy(given, used, used.Length);
                         try
                         {
                             method.Invoke(persistent.target, used);
