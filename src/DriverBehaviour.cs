@@ -83,9 +83,9 @@ public class DriverBehaviour : MonoBehaviour, UnityEngine.EventSystems.IPointerC
         {
             {"进入游戏", () =>
             {
-                // The scene camera is hidden before the "test" scene loads additively.
+                // The scene camera is hidden before the game of this type loads additively.
                 TA_SceneCamera.Instance.gameObject.SetActive(false);
-                SceneManager.LoadScene("test", LoadSceneMode.Additive);
+                SceneManager.LoadScene(thisType == InGameType.Chache ? TA_ProjectManager.ChaChe : TA_ProjectManager.TaDiao, LoadSceneMode.Additive);
                 worldCanvasIsOpen = false;
                 Debug.Log(111);
                 return true;

@@ -107,8 +107,8 @@ public class LogoutAndUppassword : MonoBehaviour
 				string strSchool = _dataList.school_cn;
 				string strNickname = _dataList.nickname;
 
-				userInfoPanel.SetUserInfo (strId, struserName, strpassword, strarea_code, strmobile, strname,strNickname, strsex, strcountry, strprovince, strcity, struserGroup, strbirthday,strAvatarUrl,strSchool);
 				userInfoPanel.gameObject.SetActive (true);
+				userInfoPanel.SetUserInfo (strId, struserName, strpassword, strarea_code, strmobile, strname,strNickname, strsex, strcountry, strprovince, strcity, struserGroup, strbirthday,strAvatarUrl,strSchool);
 			}
 		}
 		

@@ -44,6 +44,6 @@ public class ShareTest : MonoBehaviour {
 
 	void ShareLogic(CShare.sharePlatform emPlatform)
 	{
-
+		CShare.Instance.shareContent(emPlatform);
 	}
 }

@@ -102,6 +102,8 @@ public class TA_SceneManager : MonoBehaviour
 			Init(curNode.DefultLoadKey);
 		else
 			Init(string.Empty);
+
+		StartCoroutine(AddSpeciaGamelMethod());
 	}
 
 	public void Init(string id)

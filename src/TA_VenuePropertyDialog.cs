@@ -21,12 +21,12 @@ public class TA_VenuePropertyDialog : MonoBehaviour {
     // Use this for initialization
     void Start () {
         setDefaultValue();
-        // Needs m_config from setDefaultValue. SceneBgId must parse as an integer that indexes the
-        // child item components, inactive ones included; otherwise this throws.
+        SetVenueStaticData(TA_VenueConfig.Instance.GetVenueStaticData(TA_SceneManager.Instance.CurrentVenue));
+        // Needs m_config from setDefaultValue and the rows made just above. SceneBgId must parse as
+        // an integer that indexes the child item components, inactive ones included; otherwise this throws.
         m_selectedItem = gameObject.GetComponentsInChildren<TA_SceneChooseItemComponent>(true)[int.Parse(m_config.BgItem.SceneBgId)];
         m_selectedItem.SetSelectStatus(true);
         m_isChangingBg = false;
-        SetVenueStaticData(TA_VenueConfig.Instance.GetVenueStaticData(TA_SceneManager.Instance.CurrentVenue));
     }
 
     /// <summary>

@@ -98,10 +98,9 @@ public class UINode_UserInfo : UINode {
 	private List<UIItem_Option> m_lstOptions = new List<UIItem_Option>();
 
 	/// <summary>
-	/// Listeners are added every time the object is enabled and are never removed. A second enable
-	/// attaches duplicate handlers, and AddRange appends the same child items to the lists again.
+	/// Labels, listeners and the option and icon slots are set up once, when the screen first wakes.
 	/// </summary>
-	void OnEnable() {
+	void Awake() {
 		m_UILabel_Title.text = TA_LocalizationManager.Instance.GetString("KEY_USER_INFO");//个人资料
 		m_UILabel_UserName.text = TA_LocalizationManager.Instance.GetString("KER_USER_NAME");//用户名
 		m_UIInput_UserName.characterLimit = 8;
@@ -133,8 +132,6 @@ public class UINode_UserInfo : UINode {
 
 		m_UILabel_BirthdayHint.text = CommonDefine.GetText(10009);//选择
 		m_UILabel_Birthday.text = TA_LocalizationManager.Instance.GetString("KEY_BIRTHDAY");//生日
-		m_UIInput_Birthday.characterLimit = 8;
-		m_UIInput_Birthday.characterValidation = InputField.CharacterValidation.Integer;
 
 		m_UILabel_Sexual.text = TA_LocalizationManager.Instance.GetString("KEY_SEX");//性别
 		m_TextSexualHint.text = CommonDefine.GetText(10009);//选择
@@ -170,7 +167,7 @@ public class UINode_UserInfo : UINode {
 		m_ButtonCloseIcon.onClick.AddListener(OnClick_ClosePanelIcon);
 		objPanelIcon.SetActive(false);
 
-		// Every enable resets the sex toggle to male, whatever was shown before.
+		// The sex toggle starts at male.
 		SetSexual(EM_Sexual.emS_Male);
 	}
 
@@ -442,6 +439,7 @@ public class UINode_UserInfo : UINode {
 		SetIcon(strIconUrl);
 
 		// 加载数据
+		CTBLInfo.Inst.m_lstHeadIcon.Clear();
 		CTBLInfo.Inst.LoadTBL("TBL/HeadIcon", CTBLInfo.Inst.LoadHeadIconData);
 	}
 

@@ -185,16 +185,46 @@ namespace Start
             return null;
         }
 
+        /// <summary>
+        /// A path part is a name, or name#k for the k-th active sibling of that name.
+        /// </summary>
         static bool Matches(Transform t, string[] names)
         {
             for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
             {
-                if (t == null || t.name != names[i])
+                string[] part = names[i].Split('#');
+                if (t == null || t.name != part[0])
+                {
+                    return false;
+                }
+                if (part.Length > 1 && SiblingNumber(t) != int.Parse(part[1]))
                 {
                     return false;
                 }
             }
             return true;
+        }
+
+        static int SiblingNumber(Transform t)
+        {
+            if (t.parent == null)
+            {
+                return 1;
+            }
+            int number = 0;
+            for (int i = 0; i < t.parent.childCount; i++)
+            {
+                Transform sibling = t.parent.GetChild(i);
+                if (sibling.name == t.name && sibling.gameObject.activeInHierarchy)
+                {
+                    number++;
+                }
+                if (sibling == t)
+                {
+                    break;
+                }
+            }
+            return number;
         }
 
         /// <summary>

@@ -32,10 +32,11 @@ namespace ElraVex
         private void Awake()
         {
             Instance = this;
-            // A new editor session starts in edit mode with an empty history; records of an
+            // A new editor session starts in edit mode, with the scene view active and an empty history; records of an
             // earlier session refer to objects that are gone. Leaving the editor while playing
             // (Back stops the VM without its onStopped) would otherwise keep IsPlaying set.
             TA_EditorApplication.ResetPlayMode();
+            TA_EditorApplication.ActiveWindowType = EditorWindowType.SceneView;
             TA_EditorUndo.Purge();
         }
 

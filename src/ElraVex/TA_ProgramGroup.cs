@@ -93,7 +93,7 @@ namespace ElraVex
                         // palette.
                         if(info != null && action.show)
                         {
-                            var editor = programView.CreateActionEditor(info);
+                            var editor = programView.CreateActionEditor(info, false);
                             if (editor != null)
                             {
                                 editor.transform.SetParent(rootTransform, false);

@@ -227,8 +227,7 @@ namespace ElraVex
         }
 
         /// <summary>
-        /// Sorts oldest first and keeps the first 100 entries, so later entries beyond 100 are
-        /// dropped.
+        /// Sorts oldest first and keeps the newest 100 entries.
         /// </summary>
         public void ManageEventLog()
         {
@@ -238,7 +237,7 @@ namespace ElraVex
             });
             if (this.EventLogs.Count > 100)
             {
-                this.EventLogs.RemoveRange(100, this.EventLogs.Count - 100);
+                this.EventLogs.RemoveRange(0, this.EventLogs.Count - 100);
             }
         }
 

@@ -311,14 +311,15 @@ public class TA_ProjectManager : TA_MonoBehaviourSingleton<TA_ProjectManager>
 
         CleanRecentProjectList();
         m_recentProjectList.Sort();
-        // RemoveRange starts at MAX_RECENT_ITEMS - 1, so with 10 entries it removes 2 starting at
-        // index 7, keeping indices 0 to 6 and 9, eight items in all.
+        // Sorted newest first, so the entries after the first MAX_RECENT_ITEMS are the oldest.
         if (m_recentProjectList.Count > MAX_RECENT_ITEMS)
         {
-            m_recentProjectList.RemoveRange(MAX_RECENT_ITEMS - 1, m_recentProjectList.Count - MAX_RECENT_ITEMS);
+            m_recentProjectList.RemoveRange(MAX_RECENT_ITEMS, m_recentProjectList.Count - MAX_RECENT_ITEMS);
         }
 
         string content = JsonConvert.SerializeObject(m_recentProjectList, Formatting.Indented, TA_Serialization.ConverterSettings);
+        // The user's folder does not exist yet when only the personal project was ever saved.
+        Directory.CreateDirectory(Path.GetDirectoryName(m_recentProjectFilePath));
         File.WriteAllText(m_recentProjectFilePath, content);
     }
 
@@ -509,14 +510,13 @@ public class TA_ProjectManager : TA_MonoBehaviourSingleton<TA_ProjectManager>
     }
 
     /// <summary>
-    /// Sets the loaded path before saving so later Save calls write in place, and clears undo
-    /// history because it refers to the earlier state.
+    /// Create writes the project; the loaded path is then set so later Save calls write in place,
+    /// and undo history is cleared because it refers to the earlier state.
     /// </summary>
     public void OnCreate(string path, string fileName)
     {
         currentProject.Create(path, fileName);
         TA_EditorApplication.CurrentLoadedProjectPath = currentProject.ProjectPath;
-        currentProject.Save();
         TA_EditorUndo.Purge();
     }
 

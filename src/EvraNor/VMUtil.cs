@@ -33,6 +33,31 @@ namespace EvraNor
             return ret;
         }
 
+        /// <summary>
+        /// Sets the field of the index-th field editor (fields are given editors in ForeachFields
+        /// order): a value block's text parsed as its field editor does, or a condition result.
+        /// Text that does not parse leaves the field as it is.
+        /// </summary>
+        public static void SetInputField(this AbstractAction action, int index, object value)
+        {
+            int i = 0;
+            action.ForeachFields((info, attribute) =>
+            {
+                if (i++ != index)
+                    return;
+                float f;
+                int n;
+                if (!(value is string))
+                    info.SetValue(action, value);
+                else if (info.FieldType == typeof(string))
+                    info.SetValue(action, value);
+                else if (info.FieldType == typeof(float) && float.TryParse((string)value, out f))
+                    info.SetValue(action, f);
+                else if (info.FieldType == typeof(int) && int.TryParse((string)value, out n))
+                    info.SetValue(action, n);
+            });
+        }
+
         private static void ForeachFields(Type type,Action<FieldInfo,FieldAttribute> callback)
         {
             // Fields declared on AbstractAction and its bases are never visited.

@@ -78,8 +78,8 @@ namespace solvodex
                 grip2.GetComponent<MeshRenderer>().material = axis != 0 ? material1 : material0;
             }
 
-            float lx = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_X) / 200000;
-            float ly = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_Y) / 200000;
+            float lx = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_X) / 200000f;
+            float ly = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_Y) / 200000f;
             Vector3 vec = stick.transform.localPosition;
             vec.x = lx;
             // The stick rests at x 0 and this z offset, and y is kept.
@@ -89,7 +89,7 @@ namespace solvodex
 
             // Example: a reading of 1000 adds 16, tilting the trigger from 330 to 346 degrees on
             // x.
-            float rt = Polaris.GetAxis(Polaris_Axis.Right_Controller_RT) / 1000 * 16;
+            float rt = Polaris.GetAxis(Polaris_Axis.Right_Controller_RT) / 1000f * 16;
             Vector3 angle = trigger.transform.localEulerAngles;
             angle.x = 330 + rt;
             trigger.transform.localEulerAngles = angle;

@@ -21,14 +21,21 @@ namespace Start
             Notify notify = SceneKit.Child<Notify>(canvas, "notify", false);
 
             accounts.loginPanel = SceneKit.Child(canvas, "loginPanel", false, typeof(LoginPanel));
-            SceneKit.Set(accounts.loginPanel.GetComponent<LoginPanel>(), "hideNotify", notify);
+            LoginPanel login = accounts.loginPanel.GetComponent<LoginPanel>();
+            SceneKit.Set(login, "hideNotify", notify);
+            login.usernameInputF = SceneKit.Child(accounts.loginPanel, "usernameInputF", true, typeof(Image), typeof(InputField)).GetComponent<InputField>();
+            login.passwordInputF = Password(login, "passwordInputF");
             ForgetPassword(accounts.loginPanel, notify);
 
             accounts.logoutAndUppassword = SceneKit.Child(canvas, "logoutAndUppassword", false, typeof(LogoutAndUppassword));
             LogoutAndUppassword logout = accounts.logoutAndUppassword.GetComponent<LogoutAndUppassword>();
             SceneKit.Set(logout, "hideNotify", notify);
             logout.updatePasswordPanel = SceneKit.Child(canvas, "updatePasswordPanel", false, typeof(UpdatePasswordPanel));
-            SceneKit.Set(logout.updatePasswordPanel.GetComponent<UpdatePasswordPanel>(), "hideNotify", notify);
+            UpdatePasswordPanel update = logout.updatePasswordPanel.GetComponent<UpdatePasswordPanel>();
+            SceneKit.Set(update, "hideNotify", notify);
+            update.orignalPasswordInputF = Password(update, "orignalPasswordInputF");
+            update.currentPasswordInputF = Password(update, "currentPasswordInputF");
+            update.confirmPasswordInputF = Password(update, "confirmPasswordInputF");
             logout.userInfoPanel = UserInfo(canvas);
             return accounts;
         }
@@ -42,6 +49,8 @@ namespace Start
             GameObject panel = SceneKit.Child(loginPanel, "forgetPasswordPanel", false, typeof(ForgetPasswordPanel));
             ForgetPasswordPanel forget = panel.GetComponent<ForgetPasswordPanel>();
             forget.notify = notify;
+            forget.newPasswordInputF = Password(forget, "newPasswordInputF");
+            forget.confirmPasswordInputF = Password(forget, "confirmPasswordInputF");
             forget.cancelBtn = SceneKit.Child<Button>(panel, "cancelBtn");
             forget.cancelBtn.onClick.AddPersistentListener<bool>(panel.SetActive, false);
             Button open = SceneKit.Child<Button>(loginPanel, "forgetPasswordBtn");
@@ -63,7 +72,8 @@ namespace Start
             info.m_UIButton_Province = LabelledButton(info.gameObject, "m_UIButton_Province");
             info.m_UIButton_City = LabelledButton(info.gameObject, "m_UIButton_City");
             info.m_UIButton_School = LabelledButton(info.gameObject, "m_UIButton_School");
-            info.objPanelIcon = SceneKit.Child(info.gameObject, "objPanelIcon", false);
+            // Active in the scene: the screen collects the icon slots when it wakes, then hides the picker.
+            info.objPanelIcon = SceneKit.Child(info.gameObject, "objPanelIcon", true);
             info.m_Grid_Icon = SceneKit.Child<GridLayoutGroup>(info.objPanelIcon, "m_Grid_Icon");
             for (int i = 1; i <= IconSlots; i++)
             {
@@ -73,6 +83,14 @@ namespace Start
                 icon.m_UISprite_Icon = slot.GetComponent<RawImage>();
             }
             return info;
+        }
+
+        /// <summary>A password field (its text shown as stars).</summary>
+        static InputField Password(Component owner, string name)
+        {
+            InputField field = SceneKit.Child(owner.gameObject, name, true, typeof(Image), typeof(InputField)).GetComponent<InputField>();
+            field.inputType = InputField.InputType.Password;
+            return field;
         }
 
         static Button LabelledButton(GameObject parent, string name)

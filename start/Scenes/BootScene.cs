@@ -14,7 +14,7 @@ namespace Start
         public static void Build()
         {
             var kit = new SceneKit();
-            kit.Root("TA_ProjectManager", typeof(TA_ProjectManager));
+            WorldMapScene.ProjectManager(kit);
             kit.Root("TA_LocalizationManager", typeof(TA_LocalizationManager));
             kit.Root("FadeTransition", typeof(FadeTransition));
             kit.Root("httpDataHelper", typeof(httpDataHelper));

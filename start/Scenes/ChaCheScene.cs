@@ -97,6 +97,18 @@ namespace Start
             kit.Finish();
         }
 
+        /// <summary>
+        /// The forklift model as the editor's port shows it: tagged "Chache" (TA_SceneManager gives it
+        /// DriverBehaviour), with the point its world dialog opens at.
+        /// </summary>
+        public static GameObject EditorModel()
+        {
+            GameObject model = new GameObject("Chache");
+            model.tag = "Chache";
+            SceneKit.Child(model, "ShowPoint", true).transform.localPosition = new Vector3(0, 2.5f, 0);
+            return model;
+        }
+
         /// <summary>The five boxes of a stack or of the truck's load bed, one above another.</summary>
         static void Boxes(GameObject parent)
         {

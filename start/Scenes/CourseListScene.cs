@@ -30,7 +30,7 @@ namespace Start
             view.courseListRoot = SceneKit.Child(go, "courseListRoot", true, typeof(RectTransform)).transform;
             view.textCourseItemDes = SceneKit.Child<Text>(go, "textCourseItemDes");
             view.courseItemPrefab = Resources.Load<GameObject>("CourseItem");
-            Button back = WorldMapScene.Btn(go, "BackBtn", "KEY_BACK");
+            Button back = WorldMapScene.Btn(go, "BackBtn", "KEY_HOME");
             back.onClick.AddPersistentListener(new System.Action(view.GoBack));
             kit.Finish();
         }
@@ -47,7 +47,7 @@ namespace Start
             select.onClick.AddPersistentListener(new System.Action(item.OnSelect));
             item.textCourseIndex = SceneKit.Child<Text>(go, "textCourseIndex");
             item.textCourseName = SceneKit.Child<Text>(go, "textCourseName");
-            Button enter = WorldMapScene.Btn(go, "EnterBtn", "KEY_ENTER_COURSE");
+            Button enter = WorldMapScene.Btn(go, "EnterBtn", "KEY_START");
             enter.onClick.AddPersistentListener(new System.Action(item.Enter));
             return go;
         }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -78,14 +76,28 @@ namespace Start
             UIMgr ui = canvas.AddComponent<UIMgr>();
             ui.arrUIRoot = new UINode[]
             {
-                MainMenu(canvas, game),
+                MainMenu(canvas),
                 GameInfo(canvas, mainPlayer),
                 ResultInfo(canvas),
                 GradeMenu(canvas),
                 UserInfo(canvas),
                 Node<UINode_Failure>(canvas, "Failure"),
-                Node<UINode_SuccessInfo>(canvas, "SuccessInfo"),
+                SuccessInfo(canvas),
             };
+            foreach (UINode screen in ui.arrUIRoot)
+            {
+                SceneKit.Fill(screen.gameObject, 4);
+                foreach (Button button in screen.GetComponentsInChildren<Button>(true))
+                {
+                    if (button.GetComponentInChildren<Text>(true) == null)
+                    {
+                        SceneKit.Child<Text>(button.gameObject, "Text");
+                    }
+                }
+            }
+            Layout(ui.arrUIRoot, ((UINode_MainMenu)ui.arrUIRoot[0]).objPanelCode);
+            SceneKit.Fill(player, 4);
+
             CarProgramParts.Build(kit, canvas);
             // The race's start and end run and stop the car's program.
             CarProgramManager program = Resources.FindObjectsOfTypeAll<CarProgramManager>().FirstOrDefault();
@@ -96,21 +108,31 @@ namespace Start
                 game.OverEvent = new UnityEvent();
                 game.OverEvent.AddPersistentListener(new UnityAction(program.programView.Stop));
             }
-
-            SceneKit.Fill(canvas, 4);
-            foreach (Button button in canvas.GetComponentsInChildren<Button>(true))
-            {
-                if (button.GetComponentInChildren<Text>(true) == null)
-                {
-                    SceneKit.Child<Text>(button.gameObject, "Text");
-                }
-            }
-            SceneKit.Fill(player, 4);
             foreach (MonoBehaviour behaviour in new MonoBehaviour[] { sceneMgr }.Concat(ui.arrUIRoot))
             {
                 Clips(behaviour);
             }
             kit.Finish();
+        }
+
+        /// <summary>
+        /// Gives every screen element its own place (a grid of 36-unit cells over the 1920 x 1080
+        /// canvas), as a laid-out screen has, so that pointing at one element does not also point
+        /// at others. The code panel has its own layout.
+        /// </summary>
+        static void Layout(UINode[] screens, GameObject codePanel)
+        {
+            int cell = 0;
+            foreach (RectTransform rt in screens.SelectMany(s => s.GetComponentsInChildren<RectTransform>(true)))
+            {
+                if (screens.Any(s => s.gameObject == rt.gameObject) || rt.IsChildOf(codePanel.transform))
+                {
+                    continue;
+                }
+                rt.sizeDelta = new Vector2(30f, 30f);
+                rt.position = new Vector3(18f + 36f * (cell % 53), 1062f - 36f * (cell / 53 % 30), 0f);
+                cell++;
+            }
         }
 
         static BoxCollider Box(GameObject go, Vector3 center, Vector3 size, bool trigger)
@@ -163,9 +185,14 @@ namespace Start
             }
         }
 
-        static T Node<T>(GameObject canvas, string name) where T : UINode
+        /// <summary>
+        /// A screen. The garage and the profile are open when the scene starts (the profile is
+        /// filled by the server's reply while open, and the home reply closes both); the others
+        /// are opened by the code.
+        /// </summary>
+        static T Node<T>(GameObject canvas, string name, bool active = false) where T : UINode
         {
-            T node = SceneKit.Child<T>(canvas, name, false);
+            T node = SceneKit.Child<T>(canvas, name, active);
             RectTransform rt = node.gameObject.GetComponent<RectTransform>() ?? node.gameObject.AddComponent<RectTransform>();
             rt.sizeDelta = new Vector2(1920f, 1080f);
             return node;
@@ -219,12 +246,18 @@ namespace Start
             return node;
         }
 
-        static UINode MainMenu(GameObject canvas, CGameMgr game)
+        static UINode MainMenu(GameObject canvas)
         {
-            UINode_MainMenu node = Node<UINode_MainMenu>(canvas, "MainMenu");
+            UINode_MainMenu node = Node<UINode_MainMenu>(canvas, "MainMenu", true);
             GameObject go = node.gameObject;
 
-            node.objPanelChange = SceneKit.Child(go, "objPanelChange", false, typeof(RectTransform));
+            foreach (string name in new[] { "Start", "UserInfo", "View", "Change", "Code", "QA" })
+            {
+                Button button = Button(go, "m_UIButton_" + name);
+                SceneKit.Set(node, "m_UIButton_" + name, button);
+                SceneKit.Set(node, "m_Text" + name, button.GetComponentInChildren<Text>(true));
+            }
+            node.objPanelChange = SceneKit.Child(go, "objPanelChange", true, typeof(RectTransform));
             node.m_UILabel_Title = Item<Text>(node.objPanelChange, "m_UILabel_Title");
             node.m_Grid_PartButton = Item<GridLayoutGroup>(node.objPanelChange, "m_Grid_PartButton");
             Items<UIItem_Part>(node.m_Grid_PartButton.gameObject, "Part", 3);
@@ -361,10 +394,10 @@ namespace Start
             {
                 SceneKit.Set(node, button, Button(node.objConfirmPanel, button));
             }
-            node.m_TextConfirm = node.m_ButtonConfirm.GetComponentInChildren<Text>();
-            node.m_TextCancel = node.m_ButtonCancel.GetComponentInChildren<Text>();
+            node.m_TextConfirm = node.m_ButtonConfirm.GetComponentInChildren<Text>(true);
+            node.m_TextCancel = node.m_ButtonCancel.GetComponentInChildren<Text>(true);
             node.m_ButtonPause = Button(node.gameObject, "m_ButtonPause");
-            node.m_TextPause = node.m_ButtonPause.GetComponentInChildren<Text>();
+            node.m_TextPause = node.m_ButtonPause.GetComponentInChildren<Text>(true);
             player.timerSlider = Item<Slider>(node.gameObject, "timerSlider", false);
             return node;
         }
@@ -380,20 +413,35 @@ namespace Start
             node.m_TextShare = Item<Text>(node.objWinResult, "m_TextShare");
             node.objLoseResult = SceneKit.Child(node.gameObject, "objLoseResult", false, typeof(RectTransform));
             node.m_UIButton_Change = Button(node.objLoseResult, "m_UIButton_Change");
-            node.m_TextChange = node.m_UIButton_Change.GetComponentInChildren<Text>();
+            node.m_TextChange = node.m_UIButton_Change.GetComponentInChildren<Text>(true);
             node.m_UIButton_Code = Button(node.objLoseResult, "m_UIButton_Code");
-            node.m_TextCode = node.m_UIButton_Code.GetComponentInChildren<Text>();
+            node.m_TextCode = node.m_UIButton_Code.GetComponentInChildren<Text>(true);
             node.m_ButtonConfirm = Button(node.gameObject, "m_ButtonConfirm");
-            node.m_TextConfirm = node.m_ButtonConfirm.GetComponentInChildren<Text>();
+            node.m_TextConfirm = node.m_ButtonConfirm.GetComponentInChildren<Text>(true);
             node.obj2DCode = SceneKit.Child(node.gameObject, "obj2DCode", false, typeof(RectTransform));
             node.m_Ima2DCode = Item<RawImage>(node.obj2DCode, "m_Ima2DCode");
             node.m_ButtonClose = Button(node.obj2DCode, "m_ButtonClose");
             return node;
         }
 
+        /// <summary>
+        /// The success screen; its four share buttons are hidden until Share is pressed.
+        /// </summary>
+        static UINode SuccessInfo(GameObject canvas)
+        {
+            UINode_SuccessInfo node = Node<UINode_SuccessInfo>(canvas, "SuccessInfo");
+            foreach (string name in new[] { "m_button_shareWxFriends", "m_button_shareWxSpace", "m_button_shareQqFriends", "m_button_shareQqSpace" })
+            {
+                Button button = Button(node.gameObject, name);
+                button.gameObject.SetActive(false);
+                SceneKit.Set(node, name, button);
+            }
+            return node;
+        }
+
         static UINode UserInfo(GameObject canvas)
         {
-            UINode_UserInfo node = Node<UINode_UserInfo>(canvas, "UserInfo");
+            UINode_UserInfo node = Node<UINode_UserInfo>(canvas, "UserInfo", true);
             node.objPanelChoose = SceneKit.Child(node.gameObject, "objPanelChoose", true, typeof(RectTransform));
             node.m_ViewOption = Item<ScrollRect>(node.objPanelChoose, "m_ViewOption");
             node.m_Grid_Option = Item<GridLayoutGroup>(node.m_ViewOption.gameObject, "m_Grid_Option");

@@ -57,6 +57,29 @@ namespace Start
             kit.Finish();
         }
 
+        /// <summary>
+        /// The crane model as the editor's port shows it: tagged "Tadiao" (TA_SceneManager gives it
+        /// TadiaoBehaviour), with the jib, pulley block and tensioning system that show a label on
+        /// hover and the cab that opens the game, each with its ShowPoint.
+        /// </summary>
+        public static GameObject EditorModel()
+        {
+            GameObject model = new GameObject("Tadiao");
+            model.tag = "Tadiao";
+            Part(model, "Qizhongbi", new Vector3(0, 30, 10));
+            Part(model, "Hualunzu", new Vector3(0, 28, 20));
+            Part(model, "Zhangjinxitong", new Vector3(0, 34, 0));
+            Part(model, "Jiashishi", new Vector3(0, 26, 1));
+            return model;
+        }
+
+        static void Part(GameObject model, string name, Vector3 position)
+        {
+            GameObject part = SceneKit.Child(model, name, true);
+            part.transform.localPosition = position;
+            SceneKit.Child(part, "ShowPoint", true).transform.localPosition = new Vector3(0, 1.5f, 0);
+        }
+
         static void Solid(SceneKit kit, string name, string tag, Vector3 position, Vector3 size)
         {
             GameObject go = kit.Root(name, typeof(BoxCollider));

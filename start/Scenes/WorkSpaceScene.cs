@@ -18,9 +18,9 @@ namespace Start
         public static void Build()
         {
             var kit = new SceneKit();
-            KeptManagers(kit);
-            VenueConfig(kit);
-            FteManager(kit);
+            // The kept managers (project, language, fader, venue settings, tutorial), made here
+            // when the run began at this scene.
+            WorldMapScene.AddManagers(kit);
 
             GameObject cameraGo = kit.Root("Main Camera", typeof(Camera), typeof(AudioListener), typeof(TA_SceneCamera));
             cameraGo.tag = "MainCamera";
@@ -37,11 +37,14 @@ namespace Start
             kit.Root("TA_ProgramManager", typeof(TA_ProgramManager));
             kit.Root("TA_VMUpdater", typeof(TA_VMUpdater));
             kit.Root("TA_SceneGizmo", typeof(TA_SceneGizmo));
+            // Plays the browser's sounds.
+            kit.Root("TA_AudioManager", typeof(AudioSource), typeof(TA_AudioManager));
             // The grid shown while editing.
             GameObject grid = kit.Root("GridShow");
 
             GameObject canvas = kit.Canvas("EditorUIRoot");
             TA_SceneView sceneView = SceneKit.Child(canvas, "SceneView", true, typeof(RectTransform), typeof(TA_SceneView)).GetComponent<TA_SceneView>();
+            Stretch(sceneView.gameObject, 0, 0, 1, 1);
 
             TA_UISceneManager uiScene = SceneKit.Child<TA_UISceneManager>(canvas, "UISceneManager");
             uiScene.actorRoot = SceneKit.Child(canvas, "ActorRoot", true, typeof(RectTransform)).transform;
@@ -53,6 +56,7 @@ namespace Start
             sceneManager.uiSceneManager = uiScene;
             sceneManager.snapshot = sceneManager.gameObject.AddComponent<ObjectToTexture>();
             GameObject loading = SceneKit.Child(canvas, "LoadingView", false, typeof(Image));
+            Stretch(loading, 0, 0, 1, 1);
             sceneManager.LoadingView = loading;
             sceneManager.progressBar = SceneKit.Child<Progressbar>(loading, "progressBar");
             SceneKit.Set(sceneManager, "m_worldCahcheDialog", WorldDialog(kit, "WorldChacheDialogCanvas"));
@@ -60,40 +64,29 @@ namespace Start
 
             TA_ProgramView programView = ProgramEditorParts.Build(kit, canvas);
             TA_EditorTopToolPanel top = TopToolPanel(canvas, grid, programView);
-            BottomToolPanel(canvas);
+            BottomToolPanel(kit, canvas);
 
             TA_Editor editor = kit.Root<TA_Editor>("TA_Editor");
             editor.SceneView = sceneView;
             editor.CanvasRectTrans = canvas.GetComponent<RectTransform>();
             editor.SolvodexGo = rigGo;
             SceneKit.Set(editor, "m_venuePropertyDialog", VenueDialog(canvas));
-            SceneKit.Set(editor, "m_vrExportDialog", VRExportDialog(canvas, top));
+            // The account button (the VR export's upload asks for a login) and its panels.
+            ClientLoginManager accounts = AccountPanels.Build(kit, canvas, false);
+            accounts.LogBtn = Button(top.gameObject, "LogBtn");
+            Place(accounts.LogBtn.gameObject, 1, 0.5f, -450, 0, 90, 40);
+            kit.LeaveNull(accounts, "SignUpBtn");
+            TA_VRExportDialog vrExport = VRExportDialog(canvas);
+            vrExport.loginBtn = accounts.LogBtn;
+            SceneKit.Set(editor, "m_vrExportDialog", vrExport);
             SceneKit.Set(editor, "m_courseDialog", CourseDialog(canvas));
             SceneKit.Set(editor, "m_helpPopupDialog", SceneKit.Child<TA_HelpPopupDialog>(canvas, "HelpPopupDialog", false));
             TA_HierarchyWindow hierarchy = SceneKit.Child<TA_HierarchyWindow>(canvas, "HierarchyWindow", false);
             hierarchy.Content = SceneKit.Child(hierarchy.gameObject, "Content", true).transform;
             SceneKit.Set(editor, "m_hierarchyWindow", hierarchy);
+            WorldMapScene.ModalWindow(canvas);
 
             kit.Finish();
-        }
-
-        /// <summary>
-        /// The managers that Boot keeps across scenes; a scene built directly makes them.
-        /// </summary>
-        static void KeptManagers(SceneKit kit)
-        {
-            if (Object.FindObjectOfType<TA_ProjectManager>() == null)
-            {
-                kit.Root("TA_ProjectManager", typeof(TA_ProjectManager));
-            }
-            if (Object.FindObjectOfType<TA_LocalizationManager>() == null)
-            {
-                kit.Root("TA_LocalizationManager", typeof(TA_LocalizationManager));
-            }
-            if (Object.FindObjectOfType<FadeTransition>() == null)
-            {
-                kit.Root("FadeTransition", typeof(FadeTransition));
-            }
         }
 
         /// <summary>
@@ -213,7 +206,11 @@ namespace Start
             select.scaleButton = Button(select.scaleObj, "scaleButton");
             select.rotateObj = SceneKit.Child(select.gameObject, "rotateObj", true, typeof(RectTransform));
             select.rotateToggle = Toggle(select.rotateObj, "rotateToggle", false);
+            Place(select.moveObj, 0.5f, 0.5f, -70, 0, 50, 50);
+            Place(select.scaleObj, 0.5f, 0.5f, 70, 0, 50, 50);
+            Place(select.rotateObj, 0.5f, 0.5f, 0, 70, 50, 50);
             Button script = Button(select.gameObject, "scriptButton");
+            Place(script.gameObject, 0.5f, 0.5f, 0, -70, 50, 50);
             script.onClick.AddPersistentListener(new UnityAction(select.OnClickScript));
             return select;
         }
@@ -250,15 +247,26 @@ namespace Start
             top.LockCamBtn = Button(top.gameObject, "LockCamBtn");
             SceneKit.Child<Text>(top.LockCamBtn.gameObject, "Text");
 
+            Stretch(top.gameObject, 0, 1, 1, 1);
+            top.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 60);
+            top.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -30);
+            Stretch(editorTools, 0, 0, 1, 1);
+            Stretch(runtimeTools, 0, 0, 1, 1);
+            Row(editorTools, 50, 100);
+            Row(runtimeTools, 50, 100);
+            Place(top.VRToggle.gameObject, 1, 0.5f, -350, 0, 90, 40);
+            Place(top.LockCamBtn.gameObject, 1, 0.5f, -250, 0, 90, 40);
+            Place(top.HelpBtn.gameObject, 1, 0.5f, -150, 0, 90, 40);
+            Place(top.BackBtn.gameObject, 1, 0.5f, -50, 0, 90, 40);
+
             top.hoverShowTextGameObject = SceneKit.Child(canvas, "HoverText", true, typeof(RectTransform)).GetComponent<RectTransform>();
             SceneKit.Child<Text>(top.hoverShowTextGameObject.gameObject, "Text");
             top.notify = SceneKit.Child<Notify>(canvas, "notifyTemplate", false);
-            SceneKit.Child<Text>(top.notify.gameObject, "Text");
             top.ConfirmDialogTemplate = SceneKit.Child<Dialog>(canvas, "ConfirmDialogTemplate", false);
             return top;
         }
 
-        static void BottomToolPanel(GameObject canvas)
+        static void BottomToolPanel(SceneKit kit, GameObject canvas)
         {
             TA_EditorBottomToolPanel bottom = SceneKit.Child(canvas, "BottomToolPanel", true, typeof(RectTransform), typeof(TA_EditorBottomToolPanel)).GetComponent<TA_EditorBottomToolPanel>();
             bottom.DoTween = bottom.gameObject.AddComponent<DOTweenAnimation>();
@@ -268,23 +276,30 @@ namespace Start
             bottom.AudioToggle = Toggle(bottom.gameObject, "AudioToggle", false, group);
             bottom.MineToggle = Toggle(bottom.gameObject, "MineToggle", false, group);
 
+            Stretch(bottom.gameObject, 0, 0, 1, 0);
+            bottom.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 240);
+            bottom.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 120);
+            Place(bottom.ModelToggle.gameObject, 0, 1, 50, -30, 90, 40);
+            Place(bottom.AudioToggle.gameObject, 0, 1, 50, -80, 90, 40);
+            Place(bottom.MineToggle.gameObject, 0, 1, 50, -130, 90, 40);
             GameObject panel = SceneKit.Child(bottom.gameObject, "ResourcePanel", true, typeof(RectTransform));
+            Stretch(panel, 0, 0, 1, 1);
             TA_ModelResouceView model = SceneKit.Child<TA_ModelResouceView>(panel, "ModelResView", false);
             model.SerachInputField = SceneKit.Child<InputField>(model.gameObject, "SerachInputField");
             model.CategoryCombobox = Combobox(model.gameObject);
-            model.ModelResourceTileView = TileView(model.gameObject, "ModelResourceTileView", false);
+            model.ModelResourceTileView = TileView(kit, model.gameObject, "ModelResourceTileView", false);
             bottom.ModelResViewTab = model;
 
             TA_AudioResouceView audio = SceneKit.Child<TA_AudioResouceView>(panel, "AudioResView", false);
             audio.SerachInputField = SceneKit.Child<InputField>(audio.gameObject, "SerachInputField");
             audio.CategoryCombobox = Combobox(audio.gameObject);
-            audio.AudioResourceTileView = TileView(audio.gameObject, "AudioResourceTileView", true);
+            audio.AudioResourceTileView = TileView(kit, audio.gameObject, "AudioResourceTileView", true);
             bottom.AudioResViewTab = audio;
 
             TA_MineResouceView mine = SceneKit.Child<TA_MineResouceView>(panel, "MineResView", false);
             mine.SerachInputField = SceneKit.Child<InputField>(mine.gameObject, "SerachInputField");
             mine.CategoryCombobox = Combobox(mine.gameObject);
-            mine.MineResourceTileView = TileView(mine.gameObject, "MineResourceTileView", true);
+            mine.MineResourceTileView = TileView(kit, mine.gameObject, "MineResourceTileView", true);
             bottom.MineResViewTab = mine;
         }
 
@@ -292,7 +307,9 @@ namespace Start
         {
             GameObject go = SceneKit.Child(parent, "CategoryCombobox", false, typeof(InputField), typeof(Combobox));
             Combobox combobox = go.GetComponent<Combobox>();
-            SceneKit.Set(combobox, "toggleButton", Button(go, "toggleButton"));
+            // The button and the drop-down list lie beside the input field, not inside it.
+            SceneKit.Set(combobox, "toggleButton", Button(parent, "CategoryButton"));
+            SceneKit.Set(combobox, "listView", SceneKit.Child(parent, "CategoryList", true, typeof(RectTransform), typeof(UIWidgets.ListView)).GetComponent<UIWidgets.ListView>());
             go.SetActive(true);
             return combobox;
         }
@@ -301,9 +318,11 @@ namespace Start
         /// A resource tile list: the add button first, then a tile per resource (name, thumbnail,
         /// play button for sounds).
         /// </summary>
-        static TA_ResourceTileView TileView(GameObject parent, string name, bool sounds)
+        static TA_ResourceTileView TileView(SceneKit kit, GameObject parent, string name, bool sounds)
         {
+            Stretch(parent, 0, 0, 1, 1);
             GameObject go = SceneKit.Child(parent, name, false, typeof(RectTransform));
+            Stretch(go, 0, 0, 1, 0.8f);
             TA_ResourceTileView view = go.AddComponent<TA_ResourceTileView>();
             view.ScrollRect = go.AddComponent<ScrollRect>();
             view.Container = SceneKit.Child(go, "Container", true, typeof(RectTransform)).transform;
@@ -354,9 +373,8 @@ namespace Start
             GameObject go = SceneKit.Child(parent, "SceneBgListView", false, typeof(RectTransform));
             TA_SceneChooseListView list = go.AddComponent<TA_SceneChooseListView>();
             list.Container = SceneKit.Child(go, "Container", true, typeof(RectTransform)).transform;
-            // The row template lies outside the dialog's rows, as a prefab would.
-            GameObject templates = SceneKit.Child(go, "Templates", false, typeof(RectTransform));
-            GameObject item = SceneKit.Child(templates, "SceneBgItem", true, typeof(RectTransform), typeof(Image));
+            // The row template is the container's first child; the rows follow it.
+            GameObject item = SceneKit.Child(list.Container.gameObject, "SceneBgItem", false, typeof(RectTransform), typeof(Image));
             TA_SceneChooseItemComponent component = item.AddComponent<TA_SceneChooseItemComponent>();
             component.SceneBGImg = SceneKit.Child<Image>(item, "SceneBGImg");
             component.SceneSelectBGImg = SceneKit.Child<Image>(item, "SceneSelectBGImg", false);
@@ -366,7 +384,7 @@ namespace Start
             return list;
         }
 
-        static TA_VRExportDialog VRExportDialog(GameObject canvas, TA_EditorTopToolPanel top)
+        static TA_VRExportDialog VRExportDialog(GameObject canvas)
         {
             TA_VRExportDialog dialog = SceneKit.Child<TA_VRExportDialog>(canvas, "VRExportDialog", false);
             dialog.gameObject.AddComponent<Image>();
@@ -380,10 +398,7 @@ namespace Start
             dialog.OKBtn = Button(dialog.gameObject, "OKBtn");
             Button close = Button(dialog.gameObject, "CloseBtn");
             close.onClick.AddPersistentListener(new UnityAction(dialog.OnCloseBtnClicked));
-            dialog.loginBtn = Button(dialog.gameObject, "loginBtn");
-            dialog.loginBtn.gameObject.SetActive(false);
             Notify notify = SceneKit.Child<Notify>(canvas, "exportNotifyTemplate", false);
-            SceneKit.Child<Text>(notify.gameObject, "Text");
             SceneKit.Set(dialog, "notify", notify);
             return dialog;
         }
@@ -409,6 +424,41 @@ namespace Start
             GameObject world = kit.Root(name, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
             world.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             return SceneKit.Child<Dialog>(world, "DialogTemplate", false);
+        }
+
+        /// <summary>
+        /// Places a rect at anchor (0..1 of the parent) with an offset and a size.
+        /// </summary>
+        static void Place(GameObject go, float ax, float ay, float x, float y, float w, float h)
+        {
+            RectTransform rt = go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>();
+            rt.anchorMin = new Vector2(ax, ay);
+            rt.anchorMax = new Vector2(ax, ay);
+            rt.sizeDelta = new Vector2(w, h);
+            rt.anchoredPosition = new Vector2(x, y);
+        }
+
+        /// <summary>
+        /// Stretches a rect over the part of its parent between the anchors.
+        /// </summary>
+        static void Stretch(GameObject go, float minX, float minY, float maxX, float maxY)
+        {
+            RectTransform rt = go.GetComponent<RectTransform>() ?? go.AddComponent<RectTransform>();
+            rt.anchorMin = new Vector2(minX, minY);
+            rt.anchorMax = new Vector2(maxX, maxY);
+            rt.sizeDelta = Vector2.zero;
+            rt.anchoredPosition = Vector2.zero;
+        }
+
+        /// <summary>
+        /// Lays the children out from the left edge, one after another.
+        /// </summary>
+        static void Row(GameObject parent, float from, float step)
+        {
+            for (int i = 0; i < parent.transform.childCount; i++)
+            {
+                Place(parent.transform.GetChild(i).gameObject, from < 0 ? 1 : 0, 0.5f, from + Mathf.Sign(from) * step * i, 0, step - 10, 40);
+            }
         }
 
         static Button Button(GameObject parent, string name)

@@ -1,11 +1,9 @@
-using System.Collections.Generic;
 using ElraVex;
 using ElraVex.UI;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Video;
 
 namespace Start
 {
@@ -29,8 +27,8 @@ namespace Start
         public static void Build()
         {
             var kit = new SceneKit();
-            AddManagers(kit);
             EventSystem events = kit.Root<EventSystem>("EventSystem");
+            AddManagers(kit);
             GameObject canvas = kit.Canvas("Canvas");
             TA_WorldMapMenuUIManager menu = canvas.AddComponent<TA_WorldMapMenuUIManager>();
             menu.curEventSystem = events;
@@ -92,18 +90,13 @@ namespace Start
         }
 
         /// <summary>
-        /// The managers Boot keeps across scenes, made here when the run began at this scene, and
-        /// the venue settings, which live across scenes once a scene holds them.
+        /// The managers Boot keeps across scenes, made here when the run began at this scene (the
+        /// project manager with its file and save dialogs), and those kept once a scene holds them:
+        /// the venue settings and the tutorial manager, as the WorkSpace scene makes them.
         /// </summary>
         public static void AddManagers(SceneKit kit)
         {
-            RegisterPrefabs();
-            if (Object.FindObjectOfType<TA_ProjectManager>() == null)
-            {
-                TA_ProjectManager manager = kit.Root<TA_ProjectManager>("TA_ProjectManager");
-                manager.DialogPrefab = Resources.Load<GameObject>("LoadFileDialog").GetComponent<TA_FileDialog>();
-                manager.saveDialogPrefab = Resources.Load<GameObject>("SaveDialog").GetComponent<SaveDialog>();
-            }
+            ProjectManager(kit);
             if (Object.FindObjectOfType<TA_LocalizationManager>() == null)
             {
                 kit.Root("TA_LocalizationManager", typeof(TA_LocalizationManager));
@@ -112,55 +105,23 @@ namespace Start
             {
                 kit.Root("FadeTransition", typeof(FadeTransition));
             }
-            if (Object.FindObjectOfType<TA_VenueConfig>() == null)
-            {
-                kit.Root<TA_VenueConfig>("TA_VenueConfig").VenueStaticData = VenueStaticData();
-            }
-            if (Object.FindObjectOfType<TA_FTEManager>() == null)
-            {
-                TA_FTEManager fte = kit.Root<TA_FTEManager>("TA_FTEManager");
-                fte.FTEMoviePanelPrefab = MoviePanel(fte.gameObject);
-            }
+            WorkSpaceScene.VenueConfig(kit);
+            WorkSpaceScene.FteManager(kit);
         }
 
         /// <summary>
-        /// The venues as the inspector lists them: those with a course icon go to CourseList, the
-        /// others straight to WorkSpace; each has one default background.
+        /// TA_ProjectManager as Boot holds it, with its file and save dialog prefabs, unless one is
+        /// kept from an earlier scene.
         /// </summary>
-        static List<TA_VenueStaticConfig> VenueStaticData()
+        public static void ProjectManager(SceneKit kit)
         {
-            return new List<TA_VenueStaticConfig>
+            RegisterPrefabs();
+            if (Object.FindObjectOfType<TA_ProjectManager>() == null)
             {
-                Venue(TA_Venue.Aquarium, "icon_course_aquarium", "OceanScene", 0.01f, new Vector3(0f, 5f, -20f)),
-                Venue(TA_Venue.Physics, "icon_course_physics", "PhysicsScene", 0.005f, new Vector3(0f, 8f, -25f)),
-                Venue(TA_Venue.Port, "icon_course_port", "PortScene", 0.002f, new Vector3(0f, 15f, -40f)),
-                Venue(TA_Venue.Lab, string.Empty, "LabScene", 0f, new Vector3(0f, 5f, -15f)),
-                Venue(TA_Venue.Microorganism, string.Empty, "MicroorganismScene", 0.02f, new Vector3(0f, 3f, -10f)),
-                Venue(TA_Venue.Sandbox, string.Empty, "SandboxScene", 0f, new Vector3(0f, 10f, -30f)),
-                Venue(TA_Venue.Chess, string.Empty, "ChessScene", 0f, new Vector3(0f, 12f, -12f)),
-            };
-        }
-
-        static TA_VenueStaticConfig Venue(TA_Venue venue, string courseIcon, string background, float fog, Vector3 camera)
-        {
-            return new TA_VenueStaticConfig
-            {
-                VenueType = venue,
-                courseIconList = courseIcon,
-                VenueSceneBgItemList = new List<TA_VenueSceneBgItem>
-                {
-                    new TA_VenueSceneBgItem
-                    {
-                        SceneBgId = "1",
-                        SceneBgNameKey = "KEY_BG_" + venue.ToString().ToUpperInvariant(),
-                        sceneBgThumbImgName = background.ToLowerInvariant(),
-                        SceneBgPrefabName = background,
-                        IsDefault = true,
-                        fogDensity = fog,
-                        cameraPosConfig = camera,
-                    },
-                },
-            };
+                TA_ProjectManager manager = kit.Root<TA_ProjectManager>("TA_ProjectManager");
+                manager.DialogPrefab = Resources.Load<GameObject>("LoadFileDialog").GetComponent<TA_FileDialog>();
+                manager.saveDialogPrefab = Resources.Load<GameObject>("SaveDialog").GetComponent<SaveDialog>();
+            }
         }
 
         static bool registered;
@@ -215,20 +176,6 @@ namespace Start
             dialog.SaveButton = Btn(go, "SaveButton", "KEY_SAVE");
             dialog.CancelButton = Btn(go, "CancelButton", "KEY_CANCEL");
             return go;
-        }
-
-        /// <summary>
-        /// The guide video panel: a backdrop whose first child holds MoviePlayTarget with its
-        /// JumpButton and LoadingRawImage, as TA_FTEManager looks them up.
-        /// </summary>
-        static GameObject MoviePanel(GameObject owner)
-        {
-            GameObject panel = SceneKit.Child(owner, "FTEMoviePanelPrefab", false, typeof(RectTransform), typeof(Image));
-            GameObject play = SceneKit.Child(panel, "MoviePlayP", true, typeof(RectTransform));
-            GameObject target = SceneKit.Child(play, "MoviePlayTarget", true, typeof(RectTransform), typeof(VideoPlayer), typeof(RawImage));
-            Btn(target, "JumpButton", "KEY_CLOSE");
-            SceneKit.Child(target, "LoadingRawImage", true, typeof(RawImage));
-            return panel;
         }
 
         /// <summary>
@@ -309,7 +256,7 @@ namespace Start
         /// <summary>
         /// The modal overlay: Show turns on its direct children (title and contents).
         /// </summary>
-        static void ModalWindow(GameObject canvas)
+        public static void ModalWindow(GameObject canvas)
         {
             GameObject go = SceneKit.Child(canvas, "TA_ModalWindow", true, typeof(RectTransform));
             TA_ModalWindow modal = go.AddComponent<TA_ModalWindow>();

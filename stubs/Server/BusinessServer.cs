@@ -9,6 +9,8 @@ using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace Server
@@ -44,6 +46,7 @@ namespace Server
         {
             WebApplicationBuilder builder = WebApplication.CreateBuilder();
             builder.Logging.ClearProviders();
+            builder.Services.AddSingleton<IHostLifetime, ProcessLifetime>();
             app = builder.Build();
             app.Urls.Add(url);
             app.Use(async (context, next) =>
@@ -338,6 +341,22 @@ namespace Server
                     }
                 });
             });
+        }
+
+        /// <summary>
+        /// Leaves Ctrl+C and termination to the process that runs the server (e.g. the start program).
+        /// </summary>
+        class ProcessLifetime : IHostLifetime
+        {
+            public Task WaitForStartAsync(System.Threading.CancellationToken cancellationToken)
+            {
+                return Task.CompletedTask;
+            }
+
+            public Task StopAsync(System.Threading.CancellationToken cancellationToken)
+            {
+                return Task.CompletedTask;
+            }
         }
 
         /// <summary>

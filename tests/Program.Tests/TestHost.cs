@@ -16,9 +16,28 @@ namespace Program.Tests
         static BusinessServer server;
 
         /// <summary>
-        /// A fresh server (seeded anew) that the program reaches through StreamingAssets/httpUrl.path.
+        /// The program's JSON settings collect converters from every loaded assembly; the test
+        /// runner's own (which the program never loads) are left out.
         /// </summary>
-        public static BusinessServer StartServer()
+        static TestHost()
+        {
+            Host.Init();
+            var converters = RenviLia.JsonNetUtility.defaultSettings.Converters;
+            for (int i = converters.Count - 1; i >= 0; i--)
+            {
+                string assembly = converters[i].GetType().Assembly.GetName().Name;
+                if (assembly.StartsWith("Microsoft.") || assembly.StartsWith("xunit"))
+                {
+                    converters.RemoveAt(i);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A fresh server (seeded anew, from seedPath when given) that the program reaches through
+        /// StreamingAssets/httpUrl.path.
+        /// </summary>
+        public static BusinessServer StartServer(string seedPath = null)
         {
             StopServer();
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -26,7 +45,7 @@ namespace Program.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             string url = "http://127.0.0.1:" + port;
-            server = new BusinessServer(Path.Combine(AppContext.BaseDirectory, "seed.json"), Path.Combine(NewFolder(), "uploads"));
+            server = new BusinessServer(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"), Path.Combine(NewFolder(), "uploads"));
             server.StartAsync(url).GetAwaiter().GetResult();
             File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "httpUrl.path"), "1\n" + url + "\n");
             return server;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ElraVex;
 using EvraNor;
 using EvraNor.VMAction;
@@ -17,9 +18,7 @@ namespace Program.Tests
         /// </summary>
         static TA_Actor Setup(string actorName)
         {
-            Host.Init();
-            // The test runner's own converters are loaded here too (Unity has none of them).
-            ((System.Collections.Generic.List<Newtonsoft.Json.JsonConverter>)RenviLia.JsonNetUtility.defaultSettings.Converters).RemoveAll(c => c.GetType().Assembly.GetName().Name.StartsWith("Microsoft."));
+            TestHost.FreshData();
             EngineLoop.Reset();
             TA_EditorApplication.CurrentVenueName = string.Empty;
             new GameObject("SceneManager").AddComponent<TA_SceneManager>().enabled = false;
@@ -50,5 +49,203 @@ namespace Program.Tests
             VM.instance.Stop();
             Assert.Equal(Vector3.zero, actor.transform.position);
         }
-    }
+    
+        /// <summary>
+        /// WorkSpace in the venue with one model dropped into the scene, which selects it and
+        /// opens its program.
+        /// </summary>
+        static string Open(string venue, params string[] commands)
+        {
+            TestHost.FreshData();
+            TA_EditorApplication.CurrentVenueName = venue;
+            TA_EditorApplication.VenueCameraPosition = new Vector3(0, 5, -10);
+            TestHost.Run("WorkSpace", "wait 1", "click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1");
+            return TestHost.Execute(commands);
+        }
+
+        static string Program(string actor)
+        {
+            var found = VM.instance.actorList.Find(a => a.name == actor);
+            string json = Serializer.Serialize(VM.instance.GetEnv(found).actions);
+            return System.Text.RegularExpressions.Regex.Replace(json, ",\"(v|vindex|cdv|cdvIndex|pos_x|pos_y)\":[^,}\\]]*|,\"c\":null", "");
+        }
+
+        [Fact]
+        public void PaletteListsEachCategorysBlocksByName()
+        {
+            string motion = Open("Aquarium", "click Tab_Motion", "show");
+            Assert.Contains("Tab_Motion [toggle on]", motion);
+            Assert.Contains("Label \"Motion\"", motion);
+            Assert.Contains("nameText \"Move\"", motion);
+            Assert.Contains("nameText \"Circle around Y\"", motion);
+            Assert.DoesNotContain("Tab_Sensing", motion);
+
+            string events = TestHost.Execute("click Tab_Event", "show");
+            Assert.Contains("nameText \"When start\"", events);
+            Assert.DoesNotContain("nameText \"Move\"", events);
+        }
+
+        [Fact]
+        public void ProgramIsBuiltByDraggingTypingChoosingMovingDeletingFoldingAndCopying()
+        {
+            Open("Aquarium",
+                "click Tab_Event", "drag Blocks/WhenStart Area1",
+                "click Tab_Variable", "drag Blocks/CreatVariableAction Content/WhenStart/In",
+                "type subActionPanel/CreatVariableAction/parameterPanel/Variable(Clone)/variableBox score",
+                "drag Blocks/SetVariableToAction subActionPanel/CreatVariableAction/After",
+                "type subActionPanel/SetVariableToAction/parameterPanel/Variable(Clone)/variableBox score",
+                "type subActionPanel/SetVariableToAction/parameterPanel/Input(Clone)/field 7",
+                "click Tab_Event", "drag Blocks/SendMessageAction subActionPanel/SetVariableToAction/After",
+                "type subActionPanel/SendMessageAction/parameterPanel/Message(Clone)/box go",
+                "drag Blocks/CheckKeyPressedAction Area2",
+                "type Content/CheckKeyPressedAction/parameterPanel/List(Clone)/box Space");
+            Assert.Equal("{\"t\":\"\",\"f\":{},\"c\":[{\"t\":\"WhenStart\",\"f\":{},\"c\":["
+                + "{\"t\":\"CreatVariableAction\",\"f\":{\"variableIndex\":0}},"
+                + "{\"t\":\"SetVariableToAction\",\"f\":{\"variableIndex\":0,\"variableTargetValue\":7.0}},"
+                + "{\"t\":\"SendMessageAction\",\"f\":{\"messageIndex\":0}}]},"
+                + "{\"t\":\"CheckKeyPressedAction\",\"f\":{\"keyCode\":\"Space\"},\"c\":[]}]}", Program("Fish"));
+            Assert.Equal("score", VM.instance.variableList.Cast<System.Collections.DictionaryEntry>().Single().Key);
+            Assert.Equal(new[] { "go" }, VM.instance.messageList);
+
+            string folded = TestHost.Execute(
+                "click subActionPanel/SendMessageAction/MenuBtn", "click subActionPanel/SendMessageAction/menu/Up",
+                "click subActionPanel/CreatVariableAction/MenuBtn", "click subActionPanel/CreatVariableAction/menu/Delete",
+                "click Content/WhenStart/MenuBtn", "click Content/WhenStart/menu/Fold", "show");
+            string fish = Program("Fish");
+            Assert.Contains("\"c\":[{\"t\":\"SendMessageAction\",\"f\":{\"messageIndex\":0}},{\"t\":\"SetVariableToAction\"", fish);
+            Assert.DoesNotContain("CreatVariableAction", fish);
+            Assert.DoesNotContain("subActionPanel", folded.Substring(folded.IndexOf("Content")));
+
+            TestHost.Execute("hold LeftControl", "key C", "release LeftControl",
+                "drag ModelResourceTileView/Container/DefaultItem_1 SceneView", "wait 1",
+                "hold LeftControl", "key V", "release LeftControl");
+            Assert.Equal(fish, Program("Turtle"));
+        }
+
+        static readonly string[] MoveForVariable =
+        {
+            "click Tab_Event", "drag Blocks/WhenStart Area1",
+            "click Tab_Variable", "drag Blocks/CreatVariableAction Content/WhenStart/In",
+            "type subActionPanel/CreatVariableAction/parameterPanel/Variable(Clone)/variableBox t",
+            "drag Blocks/SetVariableToAction subActionPanel/CreatVariableAction/After",
+            "type subActionPanel/SetVariableToAction/parameterPanel/Variable(Clone)/variableBox t",
+            "type subActionPanel/SetVariableToAction/parameterPanel/Input(Clone)/field 1.5",
+            "click Tab_Motion", "drag Blocks/MoveAction subActionPanel/SetVariableToAction/After",
+            "type subActionPanel/MoveAction/parameterPanel/Vector(Clone)/z 2",
+            "click Tab_Variable", "drag Blocks/SingleVariableAction subActionPanel/MoveAction/parameterPanel/Input(Clone)/Slot",
+        };
+
+        static float Z(string actor)
+        {
+            return VM.instance.actorList.Find(a => a.name == actor).transform.position.z;
+        }
+
+        [Fact]
+        public void EditorBuiltProgramPlaysStopsAndComesBackFromTheSavedScene()
+        {
+            string data = TestHost.FreshData();
+            TA_EditorApplication.CurrentVenueName = "Aquarium";
+            TA_EditorApplication.VenueCameraPosition = new Vector3(0, 5, -10);
+            TestHost.Run("WorkSpace", "wait 1");
+            UnityEngine.Object.FindObjectOfType<ClientLoginManager>().LoginData(new CheckLoginJsonClass { s = 200, data = new CheckLoginDataJsonClass { id = 1001 } });
+            string dir = System.IO.Path.Combine(data, "p1");
+            TA_ProjectManager.Instance.OnCreate(dir, "p1");
+            TestHost.Execute("click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1");
+            TestHost.Execute(MoveForVariable);
+            TestHost.Execute("click SaveBtn");
+            string saved = Program("Fish");
+            float start = Z("Fish");
+
+            // Move for (t) with t set to 1.5 just before: 2 units a second for 1.5 s.
+            TestHost.Execute("click ProgramPlayAll", "wait 2");
+            Assert.InRange(Z("Fish") - start, 2.95f, 3.1f);
+            TestHost.Execute("click ProgramStop");
+            Assert.Equal(start, Z("Fish"));
+
+            // Opened again as the world map opens a project; nothing is selected, so no editor
+            // shows the loaded program while it plays.
+            TA_ProjectManager.Instance.currentProject = TA_ProjectItem.LoadFromFile(dir);
+            TA_EditorApplication.CurrentLoadedProjectPath = dir;
+            FadeTransition.instance.transitionScene("WorkSpace");
+            TestHost.Execute("wait 2");
+            Assert.Equal(saved, Program("Fish"));
+            TestHost.Execute("click PlayBtn", "wait 2");
+            Assert.InRange(Z("Fish") - start, 2.95f, 3.1f);
+        }
+
+        /// <summary>
+        /// A logged-in user's new project, so that SaveBtn writes the scene.
+        /// </summary>
+        static string NewProject(string venue)
+        {
+            string data = TestHost.FreshData();
+            TA_EditorApplication.CurrentVenueName = venue;
+            TA_EditorApplication.VenueCameraPosition = new Vector3(0, 5, -10);
+            TestHost.Run("WorkSpace", "wait 1");
+            UnityEngine.Object.FindObjectOfType<ClientLoginManager>().LoginData(new CheckLoginJsonClass { s = 200, data = new CheckLoginDataJsonClass { id = 1001 } });
+            string dir = System.IO.Path.Combine(data, "p1");
+            TA_ProjectManager.Instance.OnCreate(dir, "p1");
+            return dir;
+        }
+
+        static void Reopen(string dir)
+        {
+            TA_ProjectManager.Instance.currentProject = TA_ProjectItem.LoadFromFile(dir);
+            TA_EditorApplication.CurrentLoadedProjectPath = dir;
+            FadeTransition.instance.transitionScene("WorkSpace");
+            TestHost.Execute("wait 2");
+        }
+
+        static TA_Actor Actor(string name)
+        {
+            return (TA_Actor)VM.instance.actorList.Find(a => a.name == name);
+        }
+
+        static void SetProgram(string actor, string scripts)
+        {
+            VM.instance.GetEnv(Actor(actor)).actions = Serializer.Deserialize("{\"t\":\"\",\"c\":[" + scripts.Replace('\'', '"') + "]}", Actor(actor));
+        }
+
+        [Fact]
+        public void SavedProgramsRunMessagesVariablesLoopsWaitsKeysClicksLooksAndClones()
+        {
+            string dir = NewProject("Aquarium");
+            TestHost.Execute("click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1",
+                "drag ModelResourceTileView/Container/DefaultItem_1 SceneView", "wait 1");
+            VM.instance.variableList.Add("n", 0f);
+            VM.instance.messageList.Add("go");
+            SetProgram("Fish",
+                "{'t':'WhenStart','c':[{'t':'LoopByTimesAction','f':{'times':3},'c':[{'t':'SetVariableByAction','f':{'variableIndex':0,'variableByValue':2}}]},"
+                + "{'t':'WaitAction','f':{'duration':0.5},'c':[]},{'t':'SendMessageAction','f':{'messageIndex':0}}]},"
+                + "{'t':'CheckVariableCompareAction','f':{'variableIndex':0,'compareKeyIndex':2,'compareValue':6},'c':[{'t':'SayAction','f':{'text':'six','duration':9}}]},"
+                + "{'t':'CheckKeyPressedAction','f':{'keyCode':'Space'},'c':[{'t':'EnlargeAction','f':{'percent':200}}]},"
+                + "{'t':'CheckClickAction','c':[{'t':'VisibleAction','f':{'visible':false}}]}");
+            SetProgram("Turtle", "{'t':'ReceiveMessageAction','f':{'messageIndex':0},'c':[{'t':'ThinkAction','f':{'text':'hm','duration':9}},{'t':'CloneAction'}]}");
+            string fish = Program("Fish");
+            string turtle = Program("Turtle");
+            TestHost.Execute("click SaveBtn");
+
+            Reopen(dir);
+            Assert.Equal(fish, Program("Fish"));
+            Assert.Equal(turtle, Program("Turtle"));
+            string screen = TestHost.Execute("click PlayBtn", "wait 0.2", "show");
+            Assert.DoesNotContain("\"six\"", screen);
+            screen = TestHost.Execute("wait 1", "show");
+            Assert.Equal(6f, Convert.ToSingle(VM.instance.variableList["n"]));
+            Assert.Contains("\"six\"", screen);
+            Assert.Contains("\"hm\"", screen);
+            Assert.Single(TA_SceneManager.Instance.clonedGos);
+            Assert.Equal(3, VM.instance.actorList.Count);
+
+            TestHost.Execute("key Space", "click SceneNodeGraphRoot/Fish");
+            Assert.Equal(new Vector3(2, 2, 2), Actor("Fish").transform.localScale);
+            Assert.False(Actor("Fish").gameObject.activeSelf);
+
+            TestHost.Execute("click StopBtn");
+            Assert.Equal(Vector3.one, Actor("Fish").transform.localScale);
+            Assert.True(Actor("Fish").gameObject.activeSelf);
+            Assert.Empty(TA_SceneManager.Instance.clonedGos);
+            Assert.Equal(2, VM.instance.actorList.Count);
+        }
+}
 }

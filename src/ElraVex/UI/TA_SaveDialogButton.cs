@@ -35,6 +35,8 @@ namespace ElraVex.UI
                 // A drive root such as "C:\" has no last part, so it shows whole.
                 string name = Path.GetFileName(path.TrimEnd('/', '\\'));
                 Label.text = string.IsNullOrEmpty(name) ? path : name;
+                // The row is named after what it shows, so it can be picked by name.
+                gameObject.name = Label.text;
             }
             if (Icon != null)
             {

@@ -61,10 +61,12 @@ namespace EvraNor.VMAction
             // OnEnter runs.
             for (int i = 0; i < fieldActions.Count; ++i)
             {
+                fieldActions[i].host = this;
                 fieldActions[i].Enter();
             }
             for (int i = 0; i < conditionActions.Count; ++i)
             {
+                conditionActions[i].host = this;
                 conditionActions[i].Enter();
             }
 

@@ -37,10 +37,20 @@ namespace EvraNor.VMAction
         /// </summary>
         public virtual bool GetCompareResult() { return false; }
 
+        /// <summary>
+        /// The block whose condition slot this one fills; set when that block enters.
+        /// </summary>
+        public AbstractAction host;
+
+        /// <summary>
+        /// As for value blocks: the slot's editor takes the result, else the host's field does.
+        /// </summary>
         public void onChangeConditionValue()
         {
             if (onConditionVariableChanged != null)
                 onConditionVariableChanged.Invoke();
+            else if (host != null)
+                host.SetInputField(conditionIndex, new VMEditor.ConditionVariableReceive { lastBool = GetCompareResult() });
         }
     }
 }

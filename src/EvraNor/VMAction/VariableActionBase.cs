@@ -27,10 +27,21 @@ namespace EvraNor.VMAction
         }
         public virtual string GetVariableValue() { return String.Empty; }
 
+        /// <summary>
+        /// The block whose input this one fills; set when that block enters.
+        /// </summary>
+        public AbstractAction host;
+
+        /// <summary>
+        /// The field editor showing the input takes the value; with none (a loaded or cloned
+        /// program, or one of an actor not selected) it goes straight into the host's field.
+        /// </summary>
         public void onChangeValue()
         {
             if (onVariableChanged != null)
                 onVariableChanged.Invoke();
+            else if (host != null)
+                host.SetInputField(inputFieldIndex, GetVariableValue());
         }
 
 

@@ -49,26 +49,58 @@ namespace solvodex
         public bool recentering;
         public bool recentered;
         public bool headsetRecenterRequested;
+
+        internal SolvodexDaydreamControllerState Copy()
+        {
+            return (SolvodexDaydreamControllerState)MemberwiseClone();
+        }
     }
 
-    public static class SolvodexDaydreamController
+    /// <summary>
+    /// The Daydream controller peripheral: it opens the device through the project's
+    /// SolvodexDaydreamControllerProvider when it wakes and reads the controller state through it at
+    /// every peripheral update (SolvodexCameraRig drives the updates).
+    /// </summary>
+    public class SolvodexDaydreamController : BasePeripheral
     {
-        /// <summary>
-        /// The simulated controller's orientation in Unity's frame (the same conversion as the
-        /// project's SolvodexDaydreamControllerProvider: conjugate, then z negated); identity
-        /// when no controller is connected.
-        /// </summary>
+        private static SolvodexDaydreamControllerState state = new SolvodexDaydreamControllerState();
+        private static SolvodexDaydreamControllerState lastState = new SolvodexDaydreamControllerState();
+        private object provider;
+
+        static SolvodexDaydreamController()
+        {
+            EngineLoop.Resetting += () =>
+            {
+                state = new SolvodexDaydreamControllerState();
+                lastState = new SolvodexDaydreamControllerState();
+            };
+        }
+
+        /// <summary>The controller's orientation of the last read; identity before any.</summary>
         public static Quaternion Orientation
         {
-            get
-            {
-                if (!SolvodexPeripheral.Connected)
-                {
-                    return new Quaternion(0f, 0f, 0f, 1f);
-                }
-                Quaternion q = SolvodexPeripheral.Orientation;
-                return new Quaternion(-q.x, -q.y, q.z, q.w);
-            }
+            get { return state.orientation; }
+        }
+
+        private void Awake()
+        {
+            provider = ProjectCode.Create("solvodex.SolvodexDaydreamControllerProvider");
+        }
+
+        public override void DpnpUpdate()
+        {
+            lastState = state.Copy();
+            ProjectCode.Call(provider, "ReadState", state, lastState);
+        }
+
+        public override void DpnpPause()
+        {
+            ProjectCode.Call(provider, "OnPause");
+        }
+
+        public override void DpnpResume()
+        {
+            ProjectCode.Call(provider, "OnResume");
         }
     }
 }

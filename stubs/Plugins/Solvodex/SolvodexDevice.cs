@@ -3,7 +3,10 @@ using UnityEngine;
 
 namespace solvodex
 {
-    /// <summary>The headset: display modes only, no rendering here.</summary>
+    /// <summary>
+    /// The headset: display modes only, no rendering here. Waking it configures the engine for
+    /// the device (the project's ConfigEngine.Init).
+    /// </summary>
     public class SolvodexDevice : MonoBehaviour
     {
         public static SolvodexDevice _instance;
@@ -14,6 +17,7 @@ namespace solvodex
         private void Awake()
         {
             _instance = this;
+            ProjectCode.CallStatic("solvodex.ConfigEngine", "Init");
         }
 
         private void OnDestroy()
@@ -47,11 +51,21 @@ namespace solvodex
 
     /// <summary>
     /// The VR camera rig. _left_transform is the left eye: a child "LeftEye" is made in Awake
-    /// when none is set, so it follows the rig's pose.
+    /// when none is set, so it follows the rig's pose. Each frame it updates the registered
+    /// peripherals (the project's SolvodexPeripheralManager), until End shuts the library down;
+    /// enabling a rig starts it again.
     /// </summary>
     public class SolvodexCameraRig : MonoBehaviour
     {
         public Transform _left_transform;
+
+        /// <summary>True after End, until a rig is enabled again.</summary>
+        public static bool Ended { get; private set; }
+
+        static SolvodexCameraRig()
+        {
+            EngineLoop.Resetting += () => Ended = false;
+        }
 
         private void Awake()
         {
@@ -62,10 +76,32 @@ namespace solvodex
             }
         }
 
-        /// <summary>Shuts the device library down; nothing is running here, so it only logs.</summary>
+        private void OnEnable()
+        {
+            if (Ended)
+            {
+                Ended = false;
+                ProjectCode.CallStatic("solvodex.SolvodexPeripheralManager", "PeripheralsResume");
+            }
+        }
+
+        private void Update()
+        {
+            if (!Ended)
+            {
+                ProjectCode.CallStatic("solvodex.SolvodexPeripheralManager", "PeripheralsUpdate");
+            }
+        }
+
+        /// <summary>Shuts the device library down: the peripherals are paused and no longer updated.</summary>
         public static void End()
         {
             Debug.Log("SolvodexCameraRig: End");
+            if (!Ended)
+            {
+                Ended = true;
+                ProjectCode.CallStatic("solvodex.SolvodexPeripheralManager", "PeripheralsPause");
+            }
         }
     }
 

@@ -1,5 +1,7 @@
 // Stand-in for the solvodex VR library's managers and native configuration (device library not available here).
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace solvodex
@@ -27,9 +29,27 @@ namespace solvodex
         }
     }
 
-    /// <summary>A peripheral driven by SolvodexPeripheralManager.</summary>
+    /// <summary>
+    /// A peripheral driven by SolvodexPeripheralManager: registered there while enabled.
+    /// </summary>
     public abstract class BasePeripheral : MonoBehaviour
     {
+        static BasePeripheral()
+        {
+            // An engine reset (between tests) drops the peripherals of the old scenes.
+            EngineLoop.Resetting += () => ((System.Collections.IList)ProjectCode.CallStatic("solvodex.SolvodexPeripheralManager", "GetPeripherals")).Clear();
+        }
+
+        protected virtual void OnEnable()
+        {
+            ProjectCode.CallStatic("solvodex.SolvodexPeripheralManager", "AddPeripheral", this);
+        }
+
+        protected virtual void OnDisable()
+        {
+            ProjectCode.CallStatic("solvodex.SolvodexPeripheralManager", "RemovePeripherals", this);
+        }
+
         public abstract void DpnpUpdate();
 
         public abstract void DpnpPause();
@@ -45,6 +65,36 @@ namespace solvodex
         public static void OnPointerCreated(MonoBehaviour createdPointer)
         {
             Pointer = createdPointer;
+        }
+    }
+
+    /// <summary>
+    /// The library's sources that the project holds (peripheral manager, controller provider,
+    /// ConfigEngine) are compiled into the project's assembly, which this one cannot reference;
+    /// they are reached by name, as one assembly would call them in Unity.
+    /// </summary>
+    internal static class ProjectCode
+    {
+        const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        internal static Type Find(string fullName)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).First(t => t != null);
+        }
+
+        internal static object CallStatic(string typeName, string method, params object[] args)
+        {
+            return Find(typeName).GetMethod(method, All).Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
+        }
+
+        internal static object Create(string typeName)
+        {
+            return Activator.CreateInstance(Find(typeName), true);
+        }
+
+        internal static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, All).Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 }
