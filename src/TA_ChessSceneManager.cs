@@ -10,7 +10,7 @@ using UnityEngine.PostProcessing;
 public class TA_ChessSceneManager : TA_MonoBehaviourSingleton<TA_ChessSceneManager>
 {
     //棋盘字母
-    private List<string> letter = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H", "I" };
+    private List<string> letter = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H" };
     public List<string> Letter
     {
         get

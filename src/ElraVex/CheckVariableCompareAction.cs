@@ -64,7 +64,7 @@ namespace ElraVex
 		protected override bool OnUpdate ()
 		{
 			// variableIndex must be within variableList.
-			currentVariableValue = (float)VM.instance.variableList [variableIndex];
+			currentVariableValue = System.Convert.ToSingle (VM.instance.variableList [variableIndex]);
 			// Index order is 0 >, 1 >=, 2 ==, 3 <, 4 <=, matching VariableCompreKeyList. Any other
 			// index never passes. Case 2 compares floats exactly, so 0.1+0.2 does not equal 0.3.
 			switch (compareKeyIndex) {

@@ -9,7 +9,8 @@ using UnityEngine;
 namespace ElraVex
 {
     /// <summary>
-    /// Fires as soon as the run starts.
+    /// Fires as soon as the run starts, in the original actor only: a clone starts its own
+    /// scripts with WhenStartAsCloneAction.
     /// </summary>
     public class WhenStart : TA_ActioRootCheckBase
     {
@@ -21,7 +22,7 @@ namespace ElraVex
         protected override void OnEnter()
         {
             base.OnEnter();
-            isChecked = true;
+            isChecked = !owner.is_Cloned;
         }
     }
 }

@@ -29,6 +29,8 @@ namespace Start
 
         public static TA_ProgramView Build(SceneKit kit, GameObject canvas, string[] tabs)
         {
+            // The frame a chess cell shows when lit (cells, pieces and chess blocks live in this scene).
+            Resources.RegisterPrefab("HighlightFrame", () => new GameObject("HighlightFrame"));
             GameObject root = Ui(canvas, "ProgramView", 420, 0, 1060, 1000, typeof(TA_ProgramView));
             TA_ProgramView view = root.GetComponent<TA_ProgramView>();
 
@@ -43,8 +45,8 @@ namespace Start
             view.conditionVariableTemplate = Block(kit, templates, "ConditionEditor", fields, false, true);
             kit.LeaveNull(view.actionRootEditorTemplate, "nameBackground");
 
+            // Shown in the scene; TA_SceneManager hides it once the venue has loaded.
             view.view = Ui(root, "view", 0, 0, 1060, 1000);
-            view.view.SetActive(false);
 
             // The palette: one toggle a category, the chosen category's blocks below.
             GameObject palette = Ui(view.view, "Palette", -400, 0, 260, 1000, typeof(TA_ProgramGroup));

@@ -31,6 +31,17 @@ namespace Start
             GameObject rigGo = SceneKit.Child(vr, "SolvodexCameraRig", false, typeof(solvodex.SolvodexCameraRig));
             solvodex.SolvodexCameraRig rig = rigGo.GetComponent<solvodex.SolvodexCameraRig>();
             rig._left_transform = SceneKit.Child(rigGo, "LeftEye", true).transform;
+            rigGo.AddComponent<solvodex.SolvodexDevice>();
+            rigGo.AddComponent<TestFunctions>().necks = new[] { rigGo };
+            SceneKit.Child(rigGo, "DaydreamController", true, typeof(solvodex.SolvodexDaydreamController), typeof(SolvodexDaydreamTest));
+            foreach (System.Type model in new[] { typeof(solvodex.SolvodexLeftControllerModel), typeof(solvodex.SolvodexRightControllerModel) })
+            {
+                GameObject controller = SceneKit.Child(rigGo, model.Name, true, model);
+                foreach (string part in new[] { "grip1", "grip2", "stick", "sys_menu", "trigger", "XA", "YB" })
+                {
+                    SceneKit.Child(controller, part, true, typeof(MeshRenderer));
+                }
+            }
             VRManager vrManager = SceneKit.Child<VRManager>(vr, "VRManager");
             vrManager.m_SolvodexCameraRig = rig;
 
@@ -80,6 +91,9 @@ namespace Start
             vrExport.loginBtn = accounts.LogBtn;
             SceneKit.Set(editor, "m_vrExportDialog", vrExport);
             SceneKit.Set(editor, "m_courseDialog", CourseDialog(canvas));
+            TA_SceneChooserDialog chooser = SceneKit.Child<TA_SceneChooserDialog>(canvas, "SceneChooserDialog", false);
+            chooser.CloseBtn = Button(chooser.gameObject, "CloseBtn");
+            chooser.SceneBgListView = ChooseList(chooser.gameObject);
             SceneKit.Set(editor, "m_helpPopupDialog", SceneKit.Child<TA_HelpPopupDialog>(canvas, "HelpPopupDialog", false));
             TA_HierarchyWindow hierarchy = SceneKit.Child<TA_HierarchyWindow>(canvas, "HierarchyWindow", false);
             hierarchy.Content = SceneKit.Child(hierarchy.gameObject, "Content", true).transform;

@@ -16,10 +16,6 @@ namespace Program.Tests
     {
         static string Open(string venue, params string[] commands)
         {
-            Host.Init();
-            // The test host's own JSON converters are not the program's (JsonNetUtility collects every loaded one).
-            ((System.Collections.Generic.List<Newtonsoft.Json.JsonConverter>)RenviLia.JsonNetUtility.defaultSettings.Converters)
-                .RemoveAll(c => c.GetType().Assembly.GetName().Name.StartsWith("Microsoft."));
             TA_EditorApplication.CurrentVenueName = venue;
             TA_EditorApplication.VenueCameraPosition = new Vector3(0, 5, -10);
             TA_EditorApplication.m_currentCourseItem = new CourseItemJsonData();
@@ -36,6 +32,17 @@ namespace Program.Tests
             string dir = Path.Combine(data, "p1");
             TA_ProjectManager.Instance.OnCreate(dir, "p1");
             return dir;
+        }
+
+        /// <summary>
+        /// The project opened again from its folder, as the world map opens one, and the venue entered again.
+        /// </summary>
+        static string Reopen(string dir, params string[] commands)
+        {
+            TA_ProjectManager.Instance.currentProject = TA_ProjectItem.LoadFromFile(dir);
+            TA_EditorApplication.CurrentLoadedProjectPath = dir;
+            FadeTransition.instance.transitionScene("WorkSpace");
+            return TestHost.Execute(new[] { "wait 2" }.Concat(commands).ToArray());
         }
 
         static Transform Actor(string name)
@@ -62,11 +69,7 @@ namespace Program.Tests
             TestHost.Execute("click ModelToggle", "wait 1", DragTurtle, "wait 1", "click MoveToggle", "drag moveObj/moveButton ModelToggle", "click SaveBtn");
             Vector3 moved = Actor("Turtle").position;
 
-            // Opened again from its folder, as the world map opens a project, and the venue entered again.
-            TA_ProjectManager.Instance.currentProject = TA_ProjectItem.LoadFromFile(dir);
-            TA_EditorApplication.CurrentLoadedProjectPath = dir;
-            FadeTransition.instance.transitionScene("WorkSpace");
-            TestHost.Execute("wait 2");
+            Reopen(dir);
 
             Assert.Equal("oceanscene(Clone)", TA_SceneManager.Instance.SceneBgGO.name);
             Assert.NotEqual(Vector3.zero, moved);
@@ -279,7 +282,7 @@ namespace Program.Tests
             string data = TestHost.FreshData();
             Open("Aquarium", "wait 1");
             string screen = TestHost.Execute("click VenueBtn", "show");
-            Assert.Contains("SceneBgNameText", screen);
+            Assert.Contains("SceneBgNameText \"Ocean\"", screen);
             Assert.Contains("SceneBGName \"Coral reef\"", screen);
 
             TestHost.Execute("click CanMoveToggle", "type SpeedSpinner 30");
@@ -331,7 +334,6 @@ namespace Program.Tests
         public void C11_CourseVideoPanelOpensAndClosingMarksTheStepDone()
         {
             TestHost.FreshData();
-            Host.Init();
             Open("Aquarium");
             TA_EditorApplication.m_currentCourseItem = new CourseItemJsonData { name = "KEY_COURSE_AQUARIUM", index = 1, resURL = "http://videos.example/course1.mp4" };
             FadeTransition.instance.transitionScene("WorkSpace");
@@ -380,13 +382,11 @@ namespace Program.Tests
             Assert.DoesNotContain("Turtle", File.ReadAllText(Path.Combine(dir, "Scene", "Aquarium.tascene")));
 
             // Reopened on its second background, the dialog marks that row (its rows exist before one is marked).
-            TA_ProjectManager.Instance.currentProject = TA_ProjectItem.LoadFromFile(dir);
-            FadeTransition.instance.transitionScene("WorkSpace");
-            string screen = TestHost.Execute("wait 2", "click VenueBtn", "show");
+            string screen = Reopen(dir, "click VenueBtn", "show");
             Assert.Equal("coralreef(Clone)", TA_SceneManager.Instance.SceneBgGO.name);
             Assert.True(Host.Find("Container/SceneBgItem_1/SceneSelectBGImg").activeSelf);
             Assert.False(Host.Find("Container/SceneBgItem_0").transform.Find("SceneSelectBGImg").gameObject.activeSelf);
-            Assert.Contains("SceneBGName \"Ocean\"", screen.Replace("@KEY_BG_AQUARIUM", "Ocean"));
+            Assert.Contains("SceneBGName \"Ocean\"", screen);
         }
     }
 }

@@ -146,19 +146,7 @@ namespace Program.Tests
             TestHost.Run("WorkSpace");
             SolvodexPeripheral.Connected = true;
             GameObject rig = TA_Editor.Instance.SolvodexGo;
-            rig.AddComponent<SolvodexDevice>();
-            rig.AddComponent<TestFunctions>().necks = new[] { rig };
-            GameObject daydream = SceneKit.Child(rig, "DaydreamController", true, typeof(SolvodexDaydreamController), typeof(SolvodexDaydreamTest));
-            SceneKit.Child(daydream, "Pointer", true, typeof(Pointer));
-            foreach (Type model in new[] { typeof(SolvodexLeftControllerModel), typeof(SolvodexRightControllerModel) })
-            {
-                GameObject controller = SceneKit.Child(rig, model.Name, true, model);
-                foreach (string part in new[] { "grip1", "grip2", "stick", "sys_menu", "trigger", "XA", "YB" })
-                {
-                    SceneKit.Child(controller, part, true, typeof(MeshRenderer));
-                }
-            }
-            SceneKit.Fill(rig, 1);
+            SceneKit.Child(rig.transform.Find("DaydreamController").gameObject, "Pointer", true, typeof(Pointer));
             return rig;
         }
 

@@ -13,7 +13,10 @@ namespace Program.Tests
             ElraVex.TA_EditorApplication.VenueCameraPosition = new UnityEngine.Vector3(0, 5, -10);
             ((System.Collections.Generic.List<Newtonsoft.Json.JsonConverter>)RenviLia.JsonNetUtility.defaultSettings.Converters).RemoveAll(c => c.GetType().Assembly.GetName().Name.StartsWith("Microsoft."));
             string cmds = File.ReadAllText("/tmp/vm/cmds.txt");
-            string output = TestHost.Run(File.ReadAllText("/tmp/vm/scene.txt").Trim());
+            string scene = File.ReadAllText("/tmp/vm/scene.txt").Trim();
+            string output = "";
+            if (scene == "ITEC") { TestHost.StartServer(); UnityEngine.EngineLoop.Reset(); bool done = false; BusinessAPI.checkLogin("teacher", "xyz98765", BusinessAPI.MY_PLATFORM, r => done = true); for (int i = 0; i < 100 && !done; i++) Start.Host.Step(1); UnityEngine.SceneManagement.SceneManager.LoadScene("ITEC"); Start.Host.Wait(1f); }
+            else output = TestHost.Run(scene);
             foreach (string c in cmds.Split('\n'))
             {
                 if (c.StartsWith("pos"))

@@ -220,7 +220,7 @@ namespace Program.Tests
                 + "{'t':'CheckVariableCompareAction','f':{'variableIndex':0,'compareKeyIndex':2,'compareValue':6},'c':[{'t':'SayAction','f':{'text':'six','duration':9}}]},"
                 + "{'t':'CheckKeyPressedAction','f':{'keyCode':'Space'},'c':[{'t':'EnlargeAction','f':{'percent':200}}]},"
                 + "{'t':'CheckClickAction','c':[{'t':'VisibleAction','f':{'visible':false}}]}");
-            SetProgram("Turtle", "{'t':'ReceiveMessageAction','f':{'messageIndex':0},'c':[{'t':'ThinkAction','f':{'text':'hm','duration':9}},{'t':'CloneAction'}]}");
+            SetProgram("Turtle", "{'t':'ReceiveMessageAction','f':{'messageIndex':0},'c':[{'t':'CloneAction'},{'t':'ThinkAction','f':{'text':'hm','duration':9}}]}");
             string fish = Program("Fish");
             string turtle = Program("Turtle");
             TestHost.Execute("click SaveBtn");
@@ -228,12 +228,14 @@ namespace Program.Tests
             Reopen(dir);
             Assert.Equal(fish, Program("Fish"));
             Assert.Equal(turtle, Program("Turtle"));
-            string screen = TestHost.Execute("click PlayBtn", "wait 0.2", "show");
-            Assert.DoesNotContain("\"six\"", screen);
-            screen = TestHost.Execute("wait 1", "show");
+            TestHost.Execute("click PlayBtn", "wait 0.2");
             Assert.Equal(6f, Convert.ToSingle(VM.instance.variableList["n"]));
-            Assert.Contains("\"six\"", screen);
-            Assert.Contains("\"hm\"", screen);
+            Assert.True(Actor("Fish").uiActor.sayBubble.gameObject.activeSelf);
+            Assert.Equal("six", Actor("Fish").uiActor.sayBubble.text.text);
+            Assert.False(Actor("Turtle").uiActor.thinkBubble.gameObject.activeSelf);
+            TestHost.Execute("wait 1");
+            Assert.True(Actor("Turtle").uiActor.thinkBubble.gameObject.activeSelf);
+            Assert.Equal("hm", Actor("Turtle").uiActor.thinkBubble.text.text);
             Assert.Single(TA_SceneManager.Instance.clonedGos);
             Assert.Equal(3, VM.instance.actorList.Count);
 
@@ -246,6 +248,120 @@ namespace Program.Tests
             Assert.True(Actor("Fish").gameObject.activeSelf);
             Assert.Empty(TA_SceneManager.Instance.clonedGos);
             Assert.Equal(2, VM.instance.actorList.Count);
+        }
+
+        [Fact]
+        public void WhenStartDoesNotStartAgainInAClone()
+        {
+            Open("Aquarium");
+            SetProgram("Fish", "{'t':'WhenStart','c':[{'t':'CloneAction'}]},{'t':'WhenStartAsCloneAction','c':[{'t':'MoveAction','f':{'speed':{'x':0,'y':2,'z':0},'duration':0.5}}]}");
+            float y = Actor("Fish").transform.position.y;
+            TestHost.Execute("click PlayBtn", "wait 1.5");
+            GameObject clone = Assert.Single(TA_SceneManager.Instance.clonedGos);
+            Assert.Equal(y, Actor("Fish").transform.position.y);
+            Assert.InRange(clone.transform.position.y - y, 0.95f, 1.1f);
+        }
+
+        [Fact]
+        public void RandomFromOneToTwoGivesBothEnds()
+        {
+            TA_Actor actor = Setup("Robot");
+            VM.instance.variableList.Clear();
+            VM.instance.variableList.Add("n", 0f);
+            VM.instance.GetEnv(actor).actions = Serializer.Deserialize("{\"c\":[{\"t\":\"WhenStart\",\"c\":[{\"t\":\"LoopByTimesAction\",\"f\":{\"times\":100},\"c\":["
+                + "{\"t\":\"SetVariableByAction\",\"f\":{\"variableIndex\":0},\"v\":[{\"t\":\"VariableActionRandom\",\"f\":{\"min\":1,\"max\":2},\"vindex\":1}]}]}]}]}", actor);
+            VM.instance.PlayAll();
+            Host.Wait(6f);
+            float n = Convert.ToSingle(VM.instance.variableList["n"]);
+            Assert.InRange(n, 101f, 199f);
+        }
+
+        static Vector3 Cell(string name)
+        {
+            return TA_ChessSceneManager.Instance.allPieces.Find(p => p.name == name).transform.position;
+        }
+
+        [Fact]
+        public void ChessBlocksMoveToAndLightNamedCellsAndPiecesSnap()
+        {
+            TestHost.FreshData();
+            TA_EditorApplication.CurrentVenueName = "Chess";
+            TA_EditorApplication.VenueCameraPosition = new Vector3(0, 5, -10);
+            string screen = TestHost.Run("WorkSpace", "wait 2", "click ModelToggle", "wait 1",
+                "drag ModelResourceTileView/Container/DefaultItem_0 Piece_D_4", "wait 1", "show");
+            Assert.Contains("Tab_Sensing", screen);
+            Assert.Equal(Cell("Piece_D_4"), Actor("Ball").transform.position);
+            Assert.True(TA_ChessSceneManager.Instance.allPieces.Find(p => p.name == "Piece_D_4").haveChessman);
+
+            TestHost.Execute("click Tab_Event", "drag Blocks/WhenStart Area1",
+                "click Tab_Motion", "drag Blocks/ChessMoveTo Content/WhenStart/In",
+                "type subActionPanel/ChessMoveTo/parameterPanel/Input(Clone)/field 8",
+                "type subActionPanel/ChessMoveTo/parameterPanel/Input(Clone)#2/field 5",
+                "click Tab_Looks", "drag Blocks/ChessboardAppearanceLightAction subActionPanel/ChessMoveTo/After",
+                "type subActionPanel/ChessboardAppearanceLightAction/parameterPanel/Input(Clone)/field i",
+                "type subActionPanel/ChessboardAppearanceLightAction/parameterPanel/Input(Clone)#2/field 2");
+            Assert.Contains("{\"t\":\"ChessMoveTo\",\"f\":{\"horizontal\":\"H\",\"vertical\":5}}", Program("Ball"));
+            Assert.Contains("{\"t\":\"ChessboardAppearanceLightAction\",\"f\":{\"horizontal\":\"A\",\"vertical\":2}}", Program("Ball"));
+
+            TestHost.Execute("click ProgramPlay", "wait 1.5");
+            Assert.Equal(Cell("Piece_H_5"), Actor("Ball").transform.position);
+            Transform a2 = TA_ChessSceneManager.Instance.chessPieces[0, 1].transform;
+            Assert.True(a2.GetChild(0).gameObject.activeSelf);
+            TestHost.Execute("click ProgramStop");
+            Assert.Equal(Cell("Piece_D_4"), Actor("Ball").transform.position);
+
+            // The right button held while the mouse moves sideways turns the board.
+            Transform board = TA_ChessSceneManager.Instance.chessBoard;
+            float before = board.eulerAngles.y;
+            Input.SetAxis("Mouse X", 1);
+            TestHost.Execute("hold Mouse1", "wait 0.5", "release Mouse1");
+            Input.SetAxis("Mouse X", 0);
+            Assert.NotEqual(before, board.eulerAngles.y);
+        }
+
+        /// <summary>
+        /// As RacingTests: logged in, scene ITEC loaded as the world map loads it.
+        /// </summary>
+        static void EnterItec()
+        {
+            TA_ProjectManager manager = TA_ProjectManager.Instance;
+            bool done = false;
+            BusinessAPI.checkLogin("teacher", "xyz98765", BusinessAPI.MY_PLATFORM, r => done = true);
+            for (int i = 0; i < 100 && !done; i++)
+            {
+                Host.Step(1);
+            }
+            UnityEngine.SceneManagement.SceneManager.LoadScene("ITEC");
+            Host.Wait(1f);
+        }
+
+        [Fact]
+        public void CarProgramIsSavedLoadedBackAndDrivesTheCarInTheRace()
+        {
+            string data = TestHost.FreshData();
+            TestHost.StartServer();
+            EngineLoop.Reset();
+            UnityEngine.Random.InitState(7);
+            EnterItec();
+            TestHost.Execute("click m_button_EnterRace", "click m_UIButton_Code",
+                "click Tab_Event", "drag Blocks/WhenStart Area1",
+                "click Tab_Car", "drag Blocks/CarSetSpeedAction Content/WhenStart/In",
+                "type subActionPanel/CarSetSpeedAction/parameterPanel/Input(Clone)/field 50",
+                "drag Blocks/CarChangeToPassLaneAction subActionPanel/CarSetSpeedAction/After",
+                "click CarProgramSave");
+            string program = Program("CarProgram");
+            Assert.Contains("{\"t\":\"CarSetSpeedAction\",\"f\":{\"ratio\":50.0}},{\"t\":\"CarChangeToPassLaneAction\",\"f\":{}}", program);
+            Assert.Contains("CarSetSpeedAction", System.IO.File.ReadAllText(System.IO.Path.Combine(data, TA_ProjectManager.Instance.CurLoginData.data.id + ".userCompetitionScene")));
+
+            UnityEngine.SceneManagement.SceneManager.LoadScene("ITEC");
+            TestHost.Execute("wait 1");
+            Assert.Equal(program, Program("CarProgram"));
+
+            TestHost.Execute("click m_button_EnterRace", "click m_UIButton_Change", "click m_UIButton_Start", "wait 6");
+            CMainPlayer car = CGameMgr.Instance.pMainPlayer;
+            Assert.Equal(0.5f, (float)typeof(CMainPlayer).GetField("m_fSpeedupRate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(car));
+            Assert.Equal(EM_RaceState.emRS_Fast, car.m_emRaceState);
+            TestHost.StopServer();
         }
 }
 }

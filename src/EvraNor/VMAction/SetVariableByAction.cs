@@ -29,7 +29,7 @@ namespace EvraNor.VMAction
         /// </summary>
         protected override void OnEnter()
         {
-            variableTargetValue = (float)VM.instance.variableList[variableIndex];
+            variableTargetValue = System.Convert.ToSingle(VM.instance.variableList[variableIndex]);
             variableTargetValue += variableByValue;
             VM.instance.ChangeVariableValue(variableIndex, variableTargetValue);
             base.OnEnter();

@@ -27,11 +27,12 @@ namespace EvraNor.VMAction
         }
 
         /// <summary>
-        /// The integer Range excludes max, so the defaults 1 and 10 give values from 1 to 9.
+        /// Both ends can come up: the defaults 1 and 10 give values from 1 to 10 (the integer
+        /// Range excludes its upper bound, hence max + 1).
         /// </summary>
         public override string GetVariableValue()
         {
-            return UnityEngine.Random.Range(min,max).ToString();
+            return UnityEngine.Random.Range(min,max + 1).ToString();
         }
     }
 }

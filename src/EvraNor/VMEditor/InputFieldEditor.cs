@@ -266,7 +266,7 @@ namespace EvraNor.VMEditor
             {
                 int num = int.Parse(chequerHor);
 
-                if (num >= 0 && num < TA_ChessSceneManager.Instance.ChessLength)
+                if (num >= 1 && num <= TA_ChessSceneManager.Instance.ChessLength)
                 {
                     chequerHor = TA_ChessSceneManager.Instance.Letter[num - 1];
                 }

@@ -62,6 +62,11 @@ namespace solvodex
         /// <summary>The pointer last registered (a SolvodexBasePointer of the project's code).</summary>
         public static MonoBehaviour Pointer { get; private set; }
 
+        static SolvodexPointerManager()
+        {
+            EngineLoop.Resetting += () => Pointer = null;
+        }
+
         public static void OnPointerCreated(MonoBehaviour createdPointer)
         {
             Pointer = createdPointer;
