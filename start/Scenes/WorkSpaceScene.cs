@@ -94,7 +94,7 @@ namespace Start
             TA_SceneChooserDialog chooser = SceneKit.Child<TA_SceneChooserDialog>(canvas, "SceneChooserDialog", false);
             chooser.CloseBtn = Button(chooser.gameObject, "CloseBtn");
             chooser.SceneBgListView = ChooseList(chooser.gameObject);
-            SceneKit.Set(editor, "m_helpPopupDialog", SceneKit.Child<TA_HelpPopupDialog>(canvas, "HelpPopupDialog", false));
+            SceneKit.Set(editor, "m_helpPopupDialog", WorldMapScene.HelpDialog(canvas, SceneKit.Child<Dialog>(canvas, "ConfirmDialogTemplate", false), SceneKit.Child<Dialog>(canvas, "updateDialogTemplate", false)));
             TA_HierarchyWindow hierarchy = SceneKit.Child<TA_HierarchyWindow>(canvas, "HierarchyWindow", false);
             hierarchy.Content = SceneKit.Child(hierarchy.gameObject, "Content", true).transform;
             SceneKit.Set(editor, "m_hierarchyWindow", hierarchy);

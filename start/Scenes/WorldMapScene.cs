@@ -203,7 +203,7 @@ namespace Start
             return go;
         }
 
-        static TA_HelpPopupDialog HelpDialog(GameObject canvas, Dialog confirm, Dialog update)
+        public static TA_HelpPopupDialog HelpDialog(GameObject canvas, Dialog confirm, Dialog update)
         {
             GameObject go = SceneKit.Child(canvas, "HelpDialog", false, typeof(RectTransform));
             TA_HelpPopupDialog help = go.AddComponent<TA_HelpPopupDialog>();

@@ -15,7 +15,7 @@ namespace Program.Tests
             string cmds = File.ReadAllText("/tmp/vm/cmds.txt");
             string scene = File.ReadAllText("/tmp/vm/scene.txt").Trim();
             string output = "";
-            if (scene == "ITEC") { TestHost.StartServer(); UnityEngine.EngineLoop.Reset(); bool done = false; BusinessAPI.checkLogin("teacher", "xyz98765", BusinessAPI.MY_PLATFORM, r => done = true); for (int i = 0; i < 100 && !done; i++) Start.Host.Step(1); UnityEngine.SceneManagement.SceneManager.LoadScene("ITEC"); Start.Host.Wait(1f); }
+            if (scene == "ITEC") { TestHost.StartServer(); UnityEngine.EngineLoop.Reset(); var pm = TA_ProjectManager.Instance; bool done = false; BusinessAPI.checkLogin("teacher", "xyz98765", BusinessAPI.MY_PLATFORM, r => { TA_ProjectManager.Instance.CurLoginData = r; done = true; }); for (int i = 0; i < 100 && !done; i++) Start.Host.Step(1); UnityEngine.SceneManagement.SceneManager.LoadScene("ITEC"); Start.Host.Wait(1f); }
             else output = TestHost.Run(scene);
             foreach (string c in cmds.Split('\n'))
             {

@@ -326,7 +326,7 @@ namespace Program.Tests
         {
             TA_ProjectManager manager = TA_ProjectManager.Instance;
             bool done = false;
-            BusinessAPI.checkLogin("teacher", "xyz98765", BusinessAPI.MY_PLATFORM, r => done = true);
+            BusinessAPI.checkLogin("teacher", "xyz98765", BusinessAPI.MY_PLATFORM, r => { TA_ProjectManager.Instance.CurLoginData = r; done = true; });
             for (int i = 0; i < 100 && !done; i++)
             {
                 Host.Step(1);
