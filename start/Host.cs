@@ -116,8 +116,8 @@ namespace Start
                         Input.SetKey(ParseKey(arg), false);
                         break;
                     case "axis":
-                        string[] axis = arg.Split(' ');
-                        Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
+                        int space = arg.LastIndexOf(' ');
+                        Input.SetAxis(arg.Substring(0, space), float.Parse(arg.Substring(space + 1), CultureInfo.InvariantCulture));
                         break;
                     case "drag":
                         string[] ends = arg.Split(' ');

@@ -59,7 +59,7 @@ namespace Start
 
             TA_UISceneManager uiScene = SceneKit.Child<TA_UISceneManager>(canvas, "UISceneManager");
             uiScene.actorRoot = SceneKit.Child(canvas, "ActorRoot", true, typeof(RectTransform)).transform;
-            uiScene.template = ActorTemplate(uiScene.gameObject);
+            uiScene.template = ActorTemplate();
             uiScene.actorSelectUI = ActorSelect(canvas);
 
             TA_SceneManager sceneManager = kit.Root<TA_SceneManager>("TA_SceneManager");
@@ -75,6 +75,7 @@ namespace Start
 
             TA_ProgramView programView = ProgramEditorParts.Build(kit, canvas);
             TA_EditorTopToolPanel top = TopToolPanel(canvas, grid, programView);
+            kit.LeaveNull(top, "curExpose");
             BottomToolPanel(kit, canvas);
 
             TA_Editor editor = kit.Root<TA_Editor>("TA_Editor");
@@ -188,13 +189,20 @@ namespace Start
             return panel;
         }
 
-        static TA_UIActor ActorTemplate(GameObject parent)
+        /// <summary>
+        /// The prefab each actor's overlay (say and think bubbles) is copied from.
+        /// </summary>
+        static TA_UIActor ActorTemplate()
         {
-            TA_UIActor template = SceneKit.Child<TA_UIActor>(parent, "UIActorTemplate", false);
-            template.gameObject.AddComponent<RectTransform>();
-            template.sayBubble = Bubble(template.gameObject, "sayBubble");
-            template.thinkBubble = Bubble(template.gameObject, "thinkBubble");
-            return template;
+            Resources.RegisterPrefab("UIActorTemplate", () =>
+            {
+                GameObject go = new GameObject("UIActorTemplate", typeof(RectTransform));
+                TA_UIActor template = go.AddComponent<TA_UIActor>();
+                template.sayBubble = Bubble(go, "sayBubble");
+                template.thinkBubble = Bubble(go, "thinkBubble");
+                return go;
+            });
+            return Resources.Load<GameObject>("UIActorTemplate").GetComponent<TA_UIActor>();
         }
 
         static TA_Bubble Bubble(GameObject parent, string name)

@@ -28,7 +28,13 @@ namespace Program.Tests
             Random.InitState(7);
             TA_ProjectManager manager = TA_ProjectManager.Instance;
             bool done = false;
-            BusinessAPI.checkLogin(user, password, BusinessAPI.MY_PLATFORM, r => done = true);
+            BusinessAPI.checkLogin(user, password, BusinessAPI.MY_PLATFORM, r =>
+            {
+                // What ClientLoginManager.LoginData keeps of a login.
+                manager.curLogState = ElraVex.LogState.Login;
+                manager.CurLoginData = r;
+                done = true;
+            });
             for (int i = 0; i < 100 && !done; i++)
             {
                 Host.Step(1);

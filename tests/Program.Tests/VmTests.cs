@@ -153,6 +153,7 @@ namespace Program.Tests
             TestHost.Execute("click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1");
             TestHost.Execute(MoveForVariable);
             TestHost.Execute("click SaveBtn");
+
             string saved = Program("Fish");
             float start = Z("Fish");
 
@@ -260,6 +261,8 @@ namespace Program.Tests
             GameObject clone = Assert.Single(TA_SceneManager.Instance.clonedGos);
             Assert.Equal(y, Actor("Fish").transform.position.y);
             Assert.InRange(clone.transform.position.y - y, 0.95f, 1.1f);
+            TestHost.Execute("click StopBtn");
+            Assert.Empty(TA_SceneManager.Instance.clonedGos);
         }
 
         [Fact]
@@ -274,6 +277,7 @@ namespace Program.Tests
             Host.Wait(6f);
             float n = Convert.ToSingle(VM.instance.variableList["n"]);
             Assert.InRange(n, 101f, 199f);
+            VM.instance.Stop();
         }
 
         static Vector3 Cell(string name)
@@ -349,10 +353,13 @@ namespace Program.Tests
                 "type subActionPanel/CarSetSpeedAction/parameterPanel/Input(Clone)/field 50",
                 "drag Blocks/CarChangeToPassLaneAction subActionPanel/CarSetSpeedAction/After",
                 "click CarProgramSave");
+            Assert.Contains("The program is saved", TestHost.Execute("show"));
             string program = Program("CarProgram");
             Assert.Contains("{\"t\":\"CarSetSpeedAction\",\"f\":{\"ratio\":50.0}},{\"t\":\"CarChangeToPassLaneAction\",\"f\":{}}", program);
             Assert.Contains("CarSetSpeedAction", System.IO.File.ReadAllText(System.IO.Path.Combine(data, TA_ProjectManager.Instance.CurLoginData.data.id + ".userCompetitionScene")));
 
+            TestHost.Execute("click CarProgramBack", "wait 2");
+            Assert.Equal("WorldMap", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             UnityEngine.SceneManagement.SceneManager.LoadScene("ITEC");
             TestHost.Execute("wait 1");
             Assert.Equal(program, Program("CarProgram"));
@@ -361,7 +368,39 @@ namespace Program.Tests
             CMainPlayer car = CGameMgr.Instance.pMainPlayer;
             Assert.Equal(0.5f, (float)typeof(CMainPlayer).GetField("m_fSpeedupRate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(car));
             Assert.Equal(EM_RaceState.emRS_Fast, car.m_emRaceState);
+
             TestHost.StopServer();
+        }
+
+        [Fact]
+        public void SoundBlockPlaysTheAudioDroppedOnIt()
+        {
+            string screen = Open("Aquarium",
+                "click Tab_Event", "drag Blocks/WhenStart Area1",
+                "click Tab_Sound", "drag Blocks/PlayAudioAction Content/WhenStart/In",
+                "click AudioToggle", "wait 1",
+                "drag AudioResourceTileView/Container/DefaultItem_0 subActionPanel/PlayAudioAction/parameterPanel/Drop(Clone)",
+                "type subActionPanel/PlayAudioAction/parameterPanel/Input(Clone)/field 2", "show");
+            Assert.Contains("text \"Bubbles\"", screen);
+            TestHost.Execute("click ProgramPlay", "wait 0.5");
+            Assert.True(Actor("Fish").audioSource.isPlaying);
+            TestHost.Execute("click ProgramStop");
+            Assert.False(Actor("Fish").audioSource.isPlaying);
+        }
+
+        [Fact]
+        public void ConditionBlockWithNoEditorShowingItDecidesTheIf()
+        {
+            TA_Actor actor = Setup("Robot");
+            VM.instance.variableList.Clear();
+            VM.instance.variableList.Add("n", 0f);
+            VM.instance.GetEnv(actor).actions = Serializer.Deserialize("{\"c\":[{\"t\":\"CheckConditionVariableAction\","
+                + "\"cdv\":[{\"t\":\"ConditionVariableLessAction\",\"f\":{\"frontValue\":1,\"backValue\":2},\"cdvIndex\":0}],"
+                + "\"c\":[{\"t\":\"SetVariableToAction\",\"f\":{\"variableIndex\":0,\"variableTargetValue\":5}}]}]}", actor);
+            VM.instance.PlayAll();
+            Host.Wait(0.5f);
+            Assert.Equal(5f, Convert.ToSingle(VM.instance.variableList["n"]));
+            VM.instance.Stop();
         }
 }
 }
