@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using ElraVex;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -100,14 +101,11 @@ namespace Start
 
             CarProgramParts.Build(kit, canvas);
             // The race's start and end run and stop the car's program.
-            CarProgramManager program = Resources.FindObjectsOfTypeAll<CarProgramManager>().FirstOrDefault();
-            if (program != null && program.programView != null)
-            {
-                game.StartEvent = new UnityEvent();
-                game.StartEvent.AddPersistentListener(new UnityAction(program.programView.Play));
-                game.OverEvent = new UnityEvent();
-                game.OverEvent.AddPersistentListener(new UnityAction(program.programView.Stop));
-            }
+            TA_ProgramView programView = Resources.FindObjectsOfTypeAll<CarProgramManager>().First(p => p != null).programView;
+            game.StartEvent = new UnityEvent();
+            game.StartEvent.AddPersistentListener(new UnityAction(programView.Play));
+            game.OverEvent = new UnityEvent();
+            game.OverEvent.AddPersistentListener(new UnityAction(programView.Stop));
             foreach (MonoBehaviour behaviour in new MonoBehaviour[] { sceneMgr }.Concat(ui.arrUIRoot))
             {
                 Clips(behaviour);

@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using ElraVex;
+using EvraNor;
+using EvraNor.VMSerializer;
 using Server;
 using Start;
 using UnityEngine;
@@ -70,6 +73,17 @@ namespace Program.Tests
             }
             Host.Step(2);
         }
+
+        /// <summary>
+        /// The car's program, as a saved program hands it back: "when start" then the given blocks.
+        /// </summary>
+        static void CarProgram(string blocks)
+        {
+            TA_Actor actor = Object.FindObjectOfType<CarProgramManager>().GetComponent<TA_Actor>();
+            VM.instance.GetEnv(actor).actions = Serializer.Deserialize("{\"t\":\"\",\"c\":[{\"t\":\"WhenStart\",\"c\":[" + blocks + "]}]}", actor);
+        }
+
+        const string Accelerate = "{\"t\":\"CarSetSpeedAction\",\"f\":{\"ratio\":100}}";
 
         [Fact]
         public void E1_SessionStartShowsTheGradeMenuFilledFromTheServer()
@@ -188,13 +202,13 @@ namespace Program.Tests
         public void E4_E5_ReachingTheFinishWinsAndShowsTheServersResult()
         {
             BusinessServer server = EnterItec();
+            CarProgram(Accelerate);
             Assert.True(StartRace());
             Assert.InRange(Object.FindObjectsOfType<CAICar>().Length, 5, 8);
-            // An empty road: the program only accelerates (what the car's speed block calls).
+            // An empty road, where a program that only accelerates gets through.
             CGameMgr.Instance.ClearAllAICar();
-            CGameMgr.Instance.SetSpeedUpRate(1f);
             string hud = TestHost.Execute("wait 3", "show");
-            Assert.Contains("m_TextSpeed \"60 km / h\"", hud);
+            Assert.Contains("m_TextSpeed \"61 km / h\"", hud);
             Assert.Contains("m_TextRaceTime \"00:03.0", hud);
             Assert.Contains("m_TextProgress \"Progress 4%\"", hud);
             Assert.Equal(CGameMgr.Instance.pMainPlayer.transform.position.z - 6f, Camera.main.transform.position.z, 3);
@@ -249,8 +263,8 @@ namespace Program.Tests
         public void E4_HittingAnAICarLoses()
         {
             EnterItec();
+            CarProgram(Accelerate);
             Assert.True(StartRace());
-            CGameMgr.Instance.SetSpeedUpRate(1f);
             RaceUntilResult(30f);
             string screen = TestHost.Execute("show");
             Assert.Contains("m_TextTitle \"You hit a car!\"", screen);
@@ -271,6 +285,7 @@ namespace Program.Tests
             Assert.Empty(Object.FindObjectsOfType<CAICar>());
             Assert.True(CGameMgr.Instance.IsRedLight());
             Assert.InRange(CGameMgr.Instance.GetNextTrafficLightDis(), 79f, 81f);
+            // Then it goes (what the car's speed block calls).
             CGameMgr.Instance.SetSpeedUpRate(1f);
             RaceUntilResult(20f);
             Assert.Contains("m_TextTitle \"You ran a red light!\"", TestHost.Execute("show"));
