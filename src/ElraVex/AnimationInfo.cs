@@ -19,7 +19,6 @@ namespace ElraVex
         public TValue From;
         public TValue To;
         public float Duration;
-        public float Elapsed;
         public Func<float, float> EasingFunction;
         public AnimationCallback<TTarget, TValue> Callback;
         public TTarget Target;
@@ -32,23 +31,6 @@ namespace ElraVex
             EasingFunction = easingFunction;
             Callback = callback;
             Target = target;
-        }
-
-        /// <summary>
-        /// Advances by deltaTime, reports the new value to Callback and returns true once the
-        /// animation has ended.
-        /// </summary>
-        public bool Update(float deltaTime)
-        {
-            Elapsed += deltaTime;
-            float progress = Duration <= 0f ? 1f : Math.Min(Elapsed / Duration, 1f);
-            bool completed = progress >= 1f;
-            float t = EasingFunction != null ? EasingFunction(progress) : progress;
-            if (Callback != null)
-            {
-                Callback(Target, Lerp(From, To, t), t, completed);
-            }
-            return completed;
         }
 
         protected abstract TValue Lerp(TValue from, TValue to, float t);
