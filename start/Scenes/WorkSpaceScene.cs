@@ -72,6 +72,11 @@ namespace Start
             sceneManager.progressBar = SceneKit.Child<Progressbar>(loading, "progressBar");
             SceneKit.Set(sceneManager, "m_worldCahcheDialog", WorldDialog(kit, "WorldChacheDialogCanvas"));
             SceneKit.Set(sceneManager, "m_worldTadiaoDialog", WorldDialog(kit, "WorldTadiaoDialogCanvas"));
+            GameObject worldText = SceneKit.Child(sceneManager.gameObject, "WorldTextCanvas", false, typeof(RectTransform), typeof(Canvas));
+            worldText.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            SceneKit.Child<Text>(worldText, "Text");
+            sceneManager.worldTextCanvas = worldText.transform;
+            Resources.RegisterPrefab("AssetBundles/portscene", PortScene);
 
             TA_ProgramView programView = ProgramEditorParts.Build(kit, canvas);
             TA_EditorTopToolPanel top = TopToolPanel(canvas, grid, programView);
@@ -441,6 +446,21 @@ namespace Start
         /// <summary>
         /// A world-space canvas holding the dialog template of a small game's model.
         /// </summary>
+        /// <summary>
+        /// The port background holds the forklift and the crane, which the editor finds by tag.
+        /// </summary>
+        static GameObject PortScene()
+        {
+            GameObject port = new GameObject("portscene");
+            GameObject forklift = ChaCheScene.EditorModel();
+            forklift.transform.SetParent(port.transform, false);
+            forklift.transform.localPosition = new Vector3(-10, 0, 0);
+            GameObject crane = TaDiaoScene.EditorModel();
+            crane.transform.SetParent(port.transform, false);
+            crane.transform.localPosition = new Vector3(10, 0, 0);
+            return port;
+        }
+
         static Dialog WorldDialog(SceneKit kit, string name)
         {
             GameObject world = kit.Root(name, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));

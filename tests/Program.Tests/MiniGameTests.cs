@@ -139,8 +139,6 @@ namespace Program.Tests
             TA_EditorApplication.VenueCameraPosition = new Vector3(0, 15, -40);
             SceneManager.LoadScene("WorkSpace");
             Host.Step(1);
-            ChaCheScene.EditorModel().transform.position = new Vector3(-10, 0, 0);
-            TaDiaoScene.EditorModel().transform.position = new Vector3(10, 0, 0);
             return TestHost.Execute(commands);
         }
 

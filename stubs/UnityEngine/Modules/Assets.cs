@@ -214,6 +214,13 @@ namespace UnityEngine
             string assetName = Path.GetFileNameWithoutExtension(name);
             if (type == typeof(GameObject) || type == typeof(Object))
             {
+                // What a bundle holds beyond art (objects the code finds by tag or name) the start
+                // program registers as the prefab "AssetBundles/<asset name>".
+                GameObject content = Resources.Load<GameObject>("AssetBundles/" + assetName);
+                if (content != null)
+                {
+                    return content;
+                }
                 GameObject go = new GameObject(assetName);
                 go.m_isAsset = true;
                 go.AddComponent<MeshFilter>().mesh = Mesh.UnitCube(assetName);
