@@ -235,7 +235,8 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every object and clears the engine's state (for tests).
+        // Destroys every object and clears the engine's state; random numbers start from one seed,
+        // so runs repeat.
         public static void Reset()
         {
             foreach (Transform root in Transform.s_roots.ToArray())
@@ -273,6 +274,7 @@ namespace UnityEngine
             Application.Reset();
             Screen.Reset();
             Debug.Reset();
+            Random.InitState(0);
             try
             {
                 Resetting?.Invoke();
