@@ -77,6 +77,7 @@ namespace Start
             SceneKit.Child<Text>(worldText, "Text");
             sceneManager.worldTextCanvas = worldText.transform;
             Resources.RegisterPrefab("AssetBundles/portscene", PortScene);
+            Resources.RegisterPrefab("AssetBundles/fish", Fish);
 
             TA_ProgramView programView = ProgramEditorParts.Build(kit, canvas);
             TA_EditorTopToolPanel top = TopToolPanel(canvas, grid, programView);
@@ -459,6 +460,26 @@ namespace Start
             crane.transform.SetParent(port.transform, false);
             crane.transform.localPosition = new Vector3(10, 0, 0);
             return port;
+        }
+
+        /// <summary>
+        /// The fish model with the animation clips its bundle holds (blank art).
+        /// </summary>
+        static GameObject Fish()
+        {
+            GameObject fish = new GameObject("fish");
+            Mesh mesh = new Mesh();
+            mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f) };
+            mesh.RecalculateBounds();
+            fish.AddComponent<MeshFilter>().mesh = mesh;
+            fish.AddComponent<MeshRenderer>();
+            Animation animation = fish.AddComponent<Animation>();
+            foreach (string name in new[] { "idle", "swim" })
+            {
+                animation.AddClip(new AnimationClip { name = name }, name);
+            }
+            animation.clip = animation.GetClip("idle");
+            return fish;
         }
 
         static Dialog WorldDialog(SceneKit kit, string name)

@@ -389,6 +389,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnimationBlockPlaysTheModelsClip()
+        {
+            NewProject("Aquarium");
+            TestHost.Execute("click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1");
+            Assert.Equal(new[] { "idle", "swim" }, Actor("Fish").animationNames);
+            SetProgram("Fish", "{'t':'WhenStart','c':[{'t':'PlayAnimAction','f':{'animName':'swim','duration':2}}]}");
+            TestHost.Execute("click PlayBtn", "wait 0.5");
+            Assert.True(Actor("Fish").animationComponent.IsPlaying("swim"));
+            TestHost.Execute("click StopBtn");
+        }
+
+        [Fact]
         public void ConditionBlockWithNoEditorShowingItDecidesTheIf()
         {
             TA_Actor actor = Setup("Robot");
