@@ -27,6 +27,8 @@ namespace Program.Tests
         {
             TestHost.FreshData();
             TestHost.StartServer();
+            // A new program run: no venue has been entered yet.
+            TA_EditorApplication.CurrentVenueName = string.Empty;
             TestHost.Run("WorldMap", "click LogBtn", "type usernameInputF teacher", "type passwordInputF xyz98765", "click confirmLoginBtn", "wait 0.2");
             SceneManager.LoadScene("ITEC");
             Host.Wait(0.5f);
@@ -143,6 +145,7 @@ namespace Program.Tests
         static GameObject WorkSpaceWithVrRig()
         {
             TestHost.FreshData();
+            TA_EditorApplication.CurrentVenueName = string.Empty;
             TestHost.Run("WorkSpace");
             SolvodexPeripheral.Connected = true;
             GameObject rig = TA_Editor.Instance.SolvodexGo;

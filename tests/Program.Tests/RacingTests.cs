@@ -28,6 +28,8 @@ namespace Program.Tests
             BusinessServer server = TestHost.StartServer();
             Host.Init();
             EngineLoop.Reset();
+            // A new program run: no venue has been entered yet.
+            TA_EditorApplication.CurrentVenueName = string.Empty;
             Random.InitState(7);
             TA_ProjectManager manager = TA_ProjectManager.Instance;
             bool done = false;

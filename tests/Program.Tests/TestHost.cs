@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Server;
 using Start;
+using UnityEngine;
 
 namespace Program.Tests
 {
@@ -17,11 +19,14 @@ namespace Program.Tests
 
         /// <summary>
         /// The program's JSON settings collect converters from every loaded assembly; the test
-        /// runner's own (which the program never loads) are left out.
+        /// runner's own (which the program never loads) are left out. An engine reset starts a
+        /// new program run, so the block VM (a plain static singleton) starts anew with it.
         /// </summary>
         static TestHost()
         {
             Host.Init();
+            FieldInfo vm = typeof(EvraNor.VM).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+            EngineLoop.Resetting += () => vm.SetValue(null, null);
             var converters = RenviLia.JsonNetUtility.defaultSettings.Converters;
             for (int i = converters.Count - 1; i >= 0; i--)
             {
