@@ -1,3 +1,4 @@
+// Stand-in for the business server: starts the replacement (BusinessServer) on the given address.
 using System;
 using System.IO;
 using System.Threading.Tasks;
