@@ -17,6 +17,7 @@ public class LoadCarScene : MonoBehaviour
 		EventLog value = new EventLog(EventLogType.Event_VisitVenue, "ITEC", string.Empty, string.Empty);
 		TA_MonoBehaviourSingleton<TA_ProjectManager>.Instance.AddEventLog(value);
 		TA_MonoBehaviourSingleton<TA_ProjectManager>.Instance.currentProject.Save();
+		TA_EditorApplication.CurrentVenueName = TA_ProjectManager.ITEC;
 		FadeTransition.instance.transitionScene(loadSceneName, 0.5f, 0.5f, null, null, true);
 	}
 

@@ -152,6 +152,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void CarSceneGetsTheCarBlocksAfterTheChessVenue()
+        {
+            TestHost.Run("WorldMap", Commands("click LogBtn", "type usernameInputF student", "type passwordInputF abc12345", "click confirmLoginBtn",
+                CtrlO, "click NewBtn", "click Chess", "wait 1.2", "click BackBtn", "wait 1.2", "click ITEC", "wait 1.2"));
+            Assert.Equal("ITEC", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(actionListType.car, TA_ProgramManager.Instance.currentAction);
+        }
+
+        [Fact]
         public void B6_CourseListShowsTheVenuesCoursesAndEntersOne()
         {
             string screen = TestHost.Run("WorldMap", Commands(CtrlO, "click NewBtn", "click Port", "wait 1.2", "show"));
