@@ -122,45 +122,17 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Sets the input type and validation that the content type implies, as Unity does.</summary>
+        /// <summary>The password content type hides the text and takes any character, as Unity does.</summary>
         public ContentType contentType
         {
             get { return m_ContentType; }
             set
             {
                 m_ContentType = value;
-                switch (value)
+                if (value == ContentType.Password)
                 {
-                    case ContentType.Standard:
-                    case ContentType.Autocorrected:
-                        m_InputType = value == ContentType.Standard ? InputType.Standard : InputType.AutoCorrect;
-                        m_CharacterValidation = CharacterValidation.None;
-                        break;
-                    case ContentType.IntegerNumber:
-                    case ContentType.Pin:
-                        m_InputType = value == ContentType.Pin ? InputType.Password : InputType.Standard;
-                        m_CharacterValidation = CharacterValidation.Integer;
-                        break;
-                    case ContentType.DecimalNumber:
-                        m_InputType = InputType.Standard;
-                        m_CharacterValidation = CharacterValidation.Decimal;
-                        break;
-                    case ContentType.Alphanumeric:
-                        m_InputType = InputType.Standard;
-                        m_CharacterValidation = CharacterValidation.Alphanumeric;
-                        break;
-                    case ContentType.Name:
-                        m_InputType = InputType.Standard;
-                        m_CharacterValidation = CharacterValidation.Name;
-                        break;
-                    case ContentType.EmailAddress:
-                        m_InputType = InputType.Standard;
-                        m_CharacterValidation = CharacterValidation.EmailAddress;
-                        break;
-                    case ContentType.Password:
-                        m_InputType = InputType.Password;
-                        m_CharacterValidation = CharacterValidation.None;
-                        break;
+                    m_InputType = InputType.Password;
+                    m_CharacterValidation = CharacterValidation.None;
                 }
                 UpdateLabel();
             }
@@ -249,29 +221,6 @@ namespace UnityEngine.UI
                         return ch;
                     }
                     return ch == '-' && pos == 0 && current.IndexOf('-') < 0 ? ch : '\0';
-                case CharacterValidation.Decimal:
-                    if (char.IsDigit(ch) && ch < 128)
-                    {
-                        return ch;
-                    }
-                    if (ch == '-' && pos == 0 && current.IndexOf('-') < 0)
-                    {
-                        return ch;
-                    }
-                    return (ch == '.' || ch == ',') && current.IndexOf('.') < 0 && current.IndexOf(',') < 0 ? ch : '\0';
-                case CharacterValidation.Alphanumeric:
-                    return ch < 128 && char.IsLetterOrDigit(ch) ? ch : '\0';
-                case CharacterValidation.Name:
-                    if (char.IsLetter(ch))
-                    {
-                        bool wordStart = pos == 0 || current[pos - 1] == ' ';
-                        return wordStart ? char.ToUpperInvariant(ch) : char.ToLowerInvariant(ch);
-                    }
-                    if (ch == ' ' || ch == '\'')
-                    {
-                        return pos > 0 && current[pos - 1] != ' ' && current[pos - 1] != '\'' ? ch : '\0';
-                    }
-                    return '\0';
                 case CharacterValidation.EmailAddress:
                     if (ch < 128 && char.IsLetterOrDigit(ch))
                     {
