@@ -310,7 +310,9 @@ public class UINode_UserInfo : UINode {
 
 	private void OnClick_ChangePassword() {
 		Debug.Log("Change Password");
-		httpDataHelper.instance.get_personalInterface();
+		if (httpDataHelper.instance != null) {
+			httpDataHelper.instance.get_personalInterface();
+		}
 	}
 
 	private void OnClick_Icon() {
@@ -360,7 +362,12 @@ public class UINode_UserInfo : UINode {
 	}
 
 	private void OnClick_Cancel() {
-		httpDataHelper.instance.Get_headInterface();
+		// On the world map (no helper instance) the panel just closes.
+		if (httpDataHelper.instance != null) {
+			httpDataHelper.instance.Get_headInterface();
+		} else {
+			gameObject.SetActive(false);
+		}
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using cn.sharesdk.unity3d;
 using ElraVex;
 using UnityEngine;
 using UnityEngine.Events;
@@ -110,6 +111,8 @@ namespace Start
             {
                 Clips(behaviour);
             }
+            // Sharing the race (CShare's texts are the racing tables'), with its four buttons.
+            kit.Root("Share", typeof(ShareSDK), typeof(CShare), typeof(ShareTest));
             kit.Finish();
         }
 

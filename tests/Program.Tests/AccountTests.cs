@@ -184,6 +184,7 @@ namespace Program.Tests
             Assert.Contains("icon6 [button]", icons);
             Assert.DoesNotContain("objPanelIcon", TestHost.Execute("click icon3", "wait 0.1", "show"));
             Assert.Equal("http://competition.example/avatar/3.png", ServerProfile()["avater"]?.ToString());
+            Assert.DoesNotContain("userInfoPanel", TestHost.Execute("click userInfoPanel/m_UIButton_Cancel", "show"));
         }
 
         /// <summary>The profile the server now holds for the seeded account, read as another client would.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using cn.sharesdk.unity3d;
 using ElraVex;
 using Newtonsoft.Json;
 using solvodex;
@@ -40,17 +39,13 @@ namespace Program.Tests
             EnterItec();
             try
             {
-                var kit = new SceneKit();
-                kit.Root("Share", typeof(ShareSDK), typeof(CShare), typeof(ShareTest));
-                kit.Finish();
-                Host.Step(1);
                 Debug.logger.logEnabled = true;
                 TextWriter console = Console.Error;
                 var log = new StringWriter();
                 Console.SetError(log);
                 try
                 {
-                    TestHost.Execute("click m_BtnQQ");
+                    TestHost.Execute("click m_BtnQQ", "click m_BtnQQZone");
                 }
                 finally
                 {
@@ -58,8 +53,8 @@ namespace Program.Tests
                 }
 
                 Assert.Contains("share successfully - share result :", log.ToString());
-                Assert.Contains("\"title\":\"Programming car race\"", log.ToString());
-                Assert.Contains("\"titleUrl\":\"http://competition.example/\"", log.ToString());
+                Assert.Matches("share to QQ: .*\"title\":\"Programming car race\"", log.ToString());
+                Assert.Matches("share to QZone: .*\"titleUrl\":\"http://competition.example/\"", log.ToString());
             }
             finally
             {

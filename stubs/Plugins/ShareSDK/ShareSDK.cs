@@ -23,8 +23,8 @@ namespace cn.sharesdk.unity3d
     public delegate void EventHandler(int reqID, ResponseState state, PlatformType type, Hashtable data);
 
     /// <summary>
-    /// Plain stand-in: a share succeeds at the next frame (shareHandler gets Success and the
-    /// shared content); no account is ever authorised, so the auth info is empty.
+    /// Plain stand-in: a share is logged and succeeds at the next frame (shareHandler gets
+    /// Success and the shared content); no account is ever authorised, so the auth info is empty.
     /// </summary>
     public class ShareSDK : MonoBehaviour
     {
@@ -41,6 +41,7 @@ namespace cn.sharesdk.unity3d
         {
             int reqID = ++lastRequestId;
             Hashtable result = new Hashtable(content.Values);
+            Debug.Log("ShareSDK: share to " + platform + ": " + MiniJSON.jsonEncode(result));
             EngineLoop.Post(() =>
             {
                 if (this != null && shareHandler != null)
