@@ -122,9 +122,8 @@ public class CAICar : MonoBehaviour
                 break;
             case EM_State.emS_Break:
                 {
-                    // Lerps toward max speed rather than reducing it, so in this state the car
-                    // still closes in on max speed.
-                    m_fCurSpeed = Mathf.Lerp(m_fCurSpeed, m_fMaxSpeed, Time.fixedDeltaTime);
+                    // Lerps toward a stop, so the car falls back behind the car ahead.
+                    m_fCurSpeed = Mathf.Lerp(m_fCurSpeed, 0.0f, Time.fixedDeltaTime);
 
                     ReCheck();
                 }

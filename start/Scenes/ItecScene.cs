@@ -102,11 +102,14 @@ namespace Start
 
             CarProgramParts.Build(kit, canvas);
             // The race's start and end run and stop the car's program.
-            TA_ProgramView programView = Resources.FindObjectsOfTypeAll<CarProgramManager>().First(p => p != null).programView;
+            CarProgramManager carProgram = Resources.FindObjectsOfTypeAll<CarProgramManager>().First(p => p != null);
+            TA_ProgramView programView = carProgram.programView;
             game.StartEvent = new UnityEvent();
             game.StartEvent.AddPersistentListener(new UnityAction(programView.Play));
             game.OverEvent = new UnityEvent();
             game.OverEvent.AddPersistentListener(new UnityAction(programView.Stop));
+            // The grade menu's "back to the world" button.
+            ((UINode_GradeMenu)ui.arrUIRoot[3]).m_button_backWorld.onClick.AddPersistentListener(new UnityAction(carProgram.BackToWorldMap));
             foreach (MonoBehaviour behaviour in new MonoBehaviour[] { sceneMgr }.Concat(ui.arrUIRoot))
             {
                 Clips(behaviour);

@@ -55,12 +55,12 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// Garage (the tuning tab gives the car the standard engine's stats) → Start → the 5 s
-        /// countdown; true when the race has begun.
+        /// Garage → Start (a first race, without Tuning: the car has the shipped default parts'
+        /// stats) → the 5 s countdown; true when the race has begun.
         /// </summary>
         static bool StartRace()
         {
-            TestHost.Execute("click m_button_EnterRace", "click m_UIButton_Change", "click m_UIButton_Start", "wait 5.02");
+            TestHost.Execute("click m_button_EnterRace", "click m_UIButton_Start", "wait 5.02");
             return CGameMgr.Instance.bInput;
         }
 
@@ -137,6 +137,14 @@ namespace Program.Tests
             // During the guide the race button goes straight into a race.
             screen = TestHost.Execute("click m_button_EnterRace", "show");
             Assert.Contains("GameInfo", screen);
+            TestHost.StopServer();
+        }
+
+        [Fact]
+        public void E2_BackToTheWorldButtonOpensTheWorldMap()
+        {
+            EnterItec();
+            Assert.Contains("== WorldMap ==", TestHost.Execute("click m_button_backWorld", "wait 1.5", "show"));
             TestHost.StopServer();
         }
 
@@ -291,6 +299,35 @@ namespace Program.Tests
             CGameMgr.Instance.SetSpeedUpRate(1f);
             RaceUntilResult(20f);
             Assert.Contains("m_TextTitle \"You ran a red light!\"", TestHost.Execute("show"));
+            TestHost.StopServer();
+        }
+
+        /// <summary>
+        /// An AI vehicle of TBL/AICarData set on the road as CGameMgr.CreateAICar sets it.
+        /// </summary>
+        static CAICar AICar(int id, EM_RaceState lane, float z)
+        {
+            CTBLInfo.CAICarData data = CTBLInfo.Inst.GetAICarData(id);
+            GameObject go = Object.Instantiate(Resources.Load<GameObject>(data.strModelPath));
+            go.transform.position = new Vector3(lane == EM_RaceState.emRS_Normal ? 1.8f : -1.8f, 0f, z);
+            CAICar car = go.GetComponent<CAICar>();
+            car.InitData(lane, data.emType, data.fAcceleration, data.fMaxSpeed, data.fHorSpeed);
+            return car;
+        }
+
+        [Fact]
+        public void E4_AnAICarBehindASlowerTruckBrakesAndKeepsBehindIt()
+        {
+            EnterItec();
+            // A car (14 m/s) behind a truck (10 m/s), with a truck beside that one in the fast lane.
+            CAICar car = AICar(3, EM_RaceState.emRS_Normal, 1000f);
+            CAICar truck = AICar(2, EM_RaceState.emRS_Normal, 1025f);
+            AICar(2, EM_RaceState.emRS_Fast, 1025f);
+            for (int i = 0; i < 20 * 50; i++)
+            {
+                Host.Step(1);
+                Assert.True(car.transform.position.z < truck.transform.position.z - 6f);
+            }
             TestHost.StopServer();
         }
 
