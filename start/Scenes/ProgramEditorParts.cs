@@ -13,7 +13,7 @@ namespace Start
     /// The program editor inside the WorkSpace scene: TA_ProgramView, its panels, palette and editor templates.
     /// Layout groups are data only here, so blocks stay where they are dropped: a block dropped on a
     /// slot lands centred on it, hence the slots sit beside the block (Before above, After and In
-    /// below) and a block's centre holds no slot.
+    /// below) and a block's centre holds no slot. Only a block's fields are placed, side by side.
     /// </summary>
     public static class ProgramEditorParts
     {
@@ -179,7 +179,7 @@ namespace Start
             ActionEditor editor = go.GetComponent<ActionEditor>();
             editor.background = go.GetComponent<Image>();
             editor.nameText = Text(go, "nameText", value ? -30 : -60, 0, value ? 60 : 100, 30);
-            editor.parameterPanel = Ui(go, "parameterPanel", value ? 30 : 60, 0, 100, 30).transform;
+            editor.parameterPanel = Ui(go, "parameterPanel", value ? 30 : 60, 0, 100, 30, typeof(HorizontalLayoutGroup)).transform;
             editor.subActionPanel = Ui(go, "subActionPanel", 0, 0, 10, 10).transform;
             if (!value)
             {

@@ -82,6 +82,7 @@ namespace Program.Tests
 
             string events = TestHost.Execute("click Tab_Event", "show");
             Assert.Contains("nameText \"When start\"", events);
+            Assert.DoesNotContain("When touching", events);
             Assert.DoesNotContain("nameText \"Move\"", events);
         }
 
@@ -120,6 +121,18 @@ namespace Program.Tests
                 "drag ModelResourceTileView/Container/DefaultItem_1 SceneView", "wait 1",
                 "hold LeftControl", "key V", "release LeftControl");
             Assert.Equal(fish, Program("Turtle"));
+        }
+
+        [Fact]
+        public void ValueBlockDroppedOnAnInputGoesIntoThatInput()
+        {
+            Open("Aquarium", "click Tab_Event", "drag Blocks/WhenStart Area1",
+                "click Tab_Looks", "drag Blocks/SayAction Content/WhenStart/In",
+                "click Tab_Operator", "drag Blocks/VariableOperatorAddAction subActionPanel/SayAction/parameterPanel/Input(Clone)/Slot",
+                "drag Blocks/VariableActionRandom subActionPanel/SayAction/parameterPanel/Input(Clone)#2/Slot");
+            var whenStart = (CombinedAction)VM.instance.GetEnv(Actor("Fish")).actions.actionSteps[0];
+            Assert.Equal(new[] { "VariableOperatorAddAction 0", "VariableActionRandom 1" },
+                whenStart.actionSteps[0].fieldActions.Select(v => v.token + " " + v.inputFieldIndex));
         }
 
         static readonly string[] MoveForVariable =
@@ -221,7 +234,7 @@ namespace Program.Tests
                 + "{'t':'CheckVariableCompareAction','f':{'variableIndex':0,'compareKeyIndex':2,'compareValue':6},'c':[{'t':'SayAction','f':{'text':'six','duration':9}}]},"
                 + "{'t':'CheckKeyPressedAction','f':{'keyCode':'Space'},'c':[{'t':'EnlargeAction','f':{'percent':200}}]},"
                 + "{'t':'CheckClickAction','c':[{'t':'VisibleAction','f':{'visible':false}}]}");
-            SetProgram("Turtle", "{'t':'ReceiveMessageAction','f':{'messageIndex':0},'c':[{'t':'CloneAction'},{'t':'ThinkAction','f':{'text':'hm','duration':9}}]}");
+            SetProgram("Turtle", "{'t':'ReceiveMessageAction','f':{'messageIndex':0},'c':[{'t':'CloneAction'},{'t':'ThinkAction','f':{'text':'hm','duration':9}}]},{'t':'CheckActorAction','c':[]}");
             string fish = Program("Fish");
             string turtle = Program("Turtle");
             TestHost.Execute("click SaveBtn");
@@ -249,6 +262,20 @@ namespace Program.Tests
             Assert.True(Actor("Fish").gameObject.activeSelf);
             Assert.Empty(TA_SceneManager.Instance.clonedGos);
             Assert.Equal(2, VM.instance.actorList.Count);
+        }
+
+        [Fact]
+        public void MouseOverBlockFiresWhileTheMouseIsOverTheActor()
+        {
+            Open("Aquarium");
+            SetProgram("Fish", "{'t':'CheckMouseOverAction','c':[{'t':'SayAction','f':{'text':'hi','duration':9}}]}");
+            Input.mousePosition = Vector3.zero;
+            TestHost.Execute("click PlayBtn", "wait 0.2");
+            Assert.False(Actor("Fish").uiActor.sayBubble.gameObject.activeSelf);
+            TestHost.Execute("click SceneNodeGraphRoot/Fish");
+            Assert.True(Actor("Fish").uiActor.sayBubble.gameObject.activeSelf);
+            Assert.Equal("hi", Actor("Fish").uiActor.sayBubble.text.text);
+            TestHost.Execute("click StopBtn");
         }
 
         [Fact]

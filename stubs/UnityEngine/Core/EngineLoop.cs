@@ -64,6 +64,12 @@ namespace UnityEngine
 
             RunStarts();
             RunFixed();
+            // As Unity's mouse events: the collider under the mouse (the main camera's ray) gets OnMouseOver.
+            RaycastHit hit;
+            if (Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
+            {
+                hit.collider.SendMessage("OnMouseOver", null, SendMessageOptions.DontRequireReceiver);
+            }
             try
             {
                 Updating?.Invoke();
