@@ -239,11 +239,11 @@ namespace Start
                     Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
                 }
                 Input.SetMouseButton(0, true);
-                target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
                 Step(1);
                 Input.SetMouseButton(0, false);
-                target.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-                target.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+                target.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
                 return;
             }
             if (EventSystem.current != null)
