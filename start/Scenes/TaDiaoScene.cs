@@ -7,7 +7,7 @@ namespace Start
     /// Scene TaDiao, the tower-crane game: ground, the ship, and a dock holding the ten containers,
     /// all inside the safe range; the crane with the camera's follow point; the music source; the
     /// canvas with the tip text, the guide button over the control tips and the back button. The
-    /// crane's own controls are not in the code, so nothing here moves a container.
+    /// hook hangs 10 above the crane's foot; the containers fall when let go.
     /// </summary>
     public static class TaDiaoScene
     {
@@ -28,7 +28,7 @@ namespace Start
             Solid(kit, "Dock", "Untagged", new Vector3(-10, 0.5f, 0), new Vector3(4, 1, 16));
             for (int i = 0; i < 10; i++)
             {
-                GameObject container = kit.Root("Container" + (i + 1), typeof(BoxCollider), typeof(TaDiaoPropContainer));
+                GameObject container = kit.Root("Container" + (i + 1), typeof(BoxCollider), typeof(Rigidbody), typeof(TaDiaoPropContainer));
                 container.tag = TaDiaoStringConfig.TagString.PropContainer;
                 container.transform.position = new Vector3(-10 + (i % 2) * 1.5f, 1.5f, -6 + (i / 2) * 3f);
                 container.GetComponent<TaDiaoPropContainer>().f_gameController = game;
@@ -39,6 +39,17 @@ namespace Start
             Transform cameraPoint = SceneKit.Child(crane, "CameraPoint", true).transform;
             cameraPoint.position = new Vector3(0, 20, -20);
             cameraPoint.eulerAngles = new Vector3(30, 0, 0);
+            TaDiaoDiaoGou hook = SceneKit.Child<TaDiaoDiaoGou>(crane, "DiaoGou");
+            hook.tag = TaDiaoStringConfig.TagString.DiaoGou;
+            hook.transform.position = new Vector3(0, 10, 0);
+            BoxCollider hookBox = hook.gameObject.AddComponent<BoxCollider>();
+            hookBox.isTrigger = true;
+            hookBox.size = new Vector3(1, 0.5f, 1);
+            hook.f_gameController = game;
+            hook.f_moveSpeed = 10f;
+            hook.f_liftSpeed = 5f;
+            hook.f_minHeight = 1f;
+            hook.f_maxHeight = 10f;
             GameObject camera = kit.Root(TaDiaoStringConfig.TagString.MainCamera, typeof(Camera), typeof(AudioListener), typeof(TaDiaoCameraFollow));
             camera.tag = TaDiaoStringConfig.TagString.MainCamera;
             camera.GetComponent<TaDiaoCameraFollow>().f_CameraPoint = cameraPoint;

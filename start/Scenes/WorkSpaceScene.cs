@@ -72,7 +72,7 @@ namespace Start
             sceneManager.progressBar = SceneKit.Child<Progressbar>(loading, "progressBar");
             SceneKit.Set(sceneManager, "m_worldCahcheDialog", WorldDialog(kit, "WorldChacheDialogCanvas"));
             SceneKit.Set(sceneManager, "m_worldTadiaoDialog", WorldDialog(kit, "WorldTadiaoDialogCanvas"));
-            GameObject worldText = SceneKit.Child(sceneManager.gameObject, "WorldTextCanvas", false, typeof(RectTransform), typeof(Canvas));
+            GameObject worldText = SceneKit.Child(sceneManager.gameObject, "WorldTextCanvas", true, typeof(RectTransform), typeof(Canvas));
             worldText.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             SceneKit.Child<Text>(worldText, "Text");
             sceneManager.worldTextCanvas = worldText.transform;

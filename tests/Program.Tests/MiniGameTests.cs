@@ -58,11 +58,23 @@ namespace Program.Tests
             Assert.StartsWith("== WorkSpace ==", screen);
         }
 
+        /// <summary>
+        /// Moves the crane's hook from one place to another over 104 frames (each axis command runs 2).
+        /// </summary>
+        static string[] HookMove(Vector3 from, Vector3 to)
+        {
+            return new[] { System.FormattableString.Invariant($"axis Horizontal {(to.x - from.x) / 20.8f}"),
+                System.FormattableString.Invariant($"axis Vertical {(to.z - from.z) / 20.8f}"), "wait 2", "axis Horizontal 0", "axis Vertical 0" };
+        }
+
         [Fact]
-        public void CraneCountsTenContainersAndShowsTheEnd()
+        public void CraneIsPlayedThroughTenContainersToTheEnd()
         {
             TestHost.FreshData();
-            string screen = TestHost.Run("TaDiao", "show", "click f_guideBtn", "show");
+            string screen = TestHost.Run("TaDiao", "show", "axis Horizontal 1", "hold Space", "wait 0.5", "axis Horizontal 0", "release Space");
+            Transform hook = GameObject.Find("DiaoGou").transform;
+            Assert.Equal(new Vector3(0, 10, 0), hook.position);
+            screen += TestHost.Execute("click f_guideBtn", "show");
             Assert.Contains("f_guideBtnText \"Start\"", screen);
             Assert.Contains("f_controlTipsText [image]", screen);
             AudioSource music = GameObject.Find("TaDiaoAudioSourceManager").GetComponent<AudioSource>();
@@ -70,12 +82,15 @@ namespace Program.Tests
             Assert.DoesNotContain("f_controlTipsText", screen.Substring(screen.LastIndexOf("==")));
 
             string[] tips = { "The container reached the ship!", "The container left the safe range!", "The container was destroyed!" };
-            Vector3[] places = { new Vector3(10, 1.4f, 0), new Vector3(0, 5, 40), new Vector3(0, 0.4f, 10) };
+            float[] dropX = { 10, -28, 0 };
             int[] outcomes = { 0, 1, 2, 0, 0, 1, 0, 1, 2, 0 };
             for (int i = 0; i < 10; i++)
             {
-                GameObject.Find("Container" + (i + 1)).transform.position = places[outcomes[i]];
-                screen = TestHost.Execute("wait 0.1", "show");
+                Vector3 box = GameObject.Find("Container" + (i + 1)).transform.position;
+                var commands = new List<string>(HookMove(hook.position, box)) { "hold Space", "wait 2", "release Space" };
+                commands.AddRange(HookMove(box, new Vector3(dropX[outcomes[i]], 0, box.z)));
+                commands.AddRange(new[] { "show", "key Space", "wait 1.5", "show" });
+                screen = TestHost.Execute(commands.ToArray());
                 if (i < 9)
                 {
                     Assert.Contains("f_tipsText \"" + tips[outcomes[i]] + "\"", screen);
@@ -154,7 +169,9 @@ namespace Program.Tests
             TA_SceneCamera.Instance.transform.position = new Vector3(0, 15, -200);
             Assert.DoesNotContain("DialogTemplate", TestHost.Execute("click Jiashishi", "show"));
             TA_SceneCamera.Instance.transform.position = new Vector3(0, 15, -40);
+            Assert.Contains("WorldTextCanvas\n    Text \"起重臂\"", TestHost.Execute("click Qizhongbi", "show"));
             screen = TestHost.Execute("wait 0.1", "click Jiashishi", "show");
+            Assert.DoesNotContain("起重臂", screen);
             Assert.Contains("WorldTadiaoDialogCanvas\n  DialogTemplate", screen);
             screen = TestHost.Execute("click 进入游戏", "wait 0.5", "show");
             Assert.Contains("f_guideBtnText \"Start\"", screen);

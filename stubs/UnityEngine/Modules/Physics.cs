@@ -7,8 +7,9 @@ namespace UnityEngine
     /// <summary>
     /// Raycasts against the colliders of active objects, and once a frame (StepFrame, called by the
     /// player loop after FixedUpdate) trigger and collision messages for colliders whose world boxes
-    /// overlap. There are no rigidbodies: any two overlapping colliders meet, except two on one object
-    /// or on an object and its descendant (Unity's compound colliders).
+    /// overlap. Rigidbodies only fall (see Rigidbody); any two overlapping colliders meet, with or
+    /// without one, except two on one object or on an object and its descendant (Unity's compound
+    /// colliders).
     /// </summary>
     public static class Physics
     {
@@ -41,6 +42,10 @@ namespace UnityEngine
         /// <summary>One physics step: Enter for new overlaps, Stay for lasting ones, Exit for ended ones.</summary>
         public static void StepFrame()
         {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                body.Fall(Time.fixedDeltaTime);
+            }
             List<Collider> live = LiveColliders();
             List<Bounds> boxes = live.ConvertAll(c => c.bounds);
             List<Contact> now = new List<Contact>();
@@ -72,6 +77,12 @@ namespace UnityEngine
                     Send(c, before.Contains(c) ? "Stay" : "Enter");
                 }
             }
+        }
+
+        /// <summary>Whether a solid collider of the object touched another solid one at the last step.</summary>
+        internal static bool Rests(GameObject go)
+        {
+            return touching.Exists(c => !c.A.isTrigger && !c.B.isTrigger && (c.A.gameObject == go || c.B.gameObject == go));
         }
 
         private static void Send(Contact c, string phase)
@@ -162,6 +173,28 @@ namespace UnityEngine
             {
                 return RuntimeHelpers.GetHashCode(A) ^ RuntimeHelpers.GetHashCode(B);
             }
+        }
+    }
+
+    /// <summary>
+    /// Gravity only: a body that is not kinematic falls until its collider touches a solid collider,
+    /// and stays there (no forces, no bounce).
+    /// </summary>
+    public class Rigidbody : Component
+    {
+        private float fallSpeed;
+
+        public bool isKinematic { get; set; }
+
+        internal void Fall(float step)
+        {
+            if (isKinematic || Physics.Rests(gameObject))
+            {
+                fallSpeed = 0f;
+                return;
+            }
+            fallSpeed += 9.81f * step;
+            transform.position += Vector3.down * (fallSpeed * step);
         }
     }
 
