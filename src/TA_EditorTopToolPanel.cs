@@ -731,7 +731,7 @@ using ElraVex;
             {
                 OnRedoBtnClicked();
             }
-            else if (TA_InputController.GetKeyDown(SaveKey) && TA_InputController.GetKey(ModifierKey))
+            else if (TA_InputController.GetKeyDown(SaveKey) && TA_InputController.GetKey(ModifierKey) && !TA_InputController.GetKey(KeyCode.LeftShift) && !TA_InputController.GetKey(KeyCode.RightShift))
             {
                 OnSaveBtnClicked();
             }

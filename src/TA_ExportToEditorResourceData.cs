@@ -36,7 +36,8 @@ public class TA_ExportToEditorResourceData
     {
         get
         {
-            return TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(ShowNameKey);
+            // An empty ShowNameKey (an imported item) falls back to the raw Name, as the list items show it.
+            return string.IsNullOrEmpty(ShowNameKey) ? Name : TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(ShowNameKey);
         }
     }
 

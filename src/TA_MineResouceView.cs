@@ -109,20 +109,20 @@ public class TA_MineResouceView : MonoBehaviour
     }
 
     /// <summary>
-    /// When the import finishes, the view gets the full imported list again, which replaces any
-    /// search filter in effect.
+    /// When the import finishes, the view and the search get the full imported list again, which
+    /// replaces any search filter in effect.
     /// </summary>
     void OnAddModel(TA_ResourceTileView view)
     {
         TA_ModelResourceManager.Instance.Import(() => {
-            view.ResourceData = TA_ModelResourceManager.Instance.importedModelList;
+            view.ResourceData = m_curShowData = TA_ModelResourceManager.Instance.importedModelList;
         });
     }
 
     void OnAddAudio(TA_ResourceTileView view)
     {
         TA_AudioResourceManager.Instance.Import(() => {
-            view.ResourceData = TA_AudioResourceManager.Instance.importedAudioData;
+            view.ResourceData = m_curShowData = TA_AudioResourceManager.Instance.importedAudioData;
         });
     }
 }

@@ -703,7 +703,7 @@ public class TA_SceneManager : MonoBehaviour
 	private IEnumerator Load()
 	{
 		m_venueType = TA_ProjectManager.Instance.GetVenueTypeByName(TA_EditorApplication.CurrentVenueName);
-		m_vcd = TA_ProjectManager.Instance.GetCurrentVenueConfigData(m_venueType, m_id);
+		m_vcd = TA_ProjectManager.Instance.GetCurrentVenueConfigData(m_venueType, TA_VenueConfig.Instance.GetVenueSceneBgItemById(m_venueType, m_id).SceneBgId);
 
 		//-------------------------
 		if(m_vcd != null)
@@ -726,7 +726,7 @@ public class TA_SceneManager : MonoBehaviour
 			TA_EditorApplication.ActiveSceneCamera.backgroundColor = Color.black;
 		}
 
-		RenderSettings.fogDensity = TA_VenueConfig.Instance.GetVenueDefaultSceneBgItemByName(m_venueType).fogDensity; 
+		RenderSettings.fogDensity = m_vcd.FogDensity;
 
 		progressBar.Value = 0;
 

@@ -54,12 +54,10 @@ public class TA_VenuePropertyDialog : MonoBehaviour {
                 if(m_config.BgItem != null)
                     SceneBgNameText.text = TA_LocalizationManager.Instance.GetString(m_config.BgItem.SceneBgNameKey);
             }
-            // The fog starts from the venue's default background item, not m_config.FogDensity;
-            // through OnFogValueChanged it then overwrites m_config and RenderSettings.fogDensity.
             if (FogSlider != null)
             {
                 //cur scene bg fog value
-                FogSlider.value = TA_VenueConfig.Instance.GetVenueDefaultSceneBgItemByName(TA_SceneManager.Instance.CurrentVenue).fogDensity;
+                FogSlider.value = m_config.FogDensity;
             }
 
         }
@@ -134,9 +132,8 @@ public class TA_VenuePropertyDialog : MonoBehaviour {
         {
             m_isChangingBg = false;
             Debug.Log("changing bg, finish, m_isChangingBg : " + m_isChangingBg);
-            // The newly loaded scene's fog goes to the slider, and through its listener into
-            // m_config.
-            FogSlider.value = RenderSettings.fogDensity;
+            // The controls show and edit the newly loaded background's config.
+            setDefaultValue();
         }
     }
   

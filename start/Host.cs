@@ -119,6 +119,11 @@ namespace Start
                         int space = arg.LastIndexOf(' ');
                         Input.SetAxis(arg.Substring(0, space), float.Parse(arg.Substring(space + 1), CultureInfo.InvariantCulture));
                         break;
+                    case "slide":
+                        // As a drag of the slider's handle: the value changes and onValueChanged fires.
+                        int gap = arg.LastIndexOf(' ');
+                        Find(arg.Substring(0, gap)).GetComponent<Slider>().value = float.Parse(arg.Substring(gap + 1), CultureInfo.InvariantCulture);
+                        break;
                     case "drag":
                         string[] ends = arg.Split(' ');
                         Drag(Find(ends[0]), Find(ends[1]));

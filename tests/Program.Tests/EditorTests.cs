@@ -3,7 +3,6 @@ using System.Linq;
 using ElraVex;
 using Start;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
@@ -49,6 +48,8 @@ namespace Program.Tests
         {
             return TA_SceneManager.Instance.sceneNodeGraphRoot.Cast<Transform>().FirstOrDefault(t => t.name == name);
         }
+
+        static readonly string[] CtrlS = { "hold LeftControl", "key S", "release LeftControl" };
 
         const string DragTurtle = "drag ModelResourceTileView/Container/DefaultItem_1 SceneView";
 
@@ -139,6 +140,10 @@ namespace Program.Tests
             Assert.Contains("\"cube\"", list);
             Assert.Contains("\"cube2\"", list);
             Assert.Contains("Name \"cube2\"", screen);
+
+            // The search sees the names the items show.
+            Assert.Contains("Name \"cube2\"", TestHost.Execute("type MineResView/SerachInputField cube", "show"));
+            Assert.DoesNotContain("Name \"cube", TestHost.Execute("type MineResView/SerachInputField xyz", "show"));
         }
 
         [Fact]
@@ -223,8 +228,11 @@ namespace Program.Tests
         {
             string data = TestHost.FreshData();
             Open("Physics", "wait 1");
+            // Ctrl+Shift+S saves as: the folder dialog, not the save dialog.
+            string screen = TestHost.Execute("hold LeftControl", "hold LeftShift", "key S", "release LeftShift", "release LeftControl", "show", "click CancelButton");
+            Assert.Contains("FileDialog(Clone)", screen);
             string dir = NewProject(data);
-            string screen = TestHost.Execute("click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1",
+            screen = TestHost.Execute("click ModelToggle", "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1",
                 "hold LeftControl", "key S", "release LeftControl", "show");
             Assert.Contains("\"Name\": \"Ball\"", File.ReadAllText(Path.Combine(dir, "Scene", "Physics.tascene")));
             Assert.Contains("SaveBtn [button disabled]", screen);
@@ -277,16 +285,16 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void C9_VenueDialogChangesCameraFogAndBackground()
+        public void C9_VenueDialogChangesCameraFogAndBackgroundKeptPerBackground()
         {
             string data = TestHost.FreshData();
             Open("Aquarium", "wait 1");
+            string dir = NewProject(data);
             string screen = TestHost.Execute("click VenueBtn", "show");
             Assert.Contains("SceneBgNameText \"Ocean\"", screen);
             Assert.Contains("SceneBGName \"Coral reef\"", screen);
 
-            TestHost.Execute("click CanMoveToggle", "type SpeedSpinner 30");
-            Host.Find("FogSlider").GetComponent<Slider>().value = 0.05f;
+            TestHost.Execute("click CanMoveToggle", "type SpeedSpinner 30", "slide FogSlider 0.05");
             TA_VenueConfigData config = TA_SceneManager.Instance.VenueConfigData;
             Assert.False(config.CameraMovable);
             Assert.Equal(30f, config.CameraMoveSpeed);
@@ -298,11 +306,22 @@ namespace Program.Tests
             TestHost.Execute("click StopBtn");
             Assert.True(TA_SceneCamera.Instance.CanMove);
 
-            // Each background has its own settings.
-            TestHost.Execute("click VenueBtn", "click Container/SceneBgItem_1", "wait 1", "click OKBtn");
+            // Saved, they come back in a new run.
+            TestHost.Execute(CtrlS);
+            Open("Aquarium");
+            Reopen(dir);
+            Assert.Equal(30f, TA_SceneCamera.Instance.MoveSpeed);
+            Assert.Equal(0.05f, RenderSettings.fogDensity);
+            screen = TestHost.Execute("click VenueBtn", "show");
+            Assert.Contains("CanMoveToggle [toggle off]\n    SpeedSpinner [input \"30\"]\n    FogSlider [slider 0.05]", screen);
+
+            // Each background has its own settings, which the dialog then shows and edits.
+            screen = TestHost.Execute("click Container/SceneBgItem_1", "wait 1", "show", "type SpeedSpinner 40", "click OKBtn");
             Assert.Equal("coralreef(Clone)", TA_SceneManager.Instance.SceneBgGO.name);
-            Assert.Equal("2", TA_SceneManager.Instance.VenueConfigData.BgItem.SceneBgId);
-            Assert.True(TA_SceneManager.Instance.VenueConfigData.CameraMovable);
+            Assert.Contains("CanMoveToggle [toggle on]\n    SpeedSpinner [input \"15\"]", screen);
+            TestHost.Execute(CtrlS);
+            Assert.Contains("SpeedSpinner [input \"40\"]", Reopen(dir, "click VenueBtn", "show"));
+            Assert.Equal("coralreef(Clone)", TA_SceneManager.Instance.SceneBgGO.name);
         }
 
         [Fact]
@@ -335,9 +354,10 @@ namespace Program.Tests
         {
             TestHost.FreshData();
             Open("Aquarium");
-            TA_EditorApplication.m_currentCourseItem = new CourseItemJsonData { name = "KEY_COURSE_AQUARIUM", index = 1, resURL = "http://videos.example/course1.mp4" };
+            TA_EditorApplication.m_currentCourseItem = new CourseItemJsonData { name = "AQUARIUM", index = 1, resURL = "http://videos.example/course1.mp4" };
             FadeTransition.instance.transitionScene("WorkSpace");
-            string screen = TestHost.Execute("wait 2", "click CourseBtn", "click courseItem", "wait 1", "show");
+            Assert.Contains("txtName \"Fish that swim\"", TestHost.Execute("wait 2", "click CourseBtn", "show"));
+            string screen = TestHost.Execute("click courseItem", "wait 1", "show");
             UnityEngine.Video.VideoPlayer player = Host.Find("MoviePlayTarget").GetComponent<UnityEngine.Video.VideoPlayer>();
             Assert.Equal("http://videos.example/course1.mp4", player.url);
             Assert.True(player.isPrepared);
