@@ -35,7 +35,7 @@ namespace ElraVex
             {
                 TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.PlacePiece(tA_Actor_ChessPos, chess_Piece, false);
             }
-            if (tA_Actor_ChessPos.transform.position == chess_Piece.transform.position){
+            if (tA_Actor_ChessPos == null || chess_Piece == null || tA_Actor_ChessPos.transform.position == chess_Piece.transform.position){
                 snap = false;
             } else {
                 // Board rotation stays off while the piece moves and is turned back on when the

@@ -83,7 +83,7 @@ namespace ElraVex
             {
                 TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.PlacePiece(tA_Actor_ChessPos, chess_Piece, false);
             }
-            if (tA_Actor_ChessPos.transform.position == chess_Piece.transform.position){
+            if (tA_Actor_ChessPos == null || chess_Piece == null || tA_Actor_ChessPos.transform.position == chess_Piece.transform.position){
                 snap = false;
             } else {
                 TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.canRotate = false;

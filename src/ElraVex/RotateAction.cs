@@ -50,9 +50,9 @@ namespace ElraVex
             owner.transform.Rotate(axis, current);
 
             currentAngle += current;
-            // On the frame that passes the target, the rotation is turned back by the overshoot so
-            // the total equals the angle exactly.
-            if (Mathf.Abs(currentAngle) > Mathf.Abs(angle))
+            // On the frame that reaches or passes the target (at once for an angle of 0), the
+            // rotation is turned back by the overshoot so the total equals the angle exactly.
+            if (Mathf.Abs(currentAngle) >= Mathf.Abs(angle))
             {
                 owner.transform.Rotate(axis, angle - currentAngle);
                 return false;

@@ -246,8 +246,11 @@ namespace EvraNor
         /// </summary>
         public void Clear()
         {
-            // Only the env map is emptied; actorList and currentUID keep their contents.
+            // The env map, the actor list and the single-env selection are emptied; currentUID keeps
+            // its value.
             envDict.Clear();
+            actorList.Clear();
+            currentPlayingEnv = null;
         }
 
         public List<ActionFactory.ActionInfo> GetActionList()

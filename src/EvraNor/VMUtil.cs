@@ -60,14 +60,15 @@ namespace EvraNor
 
         private static void ForeachFields(Type type,Action<FieldInfo,FieldAttribute> callback)
         {
-            // Fields declared on AbstractAction and its bases are never visited.
+            // Fields declared on AbstractAction and its bases are never visited; each class gives
+            // only its own fields, so an inherited one is visited once.
             if (type == null || type == typeof (AbstractAction))
                 return;
             
             ForeachFields(type.BaseType, callback);
 
             var list =
-                type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                type.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             foreach (var field in list)
             {
                 var atts = field.GetCustomAttributes(typeof (FieldAttribute), true);

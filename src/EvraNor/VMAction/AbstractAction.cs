@@ -79,17 +79,16 @@ namespace EvraNor.VMAction
         /// </summary>
         public void Exit()
         {
-            // This action's OnExit runs first, then the children's OnExit directly rather than
-            // their Exit, so the children's IsPlaying is left unchanged.
+            // This action's OnExit runs first, then the children's Exit, so they stop playing too.
             IsPlaying = false;
             OnExit();
             for (int i = 0; i < fieldActions.Count; ++i)
             {
-                fieldActions[i].OnExit();
+                fieldActions[i].Exit();
             }
             for (int i = 0; i < conditionActions.Count; ++i)
             {
-                conditionActions[i].OnExit();
+                conditionActions[i].Exit();
             }
         }
 

@@ -102,8 +102,11 @@ namespace EvraNor.VMSerializer
             {
                 foreach (SerializeAction sChild in s.c)
                 {
-                    // Children are built with line 0, and an unknown token yields a null child.
+                    // Children are built with line 0, and an unknown token yields a null child,
+                    // which is left out.
                     var child = VM.instance.CreateAction(sChild.t, actor, 0) as AbstractAction;
+                    if (child == null)
+                        continue;
                     (action as CombinedAction).AddChild(child);
                     CreateAction(child, sChild, actor);
                 }
@@ -115,8 +118,10 @@ namespace EvraNor.VMSerializer
                 foreach (SerializeAction sChild in s.v)
                 {
                     // An unknown token, or one whose type is not a VariableActionBase, makes child
-                    // null here.
+                    // null here, and it is left out.
                     var child = VM.instance.CreateAction(sChild.t, actor, 0) as VariableActionBase;
+                    if (child == null)
+                        continue;
                     //给子块序号，哪个输入快
                     child.inputFieldIndex = sChild.vindex;
                     //告父块有这个变量输入器
@@ -131,6 +136,8 @@ namespace EvraNor.VMSerializer
                 foreach (SerializeAction sChild in s.cdv)
                 {
                     var child = VM.instance.CreateAction(sChild.t, actor, 0) as ConditionVariableActionBase;
+                    if (child == null)
+                        continue;
                     //给子块序号，哪个输入快
                     child.conditionIndex = sChild.cdvIndex;
                     //告父块有这个变量输入器
