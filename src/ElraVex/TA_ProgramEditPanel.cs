@@ -194,6 +194,8 @@ namespace ElraVex
             // block.
             if (!hasAny)
             {
+                if (lastEditor != null)
+                    lastEditor.Hightlight(false);
                 lastEditor = null;
             }
             if (lastEditor != null)
@@ -362,7 +364,7 @@ namespace ElraVex
 
         private void Update()
         {
-            if (needRebuild >= 0)
+            if (needRebuild >= 0 && emptySpace != null)
             {
                 needRebuild--;
                 // Toggling the empty space each frame forces the layout to rebuild while the

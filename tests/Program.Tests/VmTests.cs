@@ -441,5 +441,68 @@ namespace Program.Tests
             Assert.Equal(5f, Convert.ToSingle(VM.instance.variableList["n"]));
             VM.instance.Stop();
         }
+
+        /// <summary>
+        /// Plays the scripts (JSON with ' for ") on the actor with the variable n at 0; gives n
+        /// after the wait.
+        /// </summary>
+        static float PlayForN(TA_Actor actor, string scripts, float seconds)
+        {
+            VM.instance.variableList.Clear();
+            VM.instance.variableList.Add("n", 0f);
+            VM.instance.GetEnv(actor).actions = Serializer.Deserialize("{\"c\":[" + scripts.Replace('\'', '"') + "]}", actor);
+            VM.instance.PlayAll();
+            Host.Wait(seconds);
+            return Convert.ToSingle(VM.instance.variableList["n"]);
+        }
+
+        [Fact]
+        public void ChessBlocksOffTheBoardAndATurnOfNoDegreesEndSoTheNextBlockRuns()
+        {
+            // Chess blocks, as the chess venue's list registers them, on an actor that stands on no
+            // cell; the turn keeps its default of 0 degrees.
+            TA_Actor actor = Setup("Robot");
+            VM.instance.AddAction(new ActionFactory.ActionInfo { name = "ChessMoveTo", type = typeof(ChessMoveTo) });
+            VM.instance.AddAction(new ActionFactory.ActionInfo { name = "MoveChessTo", type = typeof(MoveChessTo) });
+            Assert.Equal(5f, PlayForN(actor, "{'t':'WhenStart','c':[{'t':'ChessMoveTo'},{'t':'MoveChessTo'},{'t':'RotateYAction'},"
+                + "{'t':'SetVariableToAction','f':{'variableIndex':0,'variableTargetValue':5}}]}", 1f));
+            VM.instance.Stop();
+        }
+
+        [Fact]
+        public void SavedProgramSkipsUnknownBlocksAndAValueBlockEndsWithItsBlock()
+        {
+            TA_Actor actor = Setup("Robot");
+            Assert.Equal(2f, PlayForN(actor, "{'t':'WhenStart','c':[{'t':'GoneAction'},{'t':'SetVariableByAction','f':{'variableIndex':0},"
+                + "'v':[{'t':'GoneValue'},{'t':'VariableActionRandom','f':{'min':2,'max':2},'vindex':1}]}]}", 0.5f));
+            // A value block still playing keeps its editor lit after its block has ended.
+            var whenStart = (CombinedAction)VM.instance.GetEnv(actor).actions.actionSteps[0];
+            Assert.False(whenStart.actionSteps[0].fieldActions.Single().IsPlaying);
+            VM.instance.Stop();
+        }
+
+        [Fact]
+        public void BlockDraggedAfterALaterSiblingLandsRightAfterIt()
+        {
+            Open("Aquarium", "click Tab_Event", "drag Blocks/WhenStart Area1",
+                "click Tab_Looks", "drag Blocks/SayAction Content/WhenStart/In",
+                "drag Blocks/ThinkAction subActionPanel/SayAction/After",
+                "drag Blocks/VisibleAction subActionPanel/ThinkAction/After",
+                "drag subActionPanel/SayAction subActionPanel/ThinkAction/After");
+            var whenStart = (CombinedAction)VM.instance.GetEnv(Actor("Fish")).actions.actionSteps[0];
+            Assert.Equal(new[] { "ThinkAction", "SayAction", "VisibleAction" }, whenStart.actionSteps.Select(a => a.token));
+        }
+
+        [Fact]
+        public void ClearedVmTakesItsActorsBackOnce()
+        {
+            TA_Actor robot = Setup("Robot");
+            TA_Actor ball = AddActor("Ball");
+            VM.instance.Clear();
+            robot.AddToVM();
+            ball.AddToVM();
+            Assert.Equal(new[] { "Robot", "Ball" }, VM.instance.GetActorNameList());
+            Assert.Equal(ball, VM.instance.GetActorByIndex(1));
+        }
 }
 }

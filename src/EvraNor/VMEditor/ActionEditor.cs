@@ -582,6 +582,8 @@ namespace EvraNor.VMEditor
                     // action are reused here.
                     parentEditor.RemoveChild(child, false);
                 }
+                // Looked up again: a child that left this same list moves a later sibling up one.
+                index = sibling == null ? childList.Count : childList.IndexOf(sibling.action);
                 child.action.parent = this.action;
                 child.parentActionEditor = this;
 

@@ -45,7 +45,7 @@ namespace EvraNor.VMEditor
 
         public bool IsAccepted(object target)
         {
-            return dropField.IsAccepted(target);
+            return dropField != null && dropField.IsAccepted(target);
         }
 
         /// <summary>
