@@ -53,6 +53,10 @@ public class CarProgramManager : MonoBehaviour
 	private void SetCarInformation(Racing_SceneNode data)
 	{
 		UINode_MainMenu uINode_MainMenu = UIMgr.Instance.GetUI(EM_UINode.emUI_MainMenu) as UINode_MainMenu;
+		if (uINode_MainMenu == null)
+		{
+			return;
+		}
 		uINode_MainMenu.chassisID = data.Chassis;
 		uINode_MainMenu.shoesID = data.Shoe;
 		uINode_MainMenu.bodyID = data.Body;

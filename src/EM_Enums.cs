@@ -15,8 +15,8 @@ public enum EM_AIType
 /// <summary>
 /// Block categories of the car-programming panel. (EM_BlocklyType)i is the index of the category
 /// button and panel (arrays of 5), so the five categories are 0..4; the two that the code never
-/// names are 3 and 4. The [EnumFlags] fields of blocks and drop areas hold masks set in the
-/// inspector, which CheckBlockly compares bit by bit.
+/// names are 3 and 4. A block's type is one of these values; a drop area's [EnumFlags] field holds
+/// the mask set in the inspector (bit i for type i) in which CheckBlockly looks the type up.
 /// </summary>
 public enum EM_BlocklyType
 {

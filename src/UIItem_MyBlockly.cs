@@ -343,6 +343,7 @@ public class UIItem_MyBlockly : MonoBehaviour
                 RectTransform pRect = this.GetComponent<RectTransform>();
                 // Removing the VJ01 block shrinks this container back to its starting size.
                 pRect.sizeDelta = vecInitBase;
+                CalHeight();
             }
         }
     }

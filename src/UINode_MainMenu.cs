@@ -754,11 +754,10 @@ public class UINode_MainMenu : UINode
 
     bool CheckBlockly(EM_BlocklyType emA,EM_BlocklyType emB)
     {
-        // Treats block types as bit flags. A drop area accepts a block only when every bit of the
-        // block's type is also set in the area's type. With area 0b0110 and block 0b0010 the mask
-        // gives 0b0010, so the block fits; block 0b1000 gives 0 and is rejected. A block type of 0
-        // always passes.
-        return (emA & emB) == emB;
+        // The area's type is a mask with bit i set for each block type i it accepts; block types
+        // are the sequential values 0 to 4. With area 0b0110 a block of type 1 or 2 fits, and a
+        // block of type 0 or 3 is rejected.
+        return ((int)emA & (1 << (int)emB)) != 0;
     }
     #endregion
     public void SetLogicTarget(UIItem_MyBlockly pTarget, RectTransform _rt)

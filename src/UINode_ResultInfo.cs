@@ -282,8 +282,12 @@ public class UINode_ResultInfo : UINode
 
     void GetEncodeTexture(string url)
     {
-        // A new 512x512 texture is made on every call. It is requested at the same size as the
-        // matrix so every pixel gets written.
+        // A new 512x512 texture is made on every call, and the previous one is destroyed. It is
+        // requested at the same size as the matrix so every pixel gets written.
+        if (encoded != null)
+        {
+            Destroy(encoded);
+        }
         encoded = new Texture2D(512, 512);
         //  将href打印成二维码
         BitMatrix bitMatrix;

@@ -331,6 +331,14 @@ namespace Start
             rt.position = position;
         }
 
+        /// <summary>
+        /// The block types a drop area accepts, as its [EnumFlags] field holds them: bit i for type i.
+        /// </summary>
+        static EM_BlocklyType Accepts(params EM_BlocklyType[] types)
+        {
+            return (EM_BlocklyType)types.Sum(t => 1 << (int)t);
+        }
+
         static CCheckEventArea Area(GameObject block, string name, EM_BlocklyType accepts, EM_EventAreaType slot, Vector2 position)
         {
             GameObject go = SceneKit.Child(block, name, true, typeof(RectTransform), typeof(Image), typeof(CCheckEventArea));
@@ -354,14 +362,14 @@ namespace Start
             T block = go.GetComponent<T>();
             block.m_ButtonSelf = go.GetComponent<Button>();
             block.m_emBlockly = type;
-            block.imgBaseEventArea = (RectTransform)Area(go, "BaseEventArea", EM_BlocklyType.emBT_Condition, EM_EventAreaType.emEAT_Base, position - new Vector2(0f, 50f)).transform;
+            block.imgBaseEventArea = (RectTransform)Area(go, "BaseEventArea", Accepts(EM_BlocklyType.emBT_Condition), EM_EventAreaType.emEAT_Base, position - new Vector2(0f, 50f)).transform;
             return block;
         }
 
         static void VarJudge(GameObject palette, string name, EM_BlocklyType type, Vector2 position)
         {
             UIItem_MyBlockly_Var_Judge block = Block<UIItem_MyBlockly_Var_Judge>(palette, name, type, position);
-            block.rtLstInterEventArea.Add((RectTransform)Area(block.gameObject, "VJEventArea", EM_BlocklyType.emBT_Var | EM_BlocklyType.emBT_Judge, EM_EventAreaType.emEAT_VJ01, position + new Vector2(40f, 0f)).transform);
+            block.rtLstInterEventArea.Add((RectTransform)Area(block.gameObject, "VJEventArea", Accepts(EM_BlocklyType.emBT_Var, EM_BlocklyType.emBT_Judge), EM_EventAreaType.emEAT_VJ01, position + new Vector2(40f, 0f)).transform);
         }
 
         /// <summary>
@@ -373,14 +381,14 @@ namespace Start
             UIItem_MyBlockly_Control block = Block<UIItem_MyBlockly_Control>(palette, name, EM_BlocklyType.emBT_Condition, position);
             GameObject go = block.gameObject;
             block.rtBase = (RectTransform)go.transform;
-            block.imgVJEventArea = (RectTransform)Area(go, "VJEventArea", EM_BlocklyType.emBT_Var | EM_BlocklyType.emBT_Judge, EM_EventAreaType.emEAT_VJ01, position + new Vector2(40f, 0f)).transform;
+            block.imgVJEventArea = (RectTransform)Area(go, "VJEventArea", Accepts(EM_BlocklyType.emBT_Var, EM_BlocklyType.emBT_Judge), EM_EventAreaType.emEAT_VJ01, position + new Vector2(40f, 0f)).transform;
             GameObject link = SceneKit.Child(go, "Link", true, typeof(RectTransform), typeof(Image));
             Place(link, position - new Vector2(60f, 50f), new Vector2(20f, 50f));
             block.rtLstLink.Add((RectTransform)link.transform);
             GameObject foot = SceneKit.Child(go, "Node", true, typeof(RectTransform), typeof(Image));
             Place(foot, position - new Vector2(0f, 100f), new Vector2(160f, 20f));
             block.rtLstNode.Add((RectTransform)foot.transform);
-            block.rtLstInterEventArea.Add((RectTransform)Area(go, "InterEventArea", EM_BlocklyType.emBT_Condition, (EM_EventAreaType)1, position - new Vector2(-20f, 50f)).transform);
+            block.rtLstInterEventArea.Add((RectTransform)Area(go, "InterEventArea", Accepts(EM_BlocklyType.emBT_Condition), (EM_EventAreaType)1, position - new Vector2(-20f, 50f)).transform);
         }
 
         static UINode GameInfo(GameObject canvas, CMainPlayer player)

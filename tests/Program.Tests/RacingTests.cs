@@ -184,6 +184,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void E3_AValueSlotTakesOnlyValuesAndShrinksBackWhenEmptied()
+        {
+            EnterItec();
+            TestHost.Execute("click m_button_EnterRace", "click m_UIButton_Code", "click Blockly_Var", "drag Speed objOperateArea",
+                "click Blockly_Judge", "drag RedLight Speed(Clone)/VJEventArea", "drag RedLight(Clone) objOperateArea");
+            // An action block does not fit the value slot; the next one snaps right under the block.
+            TestHost.Execute("click Blockly_Action", "drag SpeedUp Speed(Clone)/VJEventArea", "drag Brake Speed(Clone)/BaseEventArea");
+            Transform speed = GameObject.Find("Speed(Clone)").transform;
+            Assert.Equal("tranCodeRoot", GameObject.Find("SpeedUp(Clone)").transform.parent.name);
+            Assert.Equal(speed.position.y - 50f, GameObject.Find("Brake(Clone)").transform.position.y, 3);
+            TestHost.StopServer();
+        }
+
+        [Fact]
         public void E3_E4_PauseEndsTheRaceAndTheGarageTutorialRuns()
         {
             BusinessServer server = EnterItec("student", "abc12345");
@@ -279,6 +293,13 @@ namespace Program.Tests
             string screen = TestHost.Execute("show");
             Assert.Contains("m_TextTitle \"You hit a car!\"", screen);
             Assert.Contains("objLoseResult", screen);
+
+            // A second round: its result brings a new QR code, and the one before is released.
+            Texture2D first = Screen<UINode_ResultInfo>(2).encoded;
+            TestHost.Execute("click m_ButtonConfirm", "click m_UIButton_Start", "wait 5.02");
+            RaceUntilResult(30f);
+            Assert.Contains("m_TextTitle \"You hit a car!\"", TestHost.Execute("show"));
+            Assert.True(first == null);
             TestHost.StopServer();
         }
 
