@@ -588,6 +588,7 @@ public class CGameMgr : MonoBehaviour
         WWW pWWW = new WWW(strUrl);
         yield return pWWW;
         imaTarget.texture = pWWW.texture;
+        pWWW.Dispose();
     }
 
     public void SetHeadIcon(string strUrl, RawImage imaTarget)

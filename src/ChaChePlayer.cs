@@ -214,9 +214,8 @@ public class ChaChePlayer : MonoBehaviour {
         y = Input.GetAxis("Horizontal");
         ControlFangXiangPanRotate(y);
         Vector3 temp = transform.localEulerAngles;
-        // Adds the raw axis value in degrees every frame, with no deltaTime scaling. Full stick at
-        // 60 fps turns 60 degrees per second.
-        temp.y += y;
+        // Turns f_RotateSpeed degrees a second at full stick, whatever the frame rate.
+        temp.y += y * Time.deltaTime * f_RotateSpeed;
         transform.localEulerAngles = temp;
     }
     /// <summary>

@@ -72,7 +72,7 @@ public class ChaCheUIManager : MonoBehaviour
         if (!f_BackAudioSource) {
             Debug.LogError("背景音乐音源为空！");
         }
-        if (!f_BackAudioSource.clip) {
+        else if (!f_BackAudioSource.clip) {
             Debug.LogError("背景音乐音源内的音乐为空！");
         }
     }

@@ -663,7 +663,7 @@ public class httpDataHelper : MonoBehaviour
 			string s = System.Text.Encoding.Default.GetString(r.Data);
 			Debug.Log(s);
 			list1 listInfo = JsonConvert.DeserializeObject<list1>(s);
-			if (!CheckSuccess(listInfo.s))
+			if (listInfo == null || !CheckSuccess(listInfo.s))
 			{
 				return;
 			}
@@ -740,7 +740,7 @@ public class httpDataHelper : MonoBehaviour
 			string s = System.Text.Encoding.Default.GetString(k.Data);
 			Debug.Log(s);
 			headInfo2 headInfo = JsonConvert.DeserializeObject<headInfo2>(s);
-			if (!CheckSuccess(headInfo.s))
+			if (headInfo == null || !CheckSuccess(headInfo.s) || headInfo.data == null || headInfo.data.news == null)
 			{
 				return;
 			}

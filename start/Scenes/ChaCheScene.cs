@@ -28,6 +28,7 @@ namespace Start
 
             ChaChePlayer player = kit.Root<ChaChePlayer>("ChaChe");
             player.f_MoveSpeed = 2f;
+            player.f_RotateSpeed = 50f;
             player.f_FangXiangPan = SceneKit.Child(player.gameObject, "f_FangXiangPan", true);
             player.f_UpCaoZongGan = SceneKit.Child(player.gameObject, "f_UpCaoZongGan", true, typeof(EventTrigger));
             player.f_DownCaoZongGan = SceneKit.Child(player.gameObject, "f_DownCaoZongGan", true, typeof(EventTrigger));
