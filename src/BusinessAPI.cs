@@ -103,10 +103,11 @@ public class BusinessAPI
 			  });
 		var multiContent = new MultipartContent();
 		multiContent.Add(formContent);
+		multiContent.Add(byteContent);
 
 		client.Post(new Uri(uploadUrl), multiContent, HttpCompletionOption.StreamResponseContent, r => {
 			Debug.Log("Download: " + r.PercentageComplete.ToString() + "%");
-			Debug.Log(System.Text.Encoding.ASCII.GetString(r.Data));//接受数据
+			Debug.Log(r.Data == null ? null : System.Text.Encoding.ASCII.GetString(r.Data));//接受数据
 		}, u => {
 			Debug.Log("Upload: " + u.PercentageComplete.ToString() + "%");//打印进度
 		});
@@ -133,7 +134,7 @@ public class BusinessAPI
             try
             {
                 result = JsonUtility.FromJson<UploadJsonClass>(responseStr);
-                if (result.s == 200) //200代表数据返回成功
+                if (result != null && result.s == 200) //200代表数据返回成功
                 {
                     return true;
                 }
@@ -519,7 +520,7 @@ public class BusinessAPI
         client.Cookies = TA_ProjectManager.Instance.curCookieContainer;
         client.GetByteArray(new Uri(BASE_HOME + "/user/userInfo_json"), HttpCompletionOption.AllResponseContent, r =>
         {
-            string content = r.Data == null ? null : Encoding.Default.GetString(r.Data);       
+            string content = r.Data == null ? null : Encoding.UTF8.GetString(r.Data);       
             Debug.Log(content);
             m_Info_Personal result = null;
 
@@ -551,7 +552,7 @@ public class BusinessAPI
 
         client.Post(new Uri(BASE_HOME + "/client/student/update_json"), cont, HttpCompletionOption.AllResponseContent, r =>
         {
-            string jsonstr = Encoding.Default.GetString(r.Data);
+            string jsonstr = r.Data == null ? null : Encoding.UTF8.GetString(r.Data);
             UpdateUserInfo result = null;
             try
             {
@@ -572,7 +573,7 @@ public class BusinessAPI
 	{
         HttpClient client = new HttpClient();
         client.Cookies = TA_ProjectManager.Instance.curCookieContainer;
-		string url = BASE_HOME + "/client/home/banners.json"+"?="+platform+"?="+version+"?="+lang+"?="+platformVersion;
+		string url = BASE_HOME + "/client/home/banners.json"+"?platform="+platform+"&version="+version+"&lang="+lang+"&platformVersion="+platformVersion;
         Debug.Log("GetBannersDatas:" + url);
 
         client.GetByteArray(new Uri(url), HttpCompletionOption.AllResponseContent, r =>

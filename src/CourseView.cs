@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ElraVex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -96,16 +97,16 @@ public class CourseView : MonoBehaviour
     }
 
     /// <summary>
-    /// camPosition must be "x,y,z". float.Parse uses the current culture, so a comma-decimal locale
-    /// would misread the values. Fewer than three parts throws.
+    /// camPosition must be "x,y,z", read with the invariant culture whatever the locale. Fewer than
+    /// three parts throws.
     /// </summary>
     void EnterCourseItem(CourseItem l_item)
     {
         string pos = l_item.data.camPosition;
         string[] posStr = pos.Split(',');
-        float posX = float.Parse(posStr[0]);
-        float posY = float.Parse(posStr[1]);
-        float posZ = float.Parse(posStr[2]);
+        float posX = float.Parse(posStr[0], CultureInfo.InvariantCulture);
+        float posY = float.Parse(posStr[1], CultureInfo.InvariantCulture);
+        float posZ = float.Parse(posStr[2], CultureInfo.InvariantCulture);
         TA_EditorApplication.VenueCameraPosition = new Vector3(posX, posY, posZ);
 
         // The camera position and course are stored statically before the scene switch, so the

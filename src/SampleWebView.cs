@@ -4,8 +4,8 @@ using System.Collections;
 using ElraVex;
 
 /// <summary>
-/// Each enable creates a new web view, sending the session cookies both as a request header and
-/// through page script.
+/// Each enable creates a new web view in place of the one before, sending the session cookies
+/// both as a request header and through page script.
 /// </summary>
 public class SampleWebView : MonoBehaviour
 {
@@ -27,6 +27,10 @@ public class SampleWebView : MonoBehaviour
 
     private IEnumerator StartWeb()
     {
+        if (webViewObject != null)
+        {
+            DestroyView();
+        }
         webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
         // Runs for every message the page sends back and writes every cookie into document.cookie
         // each time.

@@ -119,7 +119,7 @@ public class TA_WorldMapMenuUIManager : MonoBehaviour {
 	public void ShowBannerNewsState()
     {
 		//看当前语言环境设置中英文版的公告
-		string curLanguage = TA_LocalizationManager.Instance.curLang == TA_LocalizationManager.Chinese ? "cn" : " en";
+		string curLanguage = TA_LocalizationManager.Instance.curLang == TA_LocalizationManager.Chinese ? "cn" : "en";
 		string platformStr = BusinessAPI.MY_PLATFORM;
 		platformStr  += "_game";//为了区分后台游戏网合作的安卓，苹果平台
 

@@ -22,6 +22,7 @@ public class UpdateDownloadingManager : TA_MonoBehaviourSingleton<UpdateDownload
 
     WebClient client;
     string downloadFile;
+    Exception downloadError;
 
     public override bool CustomDontDestroyOnLoad
     {
@@ -87,6 +88,7 @@ public class UpdateDownloadingManager : TA_MonoBehaviourSingleton<UpdateDownload
         else
         {
             UnityEngine.Debug.Log(e.Error.ToString());
+            downloadError = e.Error;
         }
     }
     #endregion
@@ -99,7 +101,14 @@ public class UpdateDownloadingManager : TA_MonoBehaviourSingleton<UpdateDownload
         }
         if (!completeAndInstall)
         {
-            if (!completeDownload)
+            if (downloadError != null)
+            {
+                downloadDialog.Show(TA_LocalizationManager.Instance.GetString("KEY_DOWNLOAD_FAILED"), downloadError.Message,
+                    new DialogActions { { TA_LocalizationManager.Instance.GetString("KEY_OK"), () => { Destroy(realDownloadingDialog); return true; } } });
+                downloadError = null;
+                startDownload = false;
+            }
+            else if (!completeDownload)
             {
 
 

@@ -35,13 +35,16 @@ namespace solvodex
         /// Callbacks marshal the pose as a fixed-length float array of DPNP_VALUE_TYPE_SIZE_POSE
         /// elements.
         /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void DpnpReadPoseFunc(IntPtr device, IntPtr userData, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.R4, SizeConst = DPNP_VALUE_TYPE_SIZE_POSE)] float[] pose);
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void DpnpReadPositionFunc(IntPtr device, IntPtr userData, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.R4, SizeConst = DPNP_VALUE_TYPE_SIZE_POSITION)] float[] position);
         /// <summary>
         /// A delegate passed to native code must stay referenced on the managed side while it is
         /// registered, or the garbage collector can free it and the native side will call into
         /// freed memory.
         /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void DpnpHandleEventFunc(IntPtr device, DPNP_EVENT_TYPE event_type, IntPtr userData);
 
 

@@ -54,6 +54,17 @@ namespace Program.Tests
             Assert.True(Application.QuitRequested);
         }
 
+        /// <summary>A server that offers the update at url (a file it holds when it begins with /files/).</summary>
+        static BusinessServer OfferUpdate(string folder, string url)
+        {
+            // WebClient raises its events through the caller's context: none, as in the start program.
+            SynchronizationContext.SetSynchronizationContext(null);
+            JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))).AsObject();
+            seed["update"] = new JsonObject { ["isUpdate"] = 1, ["version"] = "1.1.0", ["url"] = url, ["desc"] = "Faster cars." };
+            File.WriteAllText(Path.Combine(folder, "seed.json"), seed.ToJsonString());
+            return TestHost.StartServer(Path.Combine(folder, "seed.json"));
+        }
+
         /// <summary>
         /// The update is a file the server holds; the downloaded file is opened as the desktop opens
         /// a file (xdg-open here, a stand-in on PATH that writes down what it was given).
@@ -61,13 +72,8 @@ namespace Program.Tests
         [Fact]
         public void A3_OfferedUpdateIsDownloadedOpenedAndProgramQuits()
         {
-            // WebClient raises its events through the caller's context: none, as in the start program.
-            SynchronizationContext.SetSynchronizationContext(null);
             string folder = TestHost.NewFolder();
-            JsonObject seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))).AsObject();
-            seed["update"] = new JsonObject { ["isUpdate"] = 1, ["version"] = "1.1.0", ["url"] = "/files/setup-1.1.0.sh", ["desc"] = "Faster cars." };
-            File.WriteAllText(Path.Combine(folder, "seed.json"), seed.ToJsonString());
-            BusinessServer server = TestHost.StartServer(Path.Combine(folder, "seed.json"));
+            BusinessServer server = OfferUpdate(folder, "/files/setup-1.1.0.sh");
             Directory.CreateDirectory(server.UploadFolder);
             File.WriteAllText(Path.Combine(server.UploadFolder, "setup-1.1.0.sh"), "#!/bin/sh\necho new version\n");
             string opened = Path.Combine(folder, "opened");
@@ -104,6 +110,22 @@ namespace Program.Tests
                 Environment.SetEnvironmentVariable("PATH", path);
                 File.Delete(downloaded);
             }
+        }
+
+        /// <summary>An update the server does not hold: the download dialog says so, and OK closes it.</summary>
+        [Fact]
+        public void UpdateThatFailsToDownloadIsReported()
+        {
+            OfferUpdate(TestHost.NewFolder(), "/files/setup-9.9.9.sh");
+            string screen = TestHost.Run("Boot", "wait 0.1", "click OK", "show");
+            for (int i = 0; i < 50 && !screen.Contains("download failed"); i++)
+            {
+                Thread.Sleep(50);
+                screen = TestHost.Execute("wait 0.1", "show");
+            }
+            Assert.Contains("Title \"The download failed.\"\n    Content \"The remote server returned an error: (404) Not Found.\"", screen);
+            Assert.DoesNotContain("The download failed.", TestHost.Execute("click OK", "show"));
+            Assert.False(Application.QuitRequested);
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using ElraVex;
 using Newtonsoft.Json;
 using solvodex;
@@ -97,10 +100,45 @@ namespace Program.Tests
                 Assert.Equal("http://127.0.0.1/match%20news", view.Url);
                 Assert.Equal("session=" + session, view.CustomHeaders["Cookie"]);
                 Assert.Contains(view.EvaluatedJS, js => js.Contains("Unity.call('ua='"));
+
+                // Enabled again, the page takes the place of the one before.
+                page.SetActive(false);
+                page.SetActive(true);
+                Host.Step(2);
+                Assert.Single(UnityEngine.Object.FindObjectsOfType<WebViewObject>());
             }
             finally
             {
                 TestHost.StopServer();
+            }
+        }
+
+        /// <summary>UploadFile posts the file's bytes, as a plain receiver on a free loopback port reads them.</summary>
+        [Fact]
+        public void UploadFileSendsTheFileItself()
+        {
+            var receiver = new TcpListener(IPAddress.Loopback, 0);
+            receiver.Start();
+            try
+            {
+                BusinessAPI.UploadFile(Encoding.UTF8.GetBytes("my saved world"), "http://127.0.0.1:" + ((IPEndPoint)receiver.LocalEndpoint).Port + "/upload");
+                using (TcpClient sender = receiver.AcceptTcpClient())
+                {
+                    sender.ReceiveTimeout = 2000;
+                    var request = new StringBuilder();
+                    var buffer = new byte[4096];
+                    int read;
+                    while (!request.ToString().Contains("my saved world") && (read = sender.GetStream().Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        request.Append(Encoding.UTF8.GetString(buffer, 0, read));
+                    }
+                    sender.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\n\r\n"));
+                    Assert.Contains("my saved world", request.ToString());
+                }
+            }
+            finally
+            {
+                receiver.Stop();
             }
         }
 

@@ -1,8 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using ElraVex;
+using Server;
 using UnityEngine;
 using Xunit;
 
@@ -34,10 +36,12 @@ namespace Program.Tests
 
         readonly string data;
 
+        readonly BusinessServer server;
+
         public WorldMapTests()
         {
             data = TestHost.FreshData();
-            TestHost.StartServer();
+            server = TestHost.StartServer();
             // A new program run: the world map has not been shown yet.
             TA_EditorApplication.DidCreatedRecentProjectWindow = false;
         }
@@ -62,6 +66,7 @@ namespace Program.Tests
             // Creating the project saves it once.
             Assert.Equal(2, screen.Split("You saved your world in the Aquarium.").Length);
             Assert.Contains("bannerBtn [button]", screen);
+            Assert.Contains("GET /client/home/banners.json?platform=windows_game&version=1.0.0&lang=en&platformVersion=", server.Log);
             string created = File.ReadAllText(project);
 
             screen = TestHost.Execute("click Chess", "wait 1.5", "hold LeftControl", "key S", "release LeftControl", "click BackBtn", "wait 1.5", "show");
@@ -174,6 +179,28 @@ namespace Program.Tests
             Assert.Equal("WorkSpace", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(new Vector3(0f, 20f, -35f), TA_EditorApplication.VenueCameraPosition);
             Assert.Equal("ChaChe", TA_EditorApplication.m_currentCourseItem.resURL);
+        }
+
+        /// <summary>A lesson's camera position is read alike where the locale writes decimals with a comma.</summary>
+        [Fact]
+        public void CourseCameraPositionIsReadAlikeInEveryLocale()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                TestHost.Run("WorldMap", Commands(CtrlO, "click NewBtn", "click Port", "wait 1.2"));
+                foreach (CourseItem item in UnityEngine.Object.FindObjectsOfType<CourseItem>())
+                {
+                    item.data.camPosition = "0,20.5,-35";
+                }
+                TestHost.Execute("click EnterBtn", "wait 1.2");
+                Assert.Equal(new Vector3(0f, 20.5f, -35f), TA_EditorApplication.VenueCameraPosition);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
