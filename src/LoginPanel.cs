@@ -93,7 +93,7 @@ public class LoginPanel : MonoBehaviour
             TA_MonoBehaviourSingleton<ClientLoginManager>.Instance.LoginData(res);
 			PlayerPrefs.SetString (REMEMBER_USER_ACCOUNT, usernameInputF.text.Trim ());
 			if (rememberPassword.isOn) {
-				PlayerPrefs.SetString (REMEMBER_USER_PASSWORD, passwordInputF.text.Trim ());
+				PlayerPrefs.SetString (REMEMBER_USER_PASSWORD, passwordInputF.text);
 			} else {
 				PlayerPrefs.DeleteKey (REMEMBER_USER_PASSWORD);
 			}

@@ -122,9 +122,9 @@ namespace ElraVex
                 {
                     continue;
                 }
-                // Each entry is key=value split on every '=', so a value containing '=' keeps only
-                // the part before its second '='; a line with no '=' leaves no value at index 1.
-                string[] keyValues = newStr.Split('=');
+                // Each entry is key=value split on the first '=', so a value may contain '='; a line
+                // with no '=' leaves no value at index 1.
+                string[] keyValues = newStr.Split(new[] { '=' }, 2);
                 // On a duplicate key the first entry is kept and the later one is logged and
                 // dropped.
                 if (m_localizationDic.ContainsKey(keyValues[0]))

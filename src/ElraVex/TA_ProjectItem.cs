@@ -30,7 +30,7 @@ namespace ElraVex
         [UnityEngine.SerializeField]
         public Dictionary<string, TA_SceneItem> Scenes = new Dictionary<string, TA_SceneItem>();
 
-        [UnityEngine.SerializeField]
+        [UnityEngine.SerializeField, JsonProperty(ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public List<EventLog> EventLogs = new List<EventLog>();
 
         /// <summary>

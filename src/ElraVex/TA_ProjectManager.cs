@@ -419,7 +419,7 @@ public class TA_ProjectManager : TA_MonoBehaviourSingleton<TA_ProjectManager>
     }
 
     /// <summary>
-    /// The Sandbox name is not matched, so it and any unknown name give TA_Venue.Other.
+    /// Any unknown name gives TA_Venue.Other.
     /// </summary>
     public TA_Venue GetVenueTypeByName(string name)
     {
@@ -446,6 +446,10 @@ public class TA_ProjectManager : TA_MonoBehaviourSingleton<TA_ProjectManager>
         else if (string.Equals(name, ChessVenueName))
         {
             return TA_Venue.Chess;
+        }
+        else if (string.Equals(name, SandboxVenueName))
+        {
+            return TA_Venue.Sandbox;
         }
 
         return TA_Venue.Other;

@@ -83,9 +83,10 @@ namespace ElraVex
 
         public override bool CanConvert(Type objectType)
         {
-            // IsAssignableFrom on a struct matches only that exact type, so this claims Vector2
-            // and Quaternion and nothing else.
+            // IsAssignableFrom on a struct matches only that exact type.
             return typeof(Vector2).IsAssignableFrom(objectType) ||
+                typeof(Vector3).IsAssignableFrom(objectType) ||
+                typeof(Vector4).IsAssignableFrom(objectType) ||
                 typeof(Quaternion).IsAssignableFrom(objectType);
         }
     }

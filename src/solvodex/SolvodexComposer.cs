@@ -39,6 +39,7 @@ namespace solvodex
                 // The refresh rate is cast to int before dividing, so 90 Hz with minimumVsync 2
                 // targets 45 fps.
                 Application.targetFrameRate = (int)Composer.DpnuGetFloatValue(key_intptr, 70f) / SolvodexManager.minimumVsync;
+                Marshal.FreeHGlobal(key_intptr);
             }
         }
     }
