@@ -191,6 +191,7 @@ using ElraVex;
             // When the script VM stops on its own, the editor tools are restored just as the stop
             // button would do.
             EvraNor.VM.instance.onStopped += OnVMStopped;
+            Application.wantsToQuit += OnWantsToQuit;
         }
 
         /// <summary>
@@ -223,6 +224,10 @@ using ElraVex;
             if (PlayBtn != null)
             {
                 PlayBtn.onClick.RemoveListener(OnPlayBtnClicked);
+            }
+            if (VRPlayButton != null)
+            {
+                VRPlayButton.onClick.RemoveListener(OnVRPlayBtnClicked);
             }
             if (StopBtn != null)
             {
@@ -270,6 +275,11 @@ using ElraVex;
             {
                 LockCamBtn.onClick.RemoveListener(OnLockCameraBtnClicked);
             }
+            TA_EditorUndo.UndoCompleted -= OnUndoCompleted;
+            TA_EditorUndo.RedoCompleted -= OnRedoCompleted;
+            TA_EditorUndo.StateChanged -= OnStateChanged;
+            EvraNor.VM.instance.onStopped -= OnVMStopped;
+            Application.wantsToQuit -= OnWantsToQuit;
         }
         void OnVMStopped()
         {
@@ -280,6 +290,8 @@ using ElraVex;
                 EditorTools.SetActive(true);
             if (RuntimeTools != null)
                 RuntimeTools.SetActive(false);
+            GridShow.SetActive(true);
+            OnStateChanged();
         }
         /// <summary>
         /// Stops the program and returns to edit mode. It clears the selection, shows the editor
@@ -402,13 +414,28 @@ using ElraVex;
             TA_SceneManager.Instance.SaveAs();
         }
 
+        bool m_quitConfirmed;
+
+        /// <summary>
+        /// A quit waits for the user's answer: it is cancelled while the confirm dialog asks, and
+        /// the yes button quits again, confirmed.
+        /// </summary>
+        bool OnWantsToQuit()
+        {
+            if (!m_quitConfirmed)
+                OnApplicationQuit();
+            return m_quitConfirmed;
+        }
+
         void OnApplicationQuit()
         {
             // Asks the user to confirm quitting. Application.Quit runs only when the yes button is
-            // chosen.
+            // chosen; once confirmed, the quit goes on without asking again.
+            if (m_quitConfirmed)
+                return;
             ShowDialogModal(string.Empty, TA_LocalizationManager.Instance.GetString("KEY_QUIT_CONFIRM"), new DialogActions
                 {
-                    { TA_LocalizationManager.Instance.GetString("KEY_YES"), () => { Application.Quit(); return true; } },
+                    { TA_LocalizationManager.Instance.GetString("KEY_YES"), () => { m_quitConfirmed = true; Application.Quit(); return true; } },
                     { TA_LocalizationManager.Instance.GetString("KEY_NO"), Dialog.Close}
                 }, TA_LocalizationManager.Instance.GetString("KEY_NO"));
         }

@@ -15,11 +15,11 @@ public class TA_ResouceDataArray
     private const string MODEL_TYPE_NAME = "Model";
 
     /// <summary>
-    /// Returns null when no entry matches. On duplicate names the first entry wins.
+    /// Returns null when no entry matches. On duplicate names the first entry wins; null slots are skipped.
     /// </summary>
     public TA_ExportToEditorResourceData GetResourceData(string name)
     {
-        return resArray.FirstOrDefault(d => d.Name == name);
+        return resArray.FirstOrDefault(d => d != null && d.Name == name);
     }
 
     /// <summary>

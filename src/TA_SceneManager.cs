@@ -420,22 +420,19 @@ public class TA_SceneManager : MonoBehaviour
 	{
 		GameObject actor = null;
 		//同一個節點不需要在load
-		if (!string.IsNullOrEmpty(name) && cachedGameObjects.ContainsKey(name))
-		{
-			actor = CreateActor(sceneNode, cachedGameObjects[name], name, nameKey, assetType);
-			yield break;
-		}
-		
-		bool finished = false;
+		bool finished = !string.IsNullOrEmpty(name) && cachedGameObjects.ContainsKey(name);
+		if (!finished)
 		BeginSpawn(name, assetType, (_name, go) =>
 		{
 			cachedGameObjects[name] = go; 
 			finished = true;
 		});
-		// Waits one frame at a time until BeginSpawn reports back; if the callback never fires,
-		// this coroutine never ends.
+		// Waits one frame at a time until BeginSpawn reports back, with null when the resource
+		// failed to load; such a node is left out with its children.
 		while (!finished)
 			yield return null;
+		if (cachedGameObjects[name] == null)
+			yield break;
 		
 		actor = CreateActor(sceneNode, cachedGameObjects[name], name, nameKey, assetType);
 
@@ -443,7 +440,7 @@ public class TA_SceneManager : MonoBehaviour
 		{
 			TA_MetaData metadata = child.MetaData;
 			yield return CreateFromSceneNode(child, actor.transform, cachedGameObjects, 
-					GetNameKey(metadata), string.Empty);
+					metadata.AssetBundlePath.AssetBundleName, GetNameKey(metadata), metadata.AssetType);
 		}
 
 		// The saved name is applied last, after children are built, and only when the node was not
@@ -549,8 +546,8 @@ public class TA_SceneManager : MonoBehaviour
 		{
 			TA_ResourceManager.Instance.LoadFromStreamingAssetsPathAsync(path, path, (finalPath, name, assetType, ab) =>
 			{
-				// When the bundle fails to load the callback is never called, so a waiting
-				// CreateFromSceneNode stays stuck.
+				// When the bundle fails to load the callback gets null, so a waiting
+				// CreateFromSceneNode goes on.
 				if (ab != null)
 				{
 					GameObject resource = TA_ResourceManager.Instance.Load(ab, path.ToLower(), typeof(GameObject)) as GameObject;
@@ -560,6 +557,8 @@ public class TA_SceneManager : MonoBehaviour
 
 					callback(name, resource);
 				}
+				else
+					callback(name, null);
 			});
 		}
 	}
@@ -580,6 +579,9 @@ public class TA_SceneManager : MonoBehaviour
 		TA_MetaData curMeta = curActor.GetComponent<TA_MetaDataComponent>().metaData;
 		Instance.BeginSpawn(curMeta.AssetBundlePath.AssetBundleName, curMeta.AssetType, (string name, GameObject gameObj) =>
 		{
+			// A resource that failed to load gives no clone.
+			if (gameObj == null)
+				return;
 			string nameKey = Instance.GetNameKey(curMeta);
 			GameObject clonedObj = Instance.CreateActor(nameKey, curMeta.AssetBundlePath.AssetBundleName, curMeta.AssetBundlePath.FilePath, curMeta.AssetType, gameObj, curActor.transform.position);
 			clonedObj.transform.localRotation = curActor.transform.localRotation;

@@ -95,6 +95,9 @@ public class TA_VenuePropertyDialog : MonoBehaviour {
         // Static event: unsubscribed in OnDisable so a hidden or destroyed dialog is not called
         // back.
         TA_SceneManager.SceneLoaded += SceneLoadedComplete;
+        // A background load that ended while the dialog was hidden was not heard; it ends here.
+        if (m_isChangingBg && !TA_SceneManager.Instance.LoadingView.activeSelf)
+            SceneLoadedComplete(true);
     }
 
     private void OnDisable()

@@ -92,9 +92,8 @@ namespace ElraVex
         {
             get
             {
-                // This is true only while the guide waits at step 4. It needs m_guide to be set;
-                // IsWaitingPlayerOp is the version that checks for null.
-                return m_guide.IsWaitingPlayer();
+                // This is true only while the guide waits at step 4; false when there is no guide.
+                return IsWaitingPlayerOp();
             }
         }
 
@@ -313,8 +312,9 @@ namespace ElraVex
         /// </summary>
         public void ContinueFTE()
         {
-            // Resume at the step after the step-4 wait.
-            m_guide.SetFTEStep(5);
+            // Resume at the step after the step-4 wait; without a guide there is nothing to resume.
+            if (m_guide != null)
+                m_guide.SetFTEStep(5);
         }
 
         /// <summary>
@@ -323,7 +323,6 @@ namespace ElraVex
         /// <returns></returns>
         public bool IsWaitingPlayerOp()
         {
-            // Null-safe form of IsDoingFTE.
             return m_guide != null && m_guide.IsWaitingPlayer();
         }
     }

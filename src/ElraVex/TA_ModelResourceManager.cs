@@ -205,11 +205,9 @@ namespace ElraVex
         public void GetImportedGameObject(string name, Action<string, GameObject> callback)
         {
             GameObject go = GetImportedGameObject(name);
-            if (go !=null)
-            {
-                // Runs synchronously and is skipped when the model cannot be loaded.
-                callback(name, go);
-            }
+            // Runs synchronously; go is null when the model cannot be loaded, so a waiting caller
+            // still hears back.
+            callback(name, go);
         }
 
         public string GetIconFilePath(string fileName)
@@ -241,7 +239,8 @@ namespace ElraVex
             {
                 string path = GetModelFilePath(name);
                 go = LoadOBJFile(path, name);
-                SaveCache(name, go);
+                if (go != null)
+                    SaveCache(name, go);
             }
             return go;
         }
@@ -307,9 +306,9 @@ namespace ElraVex
 
         public void Save()
         {
-            if (!Directory.Exists(PathConfig.SoundPath))
+            if (!Directory.Exists(Path.GetDirectoryName(filePath)))
             {
-                Directory.CreateDirectory(PathConfig.SoundPath);
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             }
             File.WriteAllText(filePath, JsonConvert.SerializeObject(this));
         }

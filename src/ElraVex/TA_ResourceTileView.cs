@@ -32,12 +32,12 @@ namespace ElraVex
             set
             {
                 // Reference comparison: reassigning the same list instance skips the rebuild even
-                // if its contents changed. Null entries are skipped.
+                // if its contents changed. Null entries are skipped; a null list leaves the view empty.
                 if (m_resourceData != value)
                 {
                     m_resourceData = value;
                     DataSource.Clear();
-                    foreach (var res in m_resourceData)
+                    foreach (var res in m_resourceData ?? new List<TA_ExportToEditorResourceData>())
                     {
                         if (res != null)
                         {

@@ -37,6 +37,7 @@ namespace ElraVex
         protected override void Awake()
         {
             base.Awake();
+            m_filePath = Path.Combine(Application.persistentDataPath, m_venueConfigName);
         }
         private List<TA_VenueConfigData> LoadFromFile()
         {

@@ -322,6 +322,10 @@ namespace Program.Tests
             TestHost.Execute(CtrlS);
             Assert.Contains("SpeedSpinner [input \"40\"]", Reopen(dir, "click VenueBtn", "show"));
             Assert.Equal("coralreef(Clone)", TA_SceneManager.Instance.SceneBgGO.name);
+
+            // A named venue config is written to the data folder.
+            TA_VenueConfig.Instance.AddVenueConfig(new TA_VenueConfigData { VenueName = "Aquarium" });
+            Assert.Contains("\"Aquarium\"", File.ReadAllText(Path.Combine(data, "venue.config")));
         }
 
         [Fact]
@@ -407,6 +411,65 @@ namespace Program.Tests
             Assert.True(Host.Find("Container/SceneBgItem_1/SceneSelectBGImg").activeSelf);
             Assert.False(Host.Find("Container/SceneBgItem_0").transform.Find("SceneSelectBGImg").gameObject.activeSelf);
             Assert.Contains("SceneBGName \"Ocean\"", screen);
+        }
+
+        /// <summary>
+        /// The imported-model list is read once a run; after this its next use reads the current data folder.
+        /// </summary>
+        static void ForgetImportedModels()
+        {
+            typeof(TA_Actor).Assembly.GetType("ElraVex.TA_ModelResourceManager").BaseType
+                .GetField("s_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        [Fact]
+        public void SavedSceneLoadsRepeatedAndNestedActorsAndSkipsMissingModels()
+        {
+            string data = TestHost.FreshData();
+            ForgetImportedModels();
+            string obj = Path.Combine(TestHost.NewFolder(), "rock.obj");
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nf 1 2 3\n");
+            Open("Aquarium", "wait 1");
+            string dir = NewProject(data);
+            TestHost.Execute("click MineToggle", "wait 1", "click addButton");
+            TestHost.Execute(PickFile(obj));
+            TestHost.Execute("drag MineResourceTileView/Container/DefaultItem_0 SceneView", "wait 1", "click ModelToggle", "wait 1",
+                DragTurtle, "wait 1", DragTurtle, "wait 1", "drag ModelResourceTileView/Container/DefaultItem_0 SceneView", "wait 1",
+                "click ModelResView/CategoryButton", "click ModelResView/CategoryList/DefaultItem_1", DragTurtle.Replace("_1", "_0"), "wait 1");
+            Transform[] actors = TA_SceneManager.Instance.sceneNodeGraphRoot.Cast<Transform>().ToArray();
+            actors[3].SetParent(actors[2], true);
+            TA_SceneManager.Instance.Save();
+            // The imported model's file is gone, and the coral was a model this install lacks.
+            File.Delete(Path.Combine(data, "Model", "rock", "model"));
+            string scene = Path.Combine(dir, "Scene", "Aquarium.tascene");
+            File.WriteAllText(scene, File.ReadAllText(scene).Replace("\"Coral\"", "\"Shark\""));
+
+            Reopen(dir);
+            Assert.False(TA_SceneManager.Instance.LoadingView.activeSelf);
+            // The fish saved inside the second turtle comes back (the load places every actor at the top).
+            Assert.Equal(new[] { "Turtle", "Turtle", "Fish" }, TA_SceneManager.Instance.sceneNodeGraphRoot.Cast<Transform>().Select(t => t.name));
+            Assert.NotNull(Actor("Fish").GetComponent<TA_Actor>());
+            ForgetImportedModels();
+        }
+
+        [Fact]
+        public void ProgramStoppingByItselfShowsTheGridAndQuittingAsksFirst()
+        {
+            TestHost.FreshData();
+            Open("Aquarium", "wait 1", "click ModelToggle", "wait 1", DragTurtle, "wait 1", "click PlayBtn");
+            Assert.False(TA_EditorTopToolPanel.instance.GridShow.activeSelf);
+            // A block dropped while playing stops the program.
+            TestHost.Execute("click Tab_Event", "drag Blocks/WhenStart Area1");
+            Assert.False(TA_EditorApplication.IsPlaying);
+            Assert.True(TA_EditorTopToolPanel.instance.GridShow.activeSelf);
+
+            // Closing the program asks first; "No" keeps it open, "Yes" quits.
+            Application.Quit();
+            Assert.Contains("Quit the program?", TestHost.Execute("show", "click No"));
+            Assert.False(Application.QuitRequested);
+            Application.Quit();
+            TestHost.Execute("click Yes");
+            Assert.True(Application.QuitRequested);
         }
     }
 }

@@ -347,8 +347,8 @@ namespace ElraVex.UI
 
             var path = GetFilePath();
             // If the typed name is absolute, Path.Combine returns it unchanged. In the drives view
-            // it returns the name alone.
-            string fullPath = Path.Combine(CurrentDirectory, path);
+            // (an empty or null CurrentDirectory) it returns the name alone.
+            string fullPath = Path.Combine(CurrentDirectory ?? string.Empty, path);
 
             if (string.IsNullOrEmpty(path)) {
                 return;

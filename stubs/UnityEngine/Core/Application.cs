@@ -93,8 +93,18 @@ namespace UnityEngine
             Console.Error.WriteLine("OpenURL " + url);
         }
 
+        // Asked before quitting; a handler that answers false cancels the quit.
+        public static event Func<bool> wantsToQuit;
+
         public static void Quit()
         {
+            foreach (Func<bool> handler in wantsToQuit?.GetInvocationList() ?? new Delegate[0])
+            {
+                if (!handler())
+                {
+                    return;
+                }
+            }
             QuitRequested = true;
             Console.Error.WriteLine("Quit");
         }
@@ -102,6 +112,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             QuitRequested = false;
+            wantsToQuit = null;
             LastOpenedUrl = null;
             targetFrameRate = -1;
             runInBackground = false;
