@@ -413,20 +413,10 @@ namespace Program.Tests
             Assert.Contains("SceneBGName \"Ocean\"", screen);
         }
 
-        /// <summary>
-        /// The imported-model list is read once a run; after this its next use reads the current data folder.
-        /// </summary>
-        static void ForgetImportedModels()
-        {
-            typeof(TA_Actor).Assembly.GetType("ElraVex.TA_ModelResourceManager").BaseType
-                .GetField("s_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-        }
-
         [Fact]
         public void SavedSceneLoadsRepeatedAndNestedActorsAndSkipsMissingModels()
         {
             string data = TestHost.FreshData();
-            ForgetImportedModels();
             string obj = Path.Combine(TestHost.NewFolder(), "rock.obj");
             File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 1 0\nf 1 2 3\n");
             Open("Aquarium", "wait 1");
@@ -449,7 +439,6 @@ namespace Program.Tests
             // The fish saved inside the second turtle comes back (the load places every actor at the top).
             Assert.Equal(new[] { "Turtle", "Turtle", "Fish" }, TA_SceneManager.Instance.sceneNodeGraphRoot.Cast<Transform>().Select(t => t.name));
             Assert.NotNull(Actor("Fish").GetComponent<TA_Actor>());
-            ForgetImportedModels();
         }
 
         [Fact]

@@ -20,13 +20,16 @@ namespace Program.Tests
         /// <summary>
         /// The program's JSON settings collect converters from every loaded assembly; the test
         /// runner's own (which the program never loads) are left out. An engine reset starts a
-        /// new program run, so the block VM (a plain static singleton) starts anew with it.
+        /// new program run, so the block VM and the imported-model list (plain static singletons)
+        /// start anew with it.
         /// </summary>
         static TestHost()
         {
             Host.Init();
             FieldInfo vm = typeof(EvraNor.VM).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
-            EngineLoop.Resetting += () => vm.SetValue(null, null);
+            FieldInfo models = typeof(ElraVex.TA_Actor).Assembly.GetType("ElraVex.TA_ModelResourceManager").BaseType
+                .GetField("s_instance", BindingFlags.Static | BindingFlags.NonPublic);
+            EngineLoop.Resetting += () => { vm.SetValue(null, null); models.SetValue(null, null); };
             var converters = RenviLia.JsonNetUtility.defaultSettings.Converters;
             for (int i = converters.Count - 1; i >= 0; i--)
             {
