@@ -295,14 +295,8 @@ namespace Program.Tests
         [Fact]
         public void RandomFromOneToTwoGivesBothEnds()
         {
-            TA_Actor actor = Setup("Robot");
-            VM.instance.variableList.Clear();
-            VM.instance.variableList.Add("n", 0f);
-            VM.instance.GetEnv(actor).actions = Serializer.Deserialize("{\"c\":[{\"t\":\"WhenStart\",\"c\":[{\"t\":\"LoopByTimesAction\",\"f\":{\"times\":100},\"c\":["
-                + "{\"t\":\"SetVariableByAction\",\"f\":{\"variableIndex\":0},\"v\":[{\"t\":\"VariableActionRandom\",\"f\":{\"min\":1,\"max\":2},\"vindex\":1}]}]}]}]}", actor);
-            VM.instance.PlayAll();
-            Host.Wait(6f);
-            float n = Convert.ToSingle(VM.instance.variableList["n"]);
+            float n = PlayForN(Setup("Robot"), "{'t':'WhenStart','c':[{'t':'LoopByTimesAction','f':{'times':100},'c':["
+                + "{'t':'SetVariableByAction','f':{'variableIndex':0},'v':[{'t':'VariableActionRandom','f':{'min':1,'max':2},'vindex':1}]}]}]}", 6f);
             Assert.InRange(n, 101f, 199f);
             VM.instance.Stop();
         }
@@ -430,15 +424,9 @@ namespace Program.Tests
         [Fact]
         public void ConditionBlockWithNoEditorShowingItDecidesTheIf()
         {
-            TA_Actor actor = Setup("Robot");
-            VM.instance.variableList.Clear();
-            VM.instance.variableList.Add("n", 0f);
-            VM.instance.GetEnv(actor).actions = Serializer.Deserialize("{\"c\":[{\"t\":\"CheckConditionVariableAction\","
-                + "\"cdv\":[{\"t\":\"ConditionVariableLessAction\",\"f\":{\"frontValue\":1,\"backValue\":2},\"cdvIndex\":0}],"
-                + "\"c\":[{\"t\":\"SetVariableToAction\",\"f\":{\"variableIndex\":0,\"variableTargetValue\":5}}]}]}", actor);
-            VM.instance.PlayAll();
-            Host.Wait(0.5f);
-            Assert.Equal(5f, Convert.ToSingle(VM.instance.variableList["n"]));
+            Assert.Equal(5f, PlayForN(Setup("Robot"), "{'t':'CheckConditionVariableAction',"
+                + "'cdv':[{'t':'ConditionVariableLessAction','f':{'frontValue':1,'backValue':2},'cdvIndex':0}],"
+                + "'c':[{'t':'SetVariableToAction','f':{'variableIndex':0,'variableTargetValue':5}}]}", 0.5f));
             VM.instance.Stop();
         }
 
