@@ -63,7 +63,7 @@ namespace UIWidgets
         /// <summary>A new shown copy of this template.</summary>
         public Dialog Template()
         {
-            var copy = Instantiate(gameObject) as GameObject;
+            var copy = Instantiate(gameObject);
             copy.name = gameObject.name;
             copy.transform.SetParent(transform.parent, false);
             gameObject.SetActive(false);

@@ -280,7 +280,7 @@ namespace UIWidgets
             {
                 parent = transform;
             }
-            var copy = Instantiate(DefaultItem.gameObject) as GameObject;
+            var copy = Instantiate(DefaultItem.gameObject);
             copy.name = DefaultItem.name + "_" + index;
             copy.transform.SetParent(parent, false);
             var component = copy.GetComponent<TComponent>();

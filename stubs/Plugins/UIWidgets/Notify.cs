@@ -28,7 +28,7 @@ namespace UIWidgets
 
         public Notify Template()
         {
-            var copy = Instantiate(gameObject) as GameObject;
+            var copy = Instantiate(gameObject);
             copy.name = gameObject.name;
             copy.transform.SetParent(transform.parent, false);
             gameObject.SetActive(false);
