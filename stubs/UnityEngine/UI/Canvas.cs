@@ -23,8 +23,8 @@ namespace UnityEngine
         {
             get
             {
-                Transform up = transform.parent;
-                return up == null || up.GetComponentInParent<Canvas>() == null;
+                Transform parent = transform.parent;
+                return parent == null || parent.GetComponentInParent<Canvas>() == null;
             }
         }
 
