@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): drag a model into the scene.
+// Runtime-editor layer of the project: drag a model into the scene.
 using UnityEngine;
 
 namespace ElraVex

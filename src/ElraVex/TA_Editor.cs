@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the editor's scene root.
+// Runtime-editor layer of the project: the editor's scene root.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): editor-wide state.
+// Runtime-editor layer of the project: editor-wide state.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

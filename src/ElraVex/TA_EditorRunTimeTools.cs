@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the current edit tool.
+// Runtime-editor layer of the project: the current edit tool.
 using System;
 
 namespace ElraVex

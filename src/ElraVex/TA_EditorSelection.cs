@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the editor selection.
+// Runtime-editor layer of the project: the editor selection.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): undo history.
+// Runtime-editor layer of the project: undo history.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

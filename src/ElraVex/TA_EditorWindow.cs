@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): base of editor windows.
+// Runtime-editor layer of the project: base of editor windows.
 using UnityEngine;
 
 namespace ElraVex

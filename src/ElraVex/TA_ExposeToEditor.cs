@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): editable scene objects.
+// Runtime-editor layer of the project: editable scene objects.
 using System;
 using UnityEngine;
 using UnityEngine.Events;

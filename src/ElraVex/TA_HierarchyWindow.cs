@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the hierarchy window.
+// Runtime-editor layer of the project: the hierarchy window.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): keyboard shortcuts.
+// Runtime-editor layer of the project: keyboard shortcuts.
 using UnityEngine;
 
 namespace ElraVex

@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the scene's axis gizmo.
+// Runtime-editor layer of the project: the scene's axis gizmo.
 using UnityEngine;
 
 namespace ElraVex

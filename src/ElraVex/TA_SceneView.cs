@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the 3D scene view.
+// Runtime-editor layer of the project: the 3D scene view.
 using UnityEngine;
 
 namespace ElraVex

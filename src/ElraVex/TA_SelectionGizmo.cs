@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): the selection gizmo.
+// Runtime-editor layer of the project: the selection gizmo.
 using UnityEngine;
 
 namespace ElraVex
