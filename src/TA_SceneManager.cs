@@ -486,7 +486,7 @@ public class TA_SceneManager : MonoBehaviour
 		// The instance is put on layer 0 and activated, whatever the layer or active state of the
 		// resource.
 		var actor = Instantiate(resource, position, resource.transform.localRotation);
-		TA_Helper.SetLayerRecursively(actor, 0);
+		TA_Helper.SetLayerRecursively(actor, TA_Helper.Layer.Default);
 		actor.SetActive(true);
 
 		// With an empty actor name, the resource name is used, and it may then be replaced by its

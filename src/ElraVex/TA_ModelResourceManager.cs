@@ -106,7 +106,7 @@ namespace ElraVex
             GameObject obj = LoadOBJFile(path, name);
             Texture2D texture = TA_SceneManager.Instance.snapshot.TakeObjectSnapshot(obj);
             // The layer is changed only after the snapshot has been taken.
-            TA_Helper.SetLayerRecursively(obj, 9);
+            TA_Helper.SetLayerRecursively(obj, TA_Helper.Layer.Cache);
             if (!Directory.Exists(PathConfig.ModelPath))
             {
                 Directory.CreateDirectory(PathConfig.ModelPath);
@@ -199,7 +199,7 @@ namespace ElraVex
             }
             cacheGameObject.Clear();
             cacheParent = new GameObject("ModelCache");
-            cacheParent.layer = 9;
+            cacheParent.layer = TA_Helper.Layer.Cache;
         }
 
         public void GetImportedGameObject(string name, Action<string, GameObject> callback)
@@ -254,7 +254,7 @@ namespace ElraVex
 
         GameObject LoadOBJFile(string path, string name)
         {
-            GameObject obj = OBJLoader.LoadOBJFile(path, 9);
+            GameObject obj = OBJLoader.LoadOBJFile(path, TA_Helper.Layer.Cache);
             return obj;
         }
 
