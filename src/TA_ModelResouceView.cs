@@ -44,8 +44,7 @@ public class TA_ModelResouceView : MonoBehaviour
         var names = new ObservableList<string>(true);
         foreach(var key in keys)
         {
-           var thumbName = TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(key);
-           names.Add(thumbName);
+           names.Add(TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(key));
         }
         return names;
     }

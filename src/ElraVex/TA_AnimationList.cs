@@ -124,8 +124,7 @@ namespace ElraVex
                 if (anim == null) anim = m_activeGO.GetComponentInChildren<Animation>();
                 if (anim != null)
                 {
-                    var aniclip = anim.GetClip(item.AnimClipName);
-                    anim.clip = aniclip;
+                    anim.clip = anim.GetClip(item.AnimClipName);
                     anim.Play();
                 }
             }

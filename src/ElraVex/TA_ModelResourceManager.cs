@@ -254,8 +254,7 @@ namespace ElraVex
 
         GameObject LoadOBJFile(string path, string name)
         {
-            GameObject obj = OBJLoader.LoadOBJFile(path, TA_Helper.Layer.Cache);
-            return obj;
+            return OBJLoader.LoadOBJFile(path, TA_Helper.Layer.Cache);
         }
 
         #endregion

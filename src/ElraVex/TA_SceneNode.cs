@@ -189,7 +189,7 @@ namespace ElraVex
 
                 if (loadedInstance != null)
                 {
-                    root = (GameObject)GameObject.Instantiate(loadedInstance);
+                    root = GameObject.Instantiate(loadedInstance);
 
                     MetaData.ComponentDiff.ApplayPath(root);
                 }

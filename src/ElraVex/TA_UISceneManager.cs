@@ -13,7 +13,7 @@ namespace ElraVex
 
         public void CreateActor(TA_Actor actor)
         {
-            TA_UIActor uiActor = GameObject.Instantiate(template) as TA_UIActor;
+            TA_UIActor uiActor = GameObject.Instantiate(template);
             uiActor.transform.SetParent(actorRoot, false);
             actor.uiActor = uiActor;
             uiActor.name = actor.name;

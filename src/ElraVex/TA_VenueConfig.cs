@@ -44,9 +44,7 @@ namespace ElraVex
             if (File.Exists(m_filePath))
             {
                 var jsonStr = File.ReadAllText(m_filePath);
-                var jsonObj = JsonConvert.DeserializeObject<List<TA_VenueConfigData>>(jsonStr);
-
-                return jsonObj;
+                return JsonConvert.DeserializeObject<List<TA_VenueConfigData>>(jsonStr);
             }
             return null;
         }

@@ -374,8 +374,7 @@ namespace ElraVex.UI
 
         private string GetFilePath()
         {
-            var path = FileInputField.text;
-            return path;
+            return FileInputField.text;
         }
     }
 }

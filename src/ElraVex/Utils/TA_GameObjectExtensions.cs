@@ -130,7 +130,7 @@ namespace ElraVex.Utils
             {
                 return null;
             }
-            return GameObject.Instantiate(prefab, position, rotation) as GameObject;
+            return GameObject.Instantiate(prefab, position, rotation);
         }
     }
 }
