@@ -103,7 +103,7 @@ public class TA_SceneManager : MonoBehaviour
 		else
 			Init(string.Empty);
 
-		StartCoroutine(AddSpeciaGamelMethod());
+		StartCoroutine(AddSpecialGameMethod());
 	}
 
 	public void Init(string id)
@@ -156,10 +156,10 @@ public class TA_SceneManager : MonoBehaviour
 		EvraNor.VM.instance.Stop();
 		EvraNor.VM.instance.messageList.Clear();
 		EvraNor.VM.instance.variableList.Clear();
-		TA_VenueStaticConfig tVSC = TA_VenueConfig.Instance.GetVenueStaticData(CurrentVenue);
+		TA_VenueStaticConfig venueStaticConfig = TA_VenueConfig.Instance.GetVenueStaticData(CurrentVenue);
 		// Venues with no course icon list go back to the world map; others go back to the course
 		// list.
-		if (string.IsNullOrEmpty(tVSC.courseIconList))
+		if (string.IsNullOrEmpty(venueStaticConfig.courseIconList))
 			FadeTransition.instance.transitionScene("WorldMap");
 		else
 			FadeTransition.instance.transitionScene("CourseList");
@@ -227,15 +227,15 @@ public class TA_SceneManager : MonoBehaviour
 		// Builds a fresh project item holding only the current venue, its config under m_id and
 		// the live scene graph, then writes it to outPath.
 		TA_ProjectItem project = new TA_ProjectItem(TA_EditorApplication.CurrentVenueName);
-		TA_SceneNode tasn = new TA_SceneNode(sceneNodeGraphRoot.gameObject);
-		Dictionary<string, TA_VenueConfigData> tdvcd = new Dictionary<string, TA_VenueConfigData>();
+		TA_SceneNode sceneNode = new TA_SceneNode(sceneNodeGraphRoot.gameObject);
+		Dictionary<string, TA_VenueConfigData> venueConfigs = new Dictionary<string, TA_VenueConfigData>();
 		//VenueConfigData
-		tdvcd[m_id] = GetCurrentVenueConfigData();
+		venueConfigs[m_id] = GetCurrentVenueConfigData();
 		//這樣才設定的下
-		project.VenueConfig[TA_EditorApplication.CurrentVenueName] = tdvcd;
+		project.VenueConfig[TA_EditorApplication.CurrentVenueName] = venueConfigs;
         // The venue config has to be in the project before the scene node is set, or the node
         // cannot be stored.
-        project.SetSceneNode(TA_EditorApplication.CurrentVenueName, m_id, tasn);
+        project.SetSceneNode(TA_EditorApplication.CurrentVenueName, m_id, sceneNode);
         project.Create(outPath, "export");
 
         //=== audio =======================================================================
@@ -252,10 +252,10 @@ public class TA_SceneManager : MonoBehaviour
 
 		// Only actors registered with the VM are scanned; sounds come from their scripts, and
 		// models only from actors whose asset type is Raw.
-		foreach (var ob in EvraNor.VM.instance.actorList)
+		foreach (var actor in EvraNor.VM.instance.actorList)
 		{
-			GetAudios(EvraNor.VM.instance.GetEnv(ob).actions, outAudios);
-			TA_MetaDataComponent metaData = ob.GetComponent<TA_MetaDataComponent>();
+			GetAudios(EvraNor.VM.instance.GetEnv(actor).actions, outAudios);
+			TA_MetaDataComponent metaData = actor.GetComponent<TA_MetaDataComponent>();
 			if (metaData != null && metaData.metaData.AssetType == AssetType.Raw && !outModels.Contains(metaData.metaData.AssetBundlePath.AssetBundleName))
 				outModels.Add(metaData.metaData.AssetBundlePath.AssetBundleName);
 			
@@ -285,10 +285,10 @@ public class TA_SceneManager : MonoBehaviour
 		//2.
 		foreach (var element in outModels)
 		{
-			var modelPath1 = TA_ModelResourceManager.Instance.GetModelFilePath(element);
+			var source = TA_ModelResourceManager.Instance.GetModelFilePath(element);
 			// Model files are copied the same way, so an existing file of the same name in Model
 			// also makes this throw.
-			File.Copy(modelPath1, Path.Combine(modelPath, element));
+			File.Copy(source, Path.Combine(modelPath, element));
 
 			exportModels.Add(TA_ModelResourceManager.Instance.GetModelData(element));
 		}
@@ -304,13 +304,13 @@ public class TA_SceneManager : MonoBehaviour
     /// </summary>
     private void GetAudios(EvraNor.VMAction.AbstractAction action, HashSet<string> audioNames)
     {
-        LoopPlayAudioAction temp = action as LoopPlayAudioAction;
-        if (temp != null)
+        LoopPlayAudioAction playAudio = action as LoopPlayAudioAction;
+        if (playAudio != null)
         {
-            AudioField tempField = EvraNor.VMUtil.GetField<AudioField>(action);
-            if (tempField != null && tempField.isMyAudio && !audioNames.Contains(tempField.audioName))
+            AudioField audioField = EvraNor.VMUtil.GetField<AudioField>(action);
+            if (audioField != null && audioField.isMyAudio && !audioNames.Contains(audioField.audioName))
             {
-                audioNames.Add(tempField.audioName);
+                audioNames.Add(audioField.audioName);
             }
         }
 
@@ -794,7 +794,7 @@ public class TA_SceneManager : MonoBehaviour
 	/// <summary>
 	/// Waits until a background load has finished before it looks up the tagged objects it needs.
 	/// </summary>
-	private IEnumerator AddSpeciaGamelMethod()
+	private IEnumerator AddSpecialGameMethod()
 	{
 		//調用比較晚
 		while(!m_isBackgroundLoaded)
