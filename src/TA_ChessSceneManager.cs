@@ -134,24 +134,24 @@ public class TA_ChessSceneManager : TA_MonoBehaviourSingleton<TA_ChessSceneManag
         // only ChessPiece cells.
         if (Physics.Raycast(curRay, out hit, ChessLength, 1 << LayerMask.NameToLayer("ChessPiece")))
         {
-            TA_Actor_ChessPos actorM = actorG.GetComponent<TA_Actor_ChessPos>();
+            TA_Actor_ChessPos chessPos = actorG.GetComponent<TA_Actor_ChessPos>();
             Chess_Piece curPiece = hit.transform.GetComponent<Chess_Piece>();
             //ori location
-            if (actorM.SetChessPiece == null)
+            if (chessPos.SetChessPiece == null)
             {
-                SetLight(actorM, curPiece);
+                SetLight(chessPos, curPiece);
             }
             else
             {
-                if (actorM.SetChessPiece != curPiece)
+                if (chessPos.SetChessPiece != curPiece)
                 {
-                    SetLight(actorM, curPiece);
+                    SetLight(chessPos, curPiece);
                 }
             }
             //没有被踩下
             if (isLoaded)
             {
-                PlacePiece(actorM, curPiece, true);
+                PlacePiece(chessPos, curPiece, true);
             }
         }
     }

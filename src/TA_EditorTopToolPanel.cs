@@ -141,15 +141,15 @@ using ElraVex;
             if (BackBtn != null)
             {
                 BackBtn.onClick.AddListener(OnBackBtnClicked);
-                Text te = BackBtn.GetComponentInChildren<Text>();
+                Text label = BackBtn.GetComponentInChildren<Text>();
                 TA_VenueStaticConfig data = TA_VenueConfig.Instance.GetVenueStaticData(TA_ProjectManager.Instance.GetVenueTypeByName(TA_EditorApplication.CurrentVenueName));
                 if (string.IsNullOrEmpty(data.courseIconList))
                 {
-                    te.text = TA_LocalizationManager.Instance.GetString("KEY_HOME");
+                    label.text = TA_LocalizationManager.Instance.GetString("KEY_HOME");
                 }
                 else
                 {
-                    te.text = TA_LocalizationManager.Instance.GetString("KEY_COURSE");
+                    label.text = TA_LocalizationManager.Instance.GetString("KEY_COURSE");
                 }
             }
             if (HelpBtn != null)

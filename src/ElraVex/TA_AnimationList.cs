@@ -99,11 +99,11 @@ namespace ElraVex
                 // The selection is kept so a later click plays on this object even if the
                 // selection has since changed.
                 m_activeGO = TA_EditorSelection.activeGameObject;
-                List<string> tempList = TA_Helper.GetGameObjectAnimNames(TA_EditorSelection.activeGameObject);
+                List<string> animNames = TA_Helper.GetGameObjectAnimNames(TA_EditorSelection.activeGameObject);
 
                 if (AnimListView != null)
                 {
-                    AnimListView.animList = tempList;
+                    AnimListView.animList = animNames;
                 }
             }
         }

@@ -88,10 +88,10 @@ namespace ElraVex
             audioList.Clear();
             audioNameList.Clear();
             audioNameKeyList.Clear();
-            var ra = TA_Singleton<TA_ResourceManager>.Instance.ResourceArray;
-            if (ra != null)
+            var resourceArray = TA_Singleton<TA_ResourceManager>.Instance.ResourceArray;
+            if (resourceArray != null)
             {
-                foreach (var d in ra.GetAudioResArray())
+                foreach (var d in resourceArray.GetAudioResArray())
                 {
                     audioList.Add(d);
                     audioNameList.Add(d.Name);

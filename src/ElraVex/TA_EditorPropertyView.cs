@@ -66,11 +66,11 @@ namespace ElraVex
             {
                 widthChange.onClick.AddListener(() => {
                     widthLong = !widthLong;
-                    int rewindLength = widthLong ? 1 : -1;
+                    int direction = widthLong ? 1 : -1;
                     icon.Rotate(Vector3.forward * 180f);
                     // Width alternates: the first press adds widthChangeLength and the next one
                     // removes it.
-                    GetComponent<RectTransform>().sizeDelta += new Vector2(widthChangeLength * rewindLength,0f);
+                    GetComponent<RectTransform>().sizeDelta += new Vector2(widthChangeLength * direction,0f);
                 });
             }
         }

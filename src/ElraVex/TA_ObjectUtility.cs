@@ -16,9 +16,9 @@ namespace ElraVex
             return childGo;
         }
         public static Transform AddChild(this Transform trs) {
-            Transform childGo = new GameObject().GetComponent<Transform>();
-            childGo.SetParent(trs);
-            return childGo;
+            Transform child = new GameObject().GetComponent<Transform>();
+            child.SetParent(trs);
+            return child;
         }
 
         /// <summary>

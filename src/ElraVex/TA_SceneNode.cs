@@ -124,11 +124,11 @@ namespace ElraVex
                     continue;
                 }
 
-                var tempObj = TA_Serialization.CreateSerializableObject<Component>(component);
-                if (tempObj != null)
+                var serializable = TA_Serialization.CreateSerializableObject<Component>(component);
+                if (serializable != null)
                 {
-                    tempObj.PopulateSerializableDictionary();
-                    Components.Add(tempObj);
+                    serializable.PopulateSerializableDictionary();
+                    Components.Add(serializable);
                 }
             }
 

@@ -55,14 +55,14 @@ namespace ElraVex.UI
         /// Destroys the current content, then reparents the given object itself rather than a copy.
         /// A false worldPositionStays keeps its local layout inside Contents.
         /// </summary>
-        public static void SetContent(GameObject prefab)
+        public static void SetContent(GameObject content)
         {
             foreach (Transform child in Instance.Contents.transform)
             {
                 TA_ObjectUtility.Destroy(child.gameObject);
             }
 
-            prefab.transform.SetParent(Instance.Contents.transform,false);
+            content.transform.SetParent(Instance.Contents.transform,false);
         }
 
     }
