@@ -466,7 +466,7 @@ using ElraVex;
         /// </summary>
         private void OnExitBtnClicked()
         {
-            TA_FTEManager.Instance.ClearGuile();
+            TA_FTEManager.Instance.ClearGuide();
             TA_SceneManager.Instance.Return();
         }
 

@@ -230,7 +230,7 @@ public class TA_VenuePropertyDialog : MonoBehaviour {
             // clears it.
             m_isChangingBg = true;
 
-            Debug.Log("OnItemClickm_selectedDataed");
+            Debug.Log("OnItemClicked");
           
             TA_SceneManager.Instance.Init(m_selectedData.BgItem.SceneBgId);
             // Re-reads m_config and refreshes the controls from the scene manager after Init.

@@ -289,7 +289,7 @@ namespace ElraVex
         /// <summary>
         /// 清除引导界面
         /// </summary>
-        public void ClearGuile()
+        public void ClearGuide()
         {
             if (m_guide != null)
             {
