@@ -445,9 +445,6 @@ namespace Start
         }
 
         /// <summary>
-        /// A world-space canvas holding the dialog template of a small game's model.
-        /// </summary>
-        /// <summary>
         /// The port background holds the forklift and the crane, which the editor finds by tag.
         /// </summary>
         static GameObject PortScene()
@@ -482,6 +479,9 @@ namespace Start
             return fish;
         }
 
+        /// <summary>
+        /// A world-space canvas holding the dialog template of a small game's model.
+        /// </summary>
         static Dialog WorldDialog(SceneKit kit, string name)
         {
             GameObject world = kit.Root(name, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
