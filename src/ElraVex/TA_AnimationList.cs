@@ -99,11 +99,11 @@ namespace ElraVex
                 // The selection is kept so a later click plays on this object even if the
                 // selection has since changed.
                 m_activeGO = TA_EditorSelection.activeGameObject;
-                List<string> tempList = TA_Helper.GetGameObjectAnimNames(TA_EditorSelection.activeGameObject);
+                List<string> animNames = TA_Helper.GetGameObjectAnimNames(TA_EditorSelection.activeGameObject);
 
                 if (AnimListView != null)
                 {
-                    AnimListView.animList = tempList;
+                    AnimListView.animList = animNames;
                 }
             }
         }
@@ -124,8 +124,7 @@ namespace ElraVex
                 if (anim == null) anim = m_activeGO.GetComponentInChildren<Animation>();
                 if (anim != null)
                 {
-                    var aniclip = anim.GetClip(item.AnimClipName);
-                    anim.clip = aniclip;
+                    anim.clip = anim.GetClip(item.AnimClipName);
                     anim.Play();
                 }
             }

@@ -124,11 +124,11 @@ namespace ElraVex
                     continue;
                 }
 
-                var tempObj = TA_Serialization.CreateSerializableObject<Component>(component);
-                if (tempObj != null)
+                var serializable = TA_Serialization.CreateSerializableObject<Component>(component);
+                if (serializable != null)
                 {
-                    tempObj.PopulateSerializableDictionary();
-                    Components.Add(tempObj);
+                    serializable.PopulateSerializableDictionary();
+                    Components.Add(serializable);
                 }
             }
 
@@ -189,7 +189,7 @@ namespace ElraVex
 
                 if (loadedInstance != null)
                 {
-                    root = (GameObject)GameObject.Instantiate(loadedInstance);
+                    root = GameObject.Instantiate(loadedInstance);
 
                     MetaData.ComponentDiff.ApplayPath(root);
                 }
