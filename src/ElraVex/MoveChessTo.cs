@@ -68,29 +68,29 @@ namespace ElraVex
         [Limit(1, 8)]
         int vertical = 1;
 
-        bool snap = true;
+        bool isMoving = true;
         public MoveChessTo(string token, Actor actor, string displayName) : base(token, actor, displayName)
         {
         }
 
         protected override void OnEnter()
         {
-            snap = true;
+            isMoving = true;
             int x = TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.Letter.IndexOf(horizontal);
-            Chess_Piece chess_Piece = ElraVex.TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.chessPieces[x, vertical - 1];
-            TA_Actor_ChessPos tA_Actor_ChessPos = GetActor().ChessPos;
-            if (tA_Actor_ChessPos != null && chess_Piece != null)
+            Chess_Piece targetPiece = ElraVex.TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.chessPieces[x, vertical - 1];
+            TA_Actor_ChessPos chessPos = GetActor().ChessPos;
+            if (chessPos != null && targetPiece != null)
             {
-                TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.PlacePiece(tA_Actor_ChessPos, chess_Piece, false);
+                TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.PlacePiece(chessPos, targetPiece, false);
             }
-            if (tA_Actor_ChessPos == null || chess_Piece == null || tA_Actor_ChessPos.transform.position == chess_Piece.transform.position){
-                snap = false;
+            if (chessPos == null || targetPiece == null || chessPos.transform.position == targetPiece.transform.position){
+                isMoving = false;
             } else {
                 TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.canRotate = false;
-                tA_Actor_ChessPos.transform.DOMove(chess_Piece.transform.position,duration).OnComplete(
+                chessPos.transform.DOMove(targetPiece.transform.position,duration).OnComplete(
                     () =>
                     {
-                        snap = false;
+                        isMoving = false;
                         TA_MonoBehaviourSingleton<TA_ChessSceneManager>.Instance.canRotate = true;
                     });
             }
@@ -100,7 +100,7 @@ namespace ElraVex
 
         protected override bool OnUpdate()
         {
-            return  snap;
+            return  isMoving;
         
         }
     }
