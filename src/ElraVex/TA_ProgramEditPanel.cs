@@ -72,7 +72,7 @@ namespace ElraVex
             if (dragEditor != null)
                 Destroy(dragEditor.gameObject);
             srcEditor = editor;
-            dragEditor = Instantiate(editor) as ActionEditor;
+            dragEditor = Instantiate(editor);
             dragEditor.isCombined = editor.isCombined;
             dragEditor.isRootBase = editor.isRootBase;
             // Without false, the copy would keep world values and not match the source block's

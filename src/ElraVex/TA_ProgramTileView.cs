@@ -35,7 +35,7 @@ namespace ElraVex
 
             // One shared floating copy follows the pointer. It receives no raycasts, so
             // pointerEnter on the drop is the target below it.
-            dragItem = Instantiate(DefaultItem) as TA_ProgramListViewItemComponent;
+            dragItem = Instantiate(DefaultItem);
             dragItem.transform.SetParent(GameObject.Find("EditorUIRoot").transform, false);
             var rect = dragItem.GetComponent<RectTransform>();
             // A centred pivot keeps the copy centred on the pointer.

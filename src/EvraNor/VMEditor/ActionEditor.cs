@@ -305,7 +305,7 @@ namespace EvraNor.VMEditor
         {
             // The clone is parented with worldPositionStays false so the layout group places it.
             // The localization callback is set before SetField and Init so both can use it.
-            T result = GameObject.Instantiate(template) as T;
+            T result = GameObject.Instantiate(template);
             result.transform.SetParent(parameterPanel, false);
             result.onLocalization = Localization;
             result.SetField(action, info, attr, param);
