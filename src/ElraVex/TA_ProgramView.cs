@@ -133,11 +133,11 @@ namespace ElraVex
             if(env != currentEnv || force)
             {
                 //先刪除現有Editor
-                foreach(var i in rootEditor.subActionEditorList)
+                foreach(var editor in rootEditor.subActionEditorList)
                 {
                     // Editors are destroyed and the list cleared before building, so no editor of
                     // the previous program stays listed under the root.
-                    Destroy(i.gameObject);
+                    Destroy(editor.gameObject);
                 }
                 rootEditor.subActionEditorList.Clear();
                 // A null env (no actor selected) is stored too, which leaves the panel empty.
@@ -306,12 +306,12 @@ namespace ElraVex
             //條件變數action
             foreach (var conditionAction in action.conditionActions)
             {
-                var variableEditor = CreateAction(conditionAction, newEditor);
+                var conditionEditor = CreateAction(conditionAction, newEditor);
 
-                var variableAction = variableEditor.action as ConditionVariableActionBase;
-                var filedEditor = newEditor.fieldEditorList[variableAction.conditionIndex];
+                var conditionVariableAction = conditionEditor.action as ConditionVariableActionBase;
+                var filedEditor = newEditor.fieldEditorList[conditionVariableAction.conditionIndex];
 
-                newEditor.ReplaceConditionVariableFieldByConditionVariableAction(variableEditor, filedEditor as ConditionVariableField);
+                newEditor.ReplaceConditionVariableFieldByConditionVariableAction(conditionEditor, filedEditor as ConditionVariableField);
             }
 
             // With worldPositionStays false, the position set below is in the panel's local space.
@@ -448,9 +448,7 @@ namespace ElraVex
         public VariableEditor[] GetAllVariables()
         {
             // Inactive children are included.
-            var variableEditors = this.transform.GetComponentsInChildren<VariableEditor>(true);
-
-            return variableEditors;
+            return this.transform.GetComponentsInChildren<VariableEditor>(true);
         }
     }
 
