@@ -43,15 +43,15 @@ public class TA_ProgramManager : TA_MonoBehaviourSingleton<TA_ProgramManager>
 
 	private void InitActions()
 	{
-		foreach (ActionListItem i in programConfig.actionList)
+		foreach (ActionListItem item in programConfig.actionList)
 		{
 			// Every configured action is added to the VM once per Awake.
 			EvraNor.VM.instance.AddAction(new EvraNor.VMAction.ActionFactory.ActionInfo
 			                               {
-				type = i.actionType,
-				name = i.ActionName,
-				displayName = i.ActionNameKey,
-				iconName = i.iconName
+				type = item.actionType,
+				name = item.ActionName,
+				displayName = item.ActionNameKey,
+				iconName = item.iconName
 			});
         }
     }
