@@ -16,9 +16,9 @@ namespace EvraNor.VMEditor
             }
             else
             {
-                char state = char.ToUpper(addedChar);
+                char upper = char.ToUpper(addedChar);
                 //there can be start with "-",it can follow "e"
-                if (state == 'E' || state == '.' || state == ',' || state == '+' || state == '-')
+                if (upper == 'E' || upper == '.' || upper == ',' || upper == '+' || upper == '-')
                 {
                     return addedChar;
                 }

@@ -247,11 +247,11 @@ namespace EvraNor.VMEditor
                 field.text = lastString;
             }
 
-            var variableAction = obj as VMAction.VariableActionBase;
+            var ownerVariable = obj as VMAction.VariableActionBase;
 
-            if (variableAction != null)
+            if (ownerVariable != null)
 	        {
-		        variableAction.onChangeValue();
+		        ownerVariable.onChangeValue();
 	        }
         }
 

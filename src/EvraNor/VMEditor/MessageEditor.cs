@@ -40,11 +40,11 @@ namespace EvraNor.VMEditor
 
         protected override void ReadField()
         {
-            var massageAttr = param as VMAction.MessageAttribute;
+            var messageAttr = param as VMAction.MessageAttribute;
 
-            if (massageAttr != null)
+            if (messageAttr != null)
             {
-                box.Editable = !massageAttr.ReadOnly;
+                box.Editable = !messageAttr.ReadOnly;
             }
 
             // The combobox shares the VM list instance.

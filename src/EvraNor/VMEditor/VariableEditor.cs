@@ -61,14 +61,14 @@ namespace EvraNor.VMEditor
         /// </summary>
         private void OnAdd(string str)
         {
-            var temp = new OrderedDictionary();
+            var variables = new OrderedDictionary();
 
             for (int i = 0; i < variableBox.ListView.Items.Count; ++i)
             {
-                temp.Add(variableBox.ListView.Items[i], 0.0f);
+                variables.Add(variableBox.ListView.Items[i], 0.0f);
             }
 
-            VM.instance.variableList = temp;
+            VM.instance.variableList = variables;
         }
 
         private void OnDestroy()
