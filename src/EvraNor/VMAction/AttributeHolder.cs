@@ -136,7 +136,7 @@ using System.Reflection;
             // fails when invoked, and overloaded names throw AmbiguousMatchException.
             this.getCurrentIndexAction = classType.GetMethod(getCurrentIndexAction);
             this.getNameKeyListAction = classType.GetMethod(getNameKeyListAction);
-            this.setNameAction = classType.GetMethod(setIndexAction);
+            this.setIndexAction = classType.GetMethod(setIndexAction);
 
             if (string.IsNullOrEmpty(localizeAction))
                 LocalizeAction = null;
@@ -162,7 +162,7 @@ using System.Reflection;
 
         public void SetIndex(object obj, int index)
         {
-            setNameAction.Invoke(obj, new object[]{index});
+            setIndexAction.Invoke(obj, new object[]{index});
         }
 
         public string Localize(object obj, string key)
@@ -174,6 +174,6 @@ using System.Reflection;
 
         private MethodInfo getNameKeyListAction;
         private MethodInfo getCurrentIndexAction;
-        private MethodInfo setNameAction;
+        private MethodInfo setIndexAction;
     }
 }
