@@ -46,11 +46,11 @@ namespace ElraVex
 
         }
 
-        public override void OnRebuildLayout(int count)
+        public override void OnRebuildLayout(int depth)
         {
             // Keeps the larger pending count, so a short request never cuts an earlier longer one;
-            // count 2 gives 3 more frames of toggling.
-            needRebuild = Mathf.Max(needRebuild, count + 1);
+            // depth 2 gives 3 more frames of toggling.
+            needRebuild = Mathf.Max(needRebuild, depth + 1);
             if (emptySpace != null)
             {
                 // The empty space stays after every block so the list can still scroll past the
@@ -156,12 +156,12 @@ namespace ElraVex
                 {
                     if(component.pos == ActionRaycastComponent.Position.In)
                     {
-                        var editEditor = rEditor;
+                        var ancestor = rEditor;
                         int nested = 0;
-                        while(editEditor.parentActionEditor != null)
+                        while(ancestor.parentActionEditor != null)
                         {
                             nested++;
-                            editEditor = editEditor.parentActionEditor;
+                            ancestor = ancestor.parentActionEditor;
                         }
                         if (nested > maxNested)
                             continue;
@@ -247,8 +247,8 @@ namespace ElraVex
                                 srcEditor.variableParentInputFiled.resetVariable();
                             }
 
-                            var ipf = lastComponent.GetComponentInParent<InputFieldEditor>();
-                            lastEditor.InsertFieldEditor(srcEditor, ipf);
+                            var inputField = lastComponent.GetComponentInParent<InputFieldEditor>();
+                            lastEditor.InsertFieldEditor(srcEditor, inputField);
                         }
                         else
                         {
@@ -266,8 +266,8 @@ namespace ElraVex
 
                             }
 
-                            var ipf = lastComponent.GetComponentInParent<ConditionVariableField>();
-                            lastEditor.InsertConditionVariableFieldEditor(srcEditor, ipf);
+                            var conditionField = lastComponent.GetComponentInParent<ConditionVariableField>();
+                            lastEditor.InsertConditionVariableFieldEditor(srcEditor, conditionField);
                         }
                         else
                         {

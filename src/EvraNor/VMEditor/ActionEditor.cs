@@ -270,10 +270,10 @@ namespace EvraNor.VMEditor
         }
 
         /// <summary>
-        /// Called only on the root editor. count is the depth of the editor that triggered the
+        /// Called only on the root editor. depth is that of the editor that triggered the
         /// rebuild, with the root itself counting as 1.
         /// </summary>
-        public virtual void OnRebuildLayout(int count)
+        public virtual void OnRebuildLayout(int depth)
         {
 
         }
