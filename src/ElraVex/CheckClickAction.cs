@@ -40,15 +40,15 @@ namespace ElraVex
 
 		protected override void StartCheck ()
 		{
-			(actor as TA_Actor).OnMouseOvered += OnClicked;
+			(actor as TA_Actor).OnMouseOvered += OnMouseOvered;
 		}
 
 		protected override void StopCheck ()
 		{
-			(actor as TA_Actor).OnMouseOvered -= OnClicked;
+			(actor as TA_Actor).OnMouseOvered -= OnMouseOvered;
 		}
 
-		void OnClicked (TA_Actor actor)
+		void OnMouseOvered (TA_Actor actor)
 		{
 			Check ();
 		}

@@ -66,11 +66,10 @@ namespace ElraVex
 				TA_SceneManager.Instance.clonedGos.Add (cloneGo);
 				Debug.Log (owner.position);
 				cloneGo.transform.position = owner.transform.position;
-				TA_Actor _actor = cloneGo.GetComponent<TA_Actor>();
-				_actor.is_Cloned = true;
+				TA_Actor cloneActor = cloneGo.GetComponent<TA_Actor>();
+				cloneActor.is_Cloned = true;
 
-				Env _env = VM.instance.GetEnv (_actor);
-				_env.Start ();
+				VM.instance.GetEnv (cloneActor).Start ();
 			});
 		}
 	}

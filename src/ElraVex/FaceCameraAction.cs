@@ -26,12 +26,12 @@ namespace ElraVex
 
 			startRotation = owner.rotation;
 
-			Vector3 _targetPos = owner.GetCamera ().transform.position;
+			Vector3 cameraPos = owner.GetCamera ().transform.position;
 			Vector3 rolePos = this.owner.position;
 
-			Vector3 roPos = _targetPos - rolePos;
+			Vector3 toCamera = cameraPos - rolePos;
 
-			targetRotation = Quaternion.LookRotation (roPos);
+			targetRotation = Quaternion.LookRotation (toCamera);
 		}
 
 		protected override bool OnUpdate ()
