@@ -270,10 +270,10 @@ namespace EvraNor.VMEditor
         }
 
         /// <summary>
-        /// Called only on the root editor. count is the depth of the editor that triggered the
+        /// Called only on the root editor. depth is that of the editor that triggered the
         /// rebuild, with the root itself counting as 1.
         /// </summary>
-        public virtual void OnRebuildLayout(int count)
+        public virtual void OnRebuildLayout(int depth)
         {
 
         }
@@ -305,7 +305,7 @@ namespace EvraNor.VMEditor
         {
             // The clone is parented with worldPositionStays false so the layout group places it.
             // The localization callback is set before SetField and Init so both can use it.
-            T result = GameObject.Instantiate(template) as T;
+            T result = GameObject.Instantiate(template);
             result.transform.SetParent(parameterPanel, false);
             result.onLocalization = Localization;
             result.SetField(action, info, attr, param);
