@@ -1,4 +1,4 @@
-// Runtime-editor layer of the project (its original source was missing): block drag forwarding.
+// Runtime-editor layer of the project: block drag forwarding.
 using EvraNor.VMEditor;
 using UnityEngine;
 using UnityEngine.EventSystems;
