@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElraVex;
-using ElraVex.Desiger;
 using UnityEngine.UI;
 using UIWidgets;
 

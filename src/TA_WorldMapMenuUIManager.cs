@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using ElraVex;
-using ElraVex.Desiger;
 using UIWidgets;
 
 public class TA_WorldMapMenuUIManager : MonoBehaviour {

@@ -3,10 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using ElraVex.UI;
-using ElraVex.VoiceFactory.Core;
 using UnityEngine.SceneManagement;
-using LanYou.Avatar;
-using Avatar;
 using UnityEngine.Video;
 
 namespace ElraVex

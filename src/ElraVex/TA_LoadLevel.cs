@@ -1,5 +1,3 @@
-using Assets.ElraVex.WorkSpace;
-using Yoozoy;
 using UnityEngine;
 
 namespace ElraVex

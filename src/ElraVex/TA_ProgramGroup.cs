@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using EvraNor.VMAction;
-using EvraNor.VMAction.Operation;
-using EvraNor.VMAction.Control;
 using EvraNor.VMEditor;
 
 
