@@ -21,18 +21,18 @@ namespace RenviLia
 		public static JsonSerializerSettings defaultSettings = new JsonSerializerSettings
 		{
 			Converters = (
-				from _a in AppDomain.CurrentDomain.GetAssemblies()
-				where _a.GetName().Name.StartsWith("Chrom") == false
-				from _v in _a.GetTypes()
-				where typeof(JsonConverter).IsAssignableFrom(_v)
-				where _v.IsAbstract == false && _v.IsGenericTypeDefinition == false
-				where _v.GetConstructor(new Type[] { }) != null
-				where !(_v.Namespace != null && _v.Namespace.StartsWith("Newtonsoft.Json"))
-				orderby _v.Namespace != null && _v.Namespace.StartsWith("RenviLia")
-				select _v
+				from assembly in AppDomain.CurrentDomain.GetAssemblies()
+				where assembly.GetName().Name.StartsWith("Chrom") == false
+				from type in assembly.GetTypes()
+				where typeof(JsonConverter).IsAssignableFrom(type)
+				where type.IsAbstract == false && type.IsGenericTypeDefinition == false
+				where type.GetConstructor(new Type[] { }) != null
+				where !(type.Namespace != null && type.Namespace.StartsWith("Newtonsoft.Json"))
+				orderby type.Namespace != null && type.Namespace.StartsWith("RenviLia")
+				select type
 			)
 			.Union(new Type[] { typeof(StringEnumConverter), typeof(VersionConverter), })
-			.Select(_v => (JsonConverter)Activator.CreateInstance(_v))
+			.Select(type => (JsonConverter)Activator.CreateInstance(type))
 			.ToList()
 		};
 
