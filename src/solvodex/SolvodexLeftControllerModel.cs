@@ -44,28 +44,28 @@ namespace solvodex
         {
             // Materials are only reassigned when a state changes, which avoids creating a material
             // instance every frame.
-            bool temp = Polaris.GetKey(Polaris_Key.Left_Controller_Stick_Press);
-            if (temp != stick_press)
+            bool key = Polaris.GetKey(Polaris_Key.Left_Controller_Stick_Press);
+            if (key != stick_press)
             {
-                stick_press = temp;
+                stick_press = key;
                 stick.GetComponent<MeshRenderer>().material = stick_press ? material1 : material0;
             }
-            temp = Polaris.GetKey(Polaris_Key.Left_Controller_X);
-            if (temp != x_key)
+            key = Polaris.GetKey(Polaris_Key.Left_Controller_X);
+            if (key != x_key)
             {
-                x_key = temp;
+                x_key = key;
                 XA.GetComponent<MeshRenderer>().material = x_key ? material1 : material0;
             }
-            temp = Polaris.GetKey(Polaris_Key.Left_Controller_Y);
-            if (temp != y_key)
+            key = Polaris.GetKey(Polaris_Key.Left_Controller_Y);
+            if (key != y_key)
             {
-                y_key = temp;
+                y_key = key;
                 YB.GetComponent<MeshRenderer>().material = y_key ? material1 : material0;
             }
-            temp = Polaris.GetKey(Polaris_Key.Left_Controller_Home);
-            if (temp != home_key)
+            key = Polaris.GetKey(Polaris_Key.Left_Controller_Home);
+            if (key != home_key)
             {
-                home_key = temp;
+                home_key = key;
                 sys_menu.GetComponent<MeshRenderer>().material = home_key ? material1 : material0;
             }
 

@@ -78,12 +78,12 @@ namespace solvodex
                 grip2.GetComponent<MeshRenderer>().material = axis != 0 ? material1 : material0;
             }
 
-            float lx = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_X) / 200000f;
-            float ly = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_Y) / 200000f;
+            float stick_x = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_X) / 200000f;
+            float stick_y = Polaris.GetAxis(Polaris_Axis.Right_Controller_STICK_Y) / 200000f;
             Vector3 vec = stick.transform.localPosition;
-            vec.x = lx;
+            vec.x = stick_x;
             // The stick rests at x 0 and this z offset, and y is kept.
-            vec.z = -0.002849556f + ly;
+            vec.z = -0.002849556f + stick_y;
             stick.transform.localPosition = vec;
 
 
