@@ -102,7 +102,7 @@ namespace ElraVex
         {
             string keyID = string.Empty;
             string str = string.Empty;
-            string temp = string.Empty;
+            string venueName = string.Empty;
             switch (this.Type)
             {
                 case EventLogType.Event_Welcome:
@@ -111,13 +111,13 @@ namespace ElraVex
                     break;
                 case EventLogType.Event_VisitVenue:
                     keyID = "KEY_EVENT_VISIT_VENUE";
-                    temp = GetVenueNameByType(this.Paramters1);
-                    str = string.Format(TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(keyID), temp);
+                    venueName = GetVenueNameByType(this.Paramters1);
+                    str = string.Format(TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(keyID), venueName);
                     break;
                 case EventLogType.Event_Save:
                     keyID = "KEY_EVENT_SAVE";
-                    temp = GetVenueNameByType(this.Paramters1);
-                    str = string.Format(TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(keyID), temp);
+                    venueName = GetVenueNameByType(this.Paramters1);
+                    str = string.Format(TA_MonoBehaviourSingleton<TA_LocalizationManager>.Instance.GetString(keyID), venueName);
                     break;
                 case EventLogType.Event_AppUpdate:
                     keyID = "KEY_EVENT_APP_UPDATE";
