@@ -133,8 +133,8 @@ public class LoginPanel : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Tab))
         {
             Selectable preSelectable = curInputF.GetComponent<Selectable>();
-            Selectable current = preSelectable.FindSelectableOnDown();
-            StartCoroutine(NavToNext(current));
+            Selectable next = preSelectable.FindSelectableOnDown();
+            StartCoroutine(NavToNext(next));
         }
     }
     IEnumerator NavToNext(Selectable nextInputF)
