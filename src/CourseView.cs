@@ -79,7 +79,7 @@ public class CourseView : MonoBehaviour
         {
              if (_resArray.itemList[i].courseID.Equals(currVenueId.ToString()))
              {
-                GameObject go = GameObject.Instantiate(courseItemPrefab) as GameObject;
+                GameObject go = GameObject.Instantiate(courseItemPrefab);
                 go.transform.SetParent(courseListRoot, false);
                 CourseItem courseItem = go.GetComponent<CourseItem>();
                 courseItem.onClickEnter = EnterCourseItem;

@@ -48,7 +48,7 @@ public class UpdateDownloadingManager : TA_MonoBehaviourSingleton<UpdateDownload
         }
         if (realDownloadingDialog == null)
         {
-            realDownloadingDialog = Instantiate(downloadingDialogPrefab) as GameObject;
+            realDownloadingDialog = Instantiate(downloadingDialogPrefab);
             realDownloadingDialog.SetActive(true);
             realDownloadingDialog.transform.SetParent(this.transform, false);
             downloadDialog = realDownloadingDialog.GetComponent<Dialog>();

@@ -79,7 +79,7 @@ namespace Server
 
         JsonObject Account(string key, string value)
         {
-            return accounts.FirstOrDefault(a => (string)a[key]?.ToString() == value);
+            return accounts.FirstOrDefault(a => a[key]?.ToString() == value);
         }
 
         /// <summary>
