@@ -104,8 +104,7 @@ namespace ElraVex
             go.transform.SetParent(parent, false);
             tab.Name = name;
             tab.TabObject = go;
-            TA_ResourceTileView tabview = go.GetComponent<TA_ResourceTileView>();
-            return tabview;
+            return go.GetComponent<TA_ResourceTileView>();
         }
 
         public static void SetLayerRecursively(GameObject o, int layer)

@@ -36,9 +36,7 @@ namespace ElraVex
             UnaryExpression unaryExpression = (UnaryExpression)expression.Body;
             MethodCallExpression methodCallExpression = (MethodCallExpression)unaryExpression.Operand;
             ConstantExpression constantExpression = (ConstantExpression)methodCallExpression.Arguments.Last();
-            MethodInfo expectedMethodInfo = (MethodInfo)constantExpression.Value;
-
-            return expectedMethodInfo;
+            return (MethodInfo)constantExpression.Value;
         }
     }
 
