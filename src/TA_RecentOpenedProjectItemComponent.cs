@@ -34,16 +34,14 @@ public class TA_RecentOpenedProjectItemComponent : ListViewItem
        m_data = item;
 
         PathText.text = item.ProjectName;
-        var d = item.SavedTime;
         // SavedTime is a Windows file time (100 ns ticks since 1601 UTC) converted to local time.
         // It is shown as a date only, and the invariant culture keeps the format fixed.
-        DateTime dt = DateTime.FromFileTime(d);
-        var str = dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-        LastSaveTime.text = str;
-        // The integer Random.Range excludes its max, so seed is 1 to 8, giving icon_save01 to
-        // icon_save08. The icon changes each time the row is bound.
-        int seed = Random.Range(1, 9);
-        string path = string.Format("icon_save0{0}", seed);
+        DateTime dt = DateTime.FromFileTime(item.SavedTime);
+        LastSaveTime.text = dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        // The integer Random.Range excludes its max, so iconNumber is 1 to 8, giving icon_save01
+        // to icon_save08. The icon changes each time the row is bound.
+        int iconNumber = Random.Range(1, 9);
+        string path = string.Format("icon_save0{0}", iconNumber);
         ThumbnailImg.sprite = Resources.Load<Sprite>("FolderIcon/" + path);
     }
 
