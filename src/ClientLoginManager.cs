@@ -111,7 +111,7 @@ public class ClientLoginManager : TA_MonoBehaviourSingleton<ClientLoginManager>
         TA_ProjectManager.Instance.CurLoginData = null;
         TA_ProjectManager.Instance.curCookieContainer = null;
         TA_ProjectManager.Instance.cookies.Clear();
-        PlayerPrefs.SetString("UerPassword", string.Empty);
+        PlayerPrefs.SetString(LoginPanel.REMEMBER_USER_PASSWORD, string.Empty);
         RefreshLogSprite();
        
     }
