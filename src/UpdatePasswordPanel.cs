@@ -33,9 +33,9 @@ public class UpdatePasswordPanel : MonoBehaviour
 
         confirmBtn.onClick.AddListener(OnConfirmBtnClicked);
 
-		oriEyeBtn.onClick.AddListener(()=>EyeButtonAddListener(oriEyeBtn,orignalPasswordInputF));
-		curEyeBtn.onClick.AddListener(()=>EyeButtonAddListener(curEyeBtn,currentPasswordInputF));
-		confirmEyeBtn.onClick.AddListener(()=>EyeButtonAddListener(confirmEyeBtn,confirmPasswordInputF));
+		oriEyeBtn.onClick.AddListener(()=>OnEyeBtnClicked(oriEyeBtn,orignalPasswordInputF));
+		curEyeBtn.onClick.AddListener(()=>OnEyeBtnClicked(curEyeBtn,currentPasswordInputF));
+		confirmEyeBtn.onClick.AddListener(()=>OnEyeBtnClicked(confirmEyeBtn,confirmPasswordInputF));
     }
 
 	#region 操作相关
@@ -105,7 +105,7 @@ public class UpdatePasswordPanel : MonoBehaviour
 		confirmPasswordInputF.text = string.Empty;
 	}
 
-	private void EyeButtonAddListener (Button eyeBtn,InputField listenInputF)
+	private void OnEyeBtnClicked (Button eyeBtn,InputField listenInputF)
 	{
 		if (listenInputF.inputType == InputField.InputType.Password)
 		{
