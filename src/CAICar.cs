@@ -28,7 +28,7 @@ public class CAICar : MonoBehaviour
 
     private float m_fCurSpeed;
 
-    private float m_fTurnDis = 3.6f;
+    private float m_fTurnDis = CommonDefine.TURNDIS;
 
     private float m_fTurnLerp;
 
@@ -185,13 +185,13 @@ public class CAICar : MonoBehaviour
         if (m_emRaceState == EM_RaceState.emRS_Normal)
         {
             m_fTurnLerp = -1;
-            m_fTurnDis = 3.6f;
+            m_fTurnDis = CommonDefine.TURNDIS;
             m_emRaceState = EM_RaceState.emRS_Fast;
         }
         else if (m_emRaceState == EM_RaceState.emRS_Fast)
         {
             m_fTurnLerp = 1;
-            m_fTurnDis = 3.6f;
+            m_fTurnDis = CommonDefine.TURNDIS;
             m_emRaceState = EM_RaceState.emRS_Normal;
         }
 
@@ -220,10 +220,10 @@ public class CAICar : MonoBehaviour
             
             Ray pForward = new Ray();
             // Probes forward from the middle of the other lane, 3.6 across.
-            pForward.origin = gameObject.transform.position + fDirection * 3.6f;
+            pForward.origin = gameObject.transform.position + fDirection * CommonDefine.TURNDIS;
             pForward.direction = Vector3.forward;
 
-            if (Physics.Raycast(pLeft, out hit, 3.6f, iMask) 
+            if (Physics.Raycast(pLeft, out hit, CommonDefine.TURNDIS, iMask) 
                 || Physics.Raycast(pForward, out hit, OVER_DIS, iMask))
             {// 左侧存在车辆
                 // A car beside or ahead in the other lane means braking instead of changing lane.

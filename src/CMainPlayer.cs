@@ -37,7 +37,7 @@ public class CMainPlayer : MonoBehaviour
 
     private float m_fCurSpeed;
 
-    private float m_fTurnDis = 3.6f;
+    private float m_fTurnDis = CommonDefine.TURNDIS;
 
     private float m_fTurnLerp;
 
@@ -209,7 +209,7 @@ public class CMainPlayer : MonoBehaviour
         {
             if (fLerp == -1)
             {
-                m_fTurnDis = 3.6f;
+                m_fTurnDis = CommonDefine.TURNDIS;
                 m_emRaceState = EM_RaceState.emRS_Fast;
 
                 bTimer = true;
@@ -220,7 +220,7 @@ public class CMainPlayer : MonoBehaviour
         {
             if (fLerp == 1)
             {
-                m_fTurnDis = 3.6f;
+                m_fTurnDis = CommonDefine.TURNDIS;
                 m_emRaceState = EM_RaceState.emRS_Normal;
 
                 bTimer = false;
