@@ -212,18 +212,18 @@ public class CAICar : MonoBehaviour
         {
             // The other lane is to the left from the normal lane and to the right from the fast
             // lane.
-            var fDirection = m_emRaceState == EM_RaceState.emRS_Normal? -Vector3.right : Vector3.right;
+            var vecDirection = m_emRaceState == EM_RaceState.emRS_Normal? -Vector3.right : Vector3.right;
 
-            Ray pLeft = new Ray();
-            pLeft.origin = gameObject.transform.position;
-            pLeft.direction = fDirection;
+            Ray pSide = new Ray();
+            pSide.origin = gameObject.transform.position;
+            pSide.direction = vecDirection;
             
             Ray pForward = new Ray();
             // Probes forward from the middle of the other lane, 3.6 across.
-            pForward.origin = gameObject.transform.position + fDirection * CommonDefine.TURNDIS;
+            pForward.origin = gameObject.transform.position + vecDirection * CommonDefine.TURNDIS;
             pForward.direction = Vector3.forward;
 
-            if (Physics.Raycast(pLeft, out hit, CommonDefine.TURNDIS, iMask) 
+            if (Physics.Raycast(pSide, out hit, CommonDefine.TURNDIS, iMask) 
                 || Physics.Raycast(pForward, out hit, OVER_DIS, iMask))
             {// 左侧存在车辆
                 // A car beside or ahead in the other lane means braking instead of changing lane.
