@@ -346,16 +346,16 @@ public class CGameMgr : MonoBehaviour
 
             // About one vehicle in five gets race state 1 at x = -1.8; the rest get x = +1.8, half
             // of TURNDIS either side.
-            EM_RaceState emRaceState = (EM_RaceState)(RandomChoose(0.2f) ? 1 : 0);
+            EM_RaceState emRaceState = RandomChoose(0.2f) ? EM_RaceState.emRS_Fast : EM_RaceState.emRS_Normal;
 
             CTBLInfo.CAICarData pData = CTBLInfo.Inst.GetAICarData(emAIType);
             if (pData != null)
             {
-                GameObject objMoto = (GameObject)CResLoadMgr.Inst.SynLoad(pData.strModelPath, null, null);
-                GameObject obj = GameObject.Instantiate(objMoto) as GameObject;
+                GameObject objPrefab = (GameObject)CResLoadMgr.Inst.SynLoad(pData.strModelPath, null, null);
+                GameObject obj = GameObject.Instantiate(objPrefab) as GameObject;
                 obj.transform.position = vecBasePos + (Vector3.forward * i * fBaseDis);
                 Vector3 vecTempPos = obj.transform.position;
-                vecTempPos.x = (int)emRaceState == 0 ? CommonDefine.TURNDIS / 2f : -CommonDefine.TURNDIS / 2f;
+                vecTempPos.x = emRaceState == EM_RaceState.emRS_Normal ? CommonDefine.TURNDIS / 2f : -CommonDefine.TURNDIS / 2f;
                 obj.transform.position = vecTempPos;
                 CAICar pAICar = obj.GetComponent<CAICar>();
                 if (pAICar != null)

@@ -109,7 +109,7 @@ public enum EM_Province
 }
 
 /// <summary>
-/// Lanes: 0 is the normal lane, 1 the fast lane (CGameMgr casts 0 and 1).
+/// Lanes: 0 is the normal lane, 1 the fast lane.
 /// </summary>
 public enum EM_RaceState
 {
