@@ -61,7 +61,7 @@ public class CCombineCar : MonoBehaviour
         {
             Debug.LogError(e);
         }
-		float fHalfRadius = arrRadius[iIndex_Shoe];
+		float fRadius = arrRadius[iIndex_Shoe];
 
 
 		RaycastHit hit;
@@ -74,7 +74,7 @@ public class CCombineCar : MonoBehaviour
             // Moves the chassis down so the wheel point sits one radius above the hit. Example:
             // hit 6 below and radius 0.4 gives a drop of 5.6.
             float fAllLen = (hit.point - vPos).magnitude;
-            float fLen = fAllLen - fHalfRadius;
+            float fLen = fAllLen - fRadius;
             objChassis.transform.position += recRay.direction * fLen;
         }
 
@@ -262,7 +262,7 @@ public class CCombineCar : MonoBehaviour
         {
             if(arrRotation[i] != null)
             {
-				arrRotation[i].UpataeAngle(_fSpeed, arrRadius[iIndex_Shoe], _fDeltaTime);
+				arrRotation[i].UpdateAngle(_fSpeed, arrRadius[iIndex_Shoe], _fDeltaTime);
             }
         }
     }

@@ -14,12 +14,12 @@ public class CRotationSelf : MonoBehaviour
     {
 	}
 
-    public void UpataeAngle(float _fSpeed, float _fRadiu , float _fDeltaTime)
+    public void UpdateAngle(float _fSpeed, float _fRadiu , float _fDeltaTime)
     {
-        float _fAngleDelta = _fSpeed * _fDeltaTime;
+        float _fDistance = _fSpeed * _fDeltaTime;
         // Distance over circumference, in degrees: speed 2π, radius 1 and one second give 360,
         // applied below as 36.
-        float _fTrueChange = _fAngleDelta * 360 / (2 * Mathf.PI * _fRadiu);
+        float _fTrueChange = _fDistance * 360 / (2 * Mathf.PI * _fRadiu);
 
         transform.Rotate(_fTrueChange / 10.0f, 0f, 0f, Space.Self);
     }
