@@ -127,7 +127,7 @@ public class CTBLInfo
     public void LoadTBLAbsolutePath(string szPath, DelegateLoadTBL dlg)
     {
         CTBLLoader loader = new CTBLLoader();
-        loader.LoadFromFileabAolutePath(szPath);
+        loader.LoadFromFileAbsolutePath(szPath);
         if (dlg != null)
         {
             dlg(loader);

@@ -33,7 +33,7 @@ public class CTBLLoader
         LoadFromFileContent(asset.text);
     }
 
-    public void LoadFromFileabAolutePath(string path)
+    public void LoadFromFileAbsolutePath(string path)
     {
         m_name = path;
         if (!File.Exists(path))
