@@ -22,7 +22,7 @@ public class CommonDefine
     /// <summary>
     /// Query suffix for web pages; any other language gives an empty suffix.
     /// </summary>
-    public static string GetLangeuae()
+    public static string GetLanguageQuery()
     {
         string result = string.Empty;
         switch (CGameMgr.Instance.m_emLangeuage)

@@ -252,7 +252,7 @@ public class UINode_GradeMenu : UINode
         string _strUrl = _strHost + "game.zalnolor.example/game/start";
         Debug.Log(_strUrl);
         // The language text is appended straight after "/game/start" with no separator added here.
-        _strUrl += CommonDefine.GetLangeuae();
+        _strUrl += CommonDefine.GetLanguageQuery();
         OpenWebView(_strUrl);
     }
 

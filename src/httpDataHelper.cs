@@ -692,9 +692,9 @@ public class httpDataHelper : MonoBehaviour
 	{
 		HttpClient httpClient = new HttpClient();
 		httpClient.Cookies = TA_ProjectManager.Instance.curCookieContainer;
-		httpClient.GetByteArray(new Uri(baseUrl + "/game/match/home_json" + CommonDefine.GetLangeuae()), HttpCompletionOption.AllResponseContent, delegate(HttpResponseMessage<byte[]> r)
+		httpClient.GetByteArray(new Uri(baseUrl + "/game/match/home_json" + CommonDefine.GetLanguageQuery()), HttpCompletionOption.AllResponseContent, delegate(HttpResponseMessage<byte[]> r)
 		{
-			Debug.Log(baseUrl + "/game/match/home_json" + CommonDefine.GetLangeuae());
+			Debug.Log(baseUrl + "/game/match/home_json" + CommonDefine.GetLanguageQuery());
 			string s = System.Text.Encoding.Default.GetString(r.Data);
 			Debug.Log(s);
 			headInfo headInfo = JsonConvert.DeserializeObject<headInfo>(s);
@@ -730,8 +730,8 @@ public class httpDataHelper : MonoBehaviour
 	{
 		HttpClient httpClient = new HttpClient();
 		httpClient.Cookies = TA_ProjectManager.Instance.curCookieContainer;
-		string langeuae = CommonDefine.GetLangeuae();
-		httpClient.GetByteArray(new Uri(baseUrl + "/game/match/news_json" + langeuae), HttpCompletionOption.AllResponseContent, delegate(HttpResponseMessage<byte[]> k)
+		string languageQuery = CommonDefine.GetLanguageQuery();
+		httpClient.GetByteArray(new Uri(baseUrl + "/game/match/news_json" + languageQuery), HttpCompletionOption.AllResponseContent, delegate(HttpResponseMessage<byte[]> k)
 		{
 			if (k == null)
 			{
