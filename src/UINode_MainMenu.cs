@@ -414,7 +414,7 @@ public class UINode_MainMenu : UINode
         }
 
         // QA gets no highlight; only View, Change and Code switch to the selected color.
-        m_UIButton_View.image.color = ((int)emType == (int)EM_OptionType.emOT_View) ? new Color(0.3764706f, 0.6313726f, 0.9411765f) : new Color(0.9803921568627451f, 0.9568627450980393f, 0.8941176470588235f);
+        m_UIButton_View.image.color = (emType == EM_OptionType.emOT_View) ? new Color(0.3764706f, 0.6313726f, 0.9411765f) : new Color(0.9803921568627451f, 0.9568627450980393f, 0.8941176470588235f);
         m_UIButton_Change.image.color = (emType == EM_OptionType.emOT_Change) ? new Color(0.3764706f, 0.6313726f, 0.9411765f) : new Color(0.9803921568627451f, 0.9568627450980393f, 0.8941176470588235f);
         m_UIButton_Code.image.color = (emType == EM_OptionType.emOT_Code) ? new Color(0.3764706f, 0.6313726f, 0.9411765f) : new Color(0.9803921568627451f, 0.9568627450980393f, 0.8941176470588235f);
     }
@@ -445,13 +445,13 @@ public class UINode_MainMenu : UINode
             pCurDetail.SelectState(false);
         }
 
-        CTBLInfo.CPartDetail emPartDetail = objData as CTBLInfo.CPartDetail;
-        if (emPartDetail == null)
+        CTBLInfo.CPartDetail pPartDetail = objData as CTBLInfo.CPartDetail;
+        if (pPartDetail == null)
         {
             Debug.LogError(string.Empty);
             return;
         }
-        List<CTBLInfo.CPartDetail> lst = CTBLInfo.Inst.GetPartsByType(emPartDetail.emPartType);
+        List<CTBLInfo.CPartDetail> lst = CTBLInfo.Inst.GetPartsByType(pPartDetail.emPartType);
         for (int i = 0; i < m_lstDetail.Count; i++)
         {
             if (i < lst.Count)
@@ -634,13 +634,13 @@ public class UINode_MainMenu : UINode
 
     void SetPosition(PointerEventData eventData, GameObject objTarget)
     {
-        RectTransform im = objTarget.GetComponent<RectTransform>();
+        RectTransform rtTarget = objTarget.GetComponent<RectTransform>();
         Vector3 v3Postion;
         // Converts the pointer to a world point on the target's plane. If the ray misses, the
         // block does not move.
-        if (RectTransformUtility.ScreenPointToWorldPointInRectangle(im, eventData.position, eventData.pressEventCamera, out v3Postion))
+        if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rtTarget, eventData.position, eventData.pressEventCamera, out v3Postion))
         {
-            im.position = v3Postion;
+            rtTarget.position = v3Postion;
         }
     }
 
@@ -716,10 +716,10 @@ public class UINode_MainMenu : UINode
             {
                 Debug.Log("OK!");
                 CCheckEventArea pArea =  curRect.GetComponent<CCheckEventArea>();
-                UIItem_MyBlockly uIMyBly = objDrag.GetComponent<UIItem_MyBlockly>();
-                if (CheckBlockly(pArea.emBlockly,uIMyBly.m_emBlockly))
+                UIItem_MyBlockly pDragBlockly = objDrag.GetComponent<UIItem_MyBlockly>();
+                if (CheckBlockly(pArea.emBlockly,pDragBlockly.m_emBlockly))
                 {
-                    pArea.pParentBlockly.MultiLogic(pArea.pParentBlockly.BlocklyParent, uIMyBly, pArea.emEventAreaType);
+                    pArea.pParentBlockly.MultiLogic(pArea.pParentBlockly.BlocklyParent, pDragBlockly, pArea.emEventAreaType);
 
                 }
                 else
@@ -752,12 +752,12 @@ public class UINode_MainMenu : UINode
         pCurSelected = pTarget;
     }
 
-    bool CheckBlockly(EM_BlocklyType emA,EM_BlocklyType emB)
+    bool CheckBlockly(EM_BlocklyType emAreaMask,EM_BlocklyType emBlockType)
     {
         // The area's type is a mask with bit i set for each block type i it accepts; block types
         // are the sequential values 0 to 4. With area 0b0110 a block of type 1 or 2 fits, and a
         // block of type 0 or 3 is rejected.
-        return ((int)emA & (1 << (int)emB)) != 0;
+        return ((int)emAreaMask & (1 << (int)emBlockType)) != 0;
     }
     #endregion
     public void SetLogicTarget(UIItem_MyBlockly pTarget, RectTransform _rt)
