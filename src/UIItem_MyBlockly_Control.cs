@@ -153,7 +153,7 @@ public class UIItem_MyBlockly_Control : UIItem_MyBlockly
                 RectTransform rtArea = emType == EM_EventAreaType.emEAT_VJ01 ? imgVJEventArea : this.GetCurRT(emType);
                 // GetCurRT returns null for emEAT_Max or when there are too few list entries, so
                 // placement is skipped then.
-                if ((bool)rtArea)
+                if (rtArea)
                 {
                     rtSelf.position = rtArea.position;
                     rtSelf.transform.parent = this.transform;
@@ -185,7 +185,7 @@ public class UIItem_MyBlockly_Control : UIItem_MyBlockly
             }
             RectTransform rtSelf = _pChild.GetComponent<RectTransform>();
             RectTransform rtArea = emType == EM_EventAreaType.emEAT_VJ01 ? imgVJEventArea : this.GetCurRT(emType);
-            if ((bool)rtArea)
+            if (rtArea)
             {
                 rtSelf.position = rtArea.position;
                 rtSelf.transform.parent = this.transform;
