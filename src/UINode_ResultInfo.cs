@@ -133,12 +133,12 @@ public class UINode_ResultInfo : UINode
     void OnClick_Change()
     {
         OnClick_Confirm();
-        UINode_MainMenu CGMM = UIMgr.Instance.GetUI(EM_UINode.emUI_MainMenu) as UINode_MainMenu;
+        UINode_MainMenu pMainMenu = UIMgr.Instance.GetUI(EM_UINode.emUI_MainMenu) as UINode_MainMenu;
         // GetUI may hand back something that is not a UINode_MainMenu, so the cast result is
         // checked.
-        if (CGMM != null)
+        if (pMainMenu != null)
         {
-            CGMM.m_UIButton_Change.onClick.Invoke();
+            pMainMenu.m_UIButton_Change.onClick.Invoke();
         }
     }
 
@@ -146,10 +146,10 @@ public class UINode_ResultInfo : UINode
     void OnClick_Code()
     {
         OnClick_Confirm();
-        UINode_MainMenu CGMM = UIMgr.Instance.GetUI(EM_UINode.emUI_MainMenu) as UINode_MainMenu;
-        if(CGMM != null)
+        UINode_MainMenu pMainMenu = UIMgr.Instance.GetUI(EM_UINode.emUI_MainMenu) as UINode_MainMenu;
+        if(pMainMenu != null)
         {
-            CGMM.m_UIButton_Code.onClick.Invoke();
+            pMainMenu.m_UIButton_Code.onClick.Invoke();
         }
     }
 
@@ -291,12 +291,11 @@ public class UINode_ResultInfo : UINode
         encoded = new Texture2D(512, 512);
         //  将href打印成二维码
         BitMatrix bitMatrix;
-        string msg = url;
         var options = new Dictionary<EncodeHintType, object>();
         // UTF-8 so links with non-ASCII characters encode correctly.
         options.Add(EncodeHintType.CHARACTER_SET, "UTF-8");
         var writer = new MultiFormatWriter();
-        bitMatrix = writer.encode(msg, BarcodeFormat.QR_CODE, 512, 512, options);
+        bitMatrix = writer.encode(url, BarcodeFormat.QR_CODE, 512, 512, options);
 
         int width = bitMatrix.Width;
         int height = bitMatrix.Width;
