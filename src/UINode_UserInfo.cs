@@ -407,12 +407,11 @@ public class UINode_UserInfo : UINode {
 		// 生日
 		CommonDefine.CheckStrings(ref strBirthday);
 		m_UIInput_Birthday.text = strBirthday;
-		string strTimeStringFormat = strBirthday; //"20161231";  
 		DateTime time;  
 		// Parsing is exact, so "20161231" becomes "2016-12-31". Anything that does not match
 		// yyyyMMdd is shown raw, exactly as it was received.
 		IFormatProvider ifp = new CultureInfo("zh-CN", true);  
-		if (DateTime.TryParseExact(strTimeStringFormat, "yyyyMMdd", ifp,DateTimeStyles.None, out time)) {  
+		if (DateTime.TryParseExact(strBirthday, "yyyyMMdd", ifp,DateTimeStyles.None, out time)) {  
 			// 转成指定格式  
 			m_UIInput_Birthday.text = time.ToString("yyyy-MM-dd");  
 		}  
