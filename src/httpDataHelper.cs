@@ -670,8 +670,7 @@ public class httpDataHelper : MonoBehaviour
 			list2 data = listInfo.data;
 			userInfo[] list = data.list;
 			string text = "\n";
-			userInfo[] array = list;
-			foreach (userInfo userInfo in array)
+			foreach (userInfo userInfo in list)
 			{
 				text = text + "id:   " + userInfo.id + ";\t";
 				text = text + "real_name:    " + userInfo.real_name + ";\t";
