@@ -21,7 +21,7 @@ public class TaDiaoGameController : MonoBehaviour {
 	//target success transport container count
 	private int					f_successConditionCount     = 5;
 	//left transport container count
-	private	int 			    f_leftCount 				= 10;
+	private	int 			    f_leftCount 				= F_CONTAINER_ALL_COUNT;
 
 	public	TaDiaoUIManager 	f_uiManager;
 
