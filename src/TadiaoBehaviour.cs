@@ -25,11 +25,11 @@ public class TadiaoBehaviour : MonoBehaviour
         // callback.
         Transform curShowPoint = checkTans.Find("ShowPoint");
         UnityEngine.EventSystems.EventTrigger trigger = checkTans.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
-        UnityEngine.EventSystems.EventTrigger.Entry entry = new UnityEngine.EventSystems.EventTrigger.Entry();
-        entry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerEnter;
-        UnityEngine.EventSystems.EventTrigger.Entry entry1 = new UnityEngine.EventSystems.EventTrigger.Entry();
-        entry1.eventID = UnityEngine.EventSystems.EventTriggerType.PointerExit;
-        entry.callback.AddListener((pointData) =>
+        UnityEngine.EventSystems.EventTrigger.Entry enterEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        enterEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerEnter;
+        UnityEngine.EventSystems.EventTrigger.Entry exitEntry = new UnityEngine.EventSystems.EventTrigger.Entry();
+        exitEntry.eventID = UnityEngine.EventSystems.EventTriggerType.PointerExit;
+        enterEntry.callback.AddListener((pointData) =>
         {
             textCanvas.gameObject.SetActive(true);
 
@@ -50,14 +50,14 @@ public class TadiaoBehaviour : MonoBehaviour
 
             showText.text = showTextStr;
         });
-        entry1.callback.AddListener((pointData) =>
+        exitEntry.callback.AddListener((pointData) =>
         {
             // Every part shares this one canvas, so leaving any part hides the label.
             textCanvas.gameObject.SetActive(false);
         });
 
-        trigger.triggers.Add(entry);
-        trigger.triggers.Add(entry1);
+        trigger.triggers.Add(enterEntry);
+        trigger.triggers.Add(exitEntry);
     }
 
     void Start()
