@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class DriverBehaviour : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
 {
-    Dialog curTemp;
+    Dialog curDialog;
     InGameType thisType;
 
     float canvasScale = 0.001f;
@@ -75,10 +75,10 @@ public class DriverBehaviour : MonoBehaviour, UnityEngine.EventSystems.IPointerC
         float intervalScale = Mathf.Clamp(distance, 0.2f, 0.6f) / 2;
         selfCanvas.localScale *= intervalScale;
 
-        curTemp = selfDialog.Template();
+        curDialog = selfDialog.Template();
 
 
-        curTemp.Show("小游戏", "是否进入游戏？",
+        curDialog.Show("小游戏", "是否进入游戏？",
         new DialogActions
         {
             {"进入游戏", () =>
@@ -116,7 +116,7 @@ public class DriverBehaviour : MonoBehaviour, UnityEngine.EventSystems.IPointerC
 
     void CloseMethod()
     {
-        curTemp.Hide();
+        curDialog.Hide();
         worldCanvasIsOpen = false;
         Dialog.Close();
     }
