@@ -22,8 +22,8 @@ public class CRonateRoot : MonoBehaviour
         {
             // Dragging 10 pixels right since the last frame turns the target 10 degrees the other
             // way.
-            Vector3 temp = Input.mousePosition - vPreMousePos;
-            tranTarget.Rotate(Vector3.up ,-temp.x);
+            Vector3 vecMouseDelta = Input.mousePosition - vPreMousePos;
+            tranTarget.Rotate(Vector3.up ,-vecMouseDelta.x);
             vPreMousePos = Input.mousePosition;
         }
 	}
