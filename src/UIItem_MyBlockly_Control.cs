@@ -47,7 +47,7 @@ public class UIItem_MyBlockly_Control : UIItem_MyBlockly
                 {
                     // An empty slot keeps a link height of 50 so the block still shows a gap to
                     // drop into.
-                    v.y = 50;
+                    v.y = NORMAL_HEIGHT;
                 }
                 rtLstLink[i-1].sizeDelta = v;
             }            
