@@ -62,7 +62,7 @@ public class UIItem_MyBlockly_Var_Judge : UIItem_MyBlockly
         if (emType != EM_EventAreaType.emEAT_Max)
         {
             // Judge slots start at enum value 3, so the type 3 slot uses index 0.
-            int iIndex = (int)emType - 3;
+            int iIndex = (int)emType - (int)EM_EventAreaType.emEAT_VJ01;
             if (iIndex < this.rtLstInterEventArea.Count)
             {
                 return this.rtLstInterEventArea[iIndex];
