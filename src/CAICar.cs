@@ -28,7 +28,7 @@ public class CAICar : MonoBehaviour
 
     private float m_fCurSpeed;
 
-    private float m_fTurnDis = 3.6f;
+    private float m_fTurnDis = CommonDefine.TURNDIS;
 
     private float m_fTurnLerp;
 
@@ -185,13 +185,13 @@ public class CAICar : MonoBehaviour
         if (m_emRaceState == EM_RaceState.emRS_Normal)
         {
             m_fTurnLerp = -1;
-            m_fTurnDis = 3.6f;
+            m_fTurnDis = CommonDefine.TURNDIS;
             m_emRaceState = EM_RaceState.emRS_Fast;
         }
         else if (m_emRaceState == EM_RaceState.emRS_Fast)
         {
             m_fTurnLerp = 1;
-            m_fTurnDis = 3.6f;
+            m_fTurnDis = CommonDefine.TURNDIS;
             m_emRaceState = EM_RaceState.emRS_Normal;
         }
 
@@ -212,18 +212,18 @@ public class CAICar : MonoBehaviour
         {
             // The other lane is to the left from the normal lane and to the right from the fast
             // lane.
-            var fDirection = m_emRaceState == EM_RaceState.emRS_Normal? -Vector3.right : Vector3.right;
+            var vecDirection = m_emRaceState == EM_RaceState.emRS_Normal? -Vector3.right : Vector3.right;
 
-            Ray pLeft = new Ray();
-            pLeft.origin = gameObject.transform.position;
-            pLeft.direction = fDirection;
+            Ray pSide = new Ray();
+            pSide.origin = gameObject.transform.position;
+            pSide.direction = vecDirection;
             
             Ray pForward = new Ray();
             // Probes forward from the middle of the other lane, 3.6 across.
-            pForward.origin = gameObject.transform.position + fDirection * 3.6f;
+            pForward.origin = gameObject.transform.position + vecDirection * CommonDefine.TURNDIS;
             pForward.direction = Vector3.forward;
 
-            if (Physics.Raycast(pLeft, out hit, 3.6f, iMask) 
+            if (Physics.Raycast(pSide, out hit, CommonDefine.TURNDIS, iMask) 
                 || Physics.Raycast(pForward, out hit, OVER_DIS, iMask))
             {// 左侧存在车辆
                 // A car beside or ahead in the other lane means braking instead of changing lane.
