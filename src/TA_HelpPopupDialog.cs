@@ -126,8 +126,8 @@ public class TA_HelpPopupDialog : MonoBehaviour
 		var dialog = useDialog.Template();
 		dialog.Show(title: title,
 			message: msg,
-			actions: btns,
-			focusChoice: foucsBtn,
+			buttons: btns,
+			focusButton: foucsBtn,
 			modalColor: new Color(1, 1, 1, 0.23529412f));
 	}
 

@@ -73,8 +73,8 @@ namespace UIWidgets
             return dialog;
         }
 
-        public void Show(string title = null, string message = null, DialogActions actions = null,
-            string focusChoice = null, Vector3? position = null, Sprite icon = null, bool modal = false,
+        public void Show(string title = null, string message = null, DialogActions buttons = null,
+            string focusButton = null, Vector3? position = null, Sprite icon = null, bool modal = false,
             Sprite modalSprite = null, Color? modalColor = null, Canvas canvas = null)
         {
             if (canvas != null)
@@ -106,9 +106,9 @@ namespace UIWidgets
                 }
             }
             S.Buttons.Clear();
-            if (actions != null)
+            if (buttons != null)
             {
-                foreach (var action in actions)
+                foreach (var action in buttons)
                 {
                     S.Buttons.Add(CreateButton(action.Key, action.Value));
                 }
