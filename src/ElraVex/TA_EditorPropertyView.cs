@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ElraVex.Tools;
 using DG.Tweening;
-
-using TA_Profile = ElraVex.Tools.TA_Profile;
-using TA_User = ElraVex.Tools.TA_User;
 
 namespace ElraVex
 {

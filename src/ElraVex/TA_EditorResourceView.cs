@@ -1,10 +1,6 @@
 using UnityEngine;
-using ElraVex.Tools;
 using UnityEngine.UI;
 using DG.Tweening;
-
-using TA_Profile = ElraVex.Tools.TA_Profile;
-using TA_User = ElraVex.Tools.TA_User;
 
 namespace ElraVex
 {
