@@ -352,7 +352,7 @@ public class CGameMgr : MonoBehaviour
             if (pData != null)
             {
                 GameObject objPrefab = (GameObject)CResLoadMgr.Inst.SynLoad(pData.strModelPath, null, null);
-                GameObject obj = GameObject.Instantiate(objPrefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(objPrefab);
                 obj.transform.position = vecBasePos + (Vector3.forward * i * fBaseDis);
                 Vector3 vecTempPos = obj.transform.position;
                 vecTempPos.x = emRaceState == EM_RaceState.emRS_Normal ? CommonDefine.TURNDIS / 2f : -CommonDefine.TURNDIS / 2f;
